@@ -1,0 +1,11 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Vellevex.ERP.Model.DTO
+{
+    public class EvenementArticleToList : EvenementBaseToList
+    {
+        public EvenementArticleToList()
+        {
+        }
+    }
+}

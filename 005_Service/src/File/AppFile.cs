@@ -1,0 +1,23 @@
+using System;
+
+namespace Vellevex.ERP.Model.File
+{
+    public class AppFile
+    {
+        public int? Id { get; set; }
+
+        public int? StorageDirectoryId { get; set; }
+
+        public long? Size { get; set; }
+
+        public string Checksum { get; set; }
+
+        public DateTime? CreatedDate { get; set; }
+
+        public string Extension { get; set; }
+
+        public string Name { get; set; }
+
+        public string StorageName { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using Vellevex.ERP.Model.Enum;
+using InfoProvider = Vellevex.ERP.Model.Providers.InfoProvider;
+
+namespace Vellevex.ERP.Model.DTO;
+
+public class PaymentModeToList : ObjectWithId {
+	public new int? Id { get; set; }
+	public string Designation { get; set; }
+	public string ShortName { get; set; }
+	/// <summary>
+	/// <see cref="InfoProvider.DocumentPatternFlags"/>
+	/// </summary>
+	public long? Usage { get; set; }
+	public bool IsDefault { get; set; }
+	public bool IsActive { get; set; }
+	public bool UseRib { get; set; }
+}

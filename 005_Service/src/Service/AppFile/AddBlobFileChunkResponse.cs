@@ -1,0 +1,7 @@
+using Vellevex.ERP.Model.Service.Base;
+
+namespace Vellevex.ERP.Model.Service.AppFile;
+
+public class AddBlobFileChunkResponse: BaseResponse
+{
+}

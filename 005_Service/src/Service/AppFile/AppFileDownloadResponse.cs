@@ -1,0 +1,10 @@
+using Fenvanex.Framework.Net.Crypto;
+using Vellevex.ERP.Model.File;
+using Vellevex.ERP.Model.Service.Base;
+
+namespace Vellevex.ERP.Model.Service.AppFile;
+
+public class AppFileDownloadResponse: BaseResponse
+{
+    public BlobFileDownload BlobToDownload { get; set; }
+}

@@ -1,0 +1,8 @@
+using Fenvanex.Framework.Net.Crypto;
+using Vellevex.ERP.Model.Service.Base;
+
+namespace Vellevex.ERP.Model.Service.AppFile;
+
+public class AppFileDownloadStreamRequest: BaseGetByIdRequest
+{
+}

@@ -1,0 +1,11 @@
+using System;
+using Fenvanex.Framework.Net.Core.Attributes;
+
+
+namespace Vellevex.ERP.Model.Service.Base
+{
+	public abstract class BaseDeleteRequest
+    {
+        public Int32 ItemIdToDelete { get; set; }
+    }
+}

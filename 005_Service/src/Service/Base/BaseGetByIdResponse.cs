@@ -1,0 +1,12 @@
+using Fenvanex.Framework.Net.Core.Attributes;
+
+
+namespace Vellevex.ERP.Model.Service.Base
+{
+	public class BaseGetByIdResponse<T>
+    {
+        public T ItemToEdit { get; set; }
+    }
+
+
+}

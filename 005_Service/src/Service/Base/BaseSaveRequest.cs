@@ -1,0 +1,10 @@
+using Fenvanex.Framework.Net.Core.Attributes;
+
+
+namespace Vellevex.ERP.Model.Service.Base
+{
+	public abstract class BaseSaveRequest<T>
+    {
+        public T ItemToSave { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using Fenvanex.Framework.Net.Core.Attributes;
+
+
+namespace Vellevex.ERP.Model.Service.Base
+{
+	public class PaginationResult<T>
+	{
+		public IEnumerable<T> Items { get; set; }
+		public Int32? TotalItemsCount { get; set; }
+
+        public Int32? PageNumberSuggested { get; set; }
+
+    }
+}

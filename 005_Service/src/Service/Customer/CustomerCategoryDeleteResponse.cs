@@ -1,0 +1,13 @@
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Service.Base;
+
+
+namespace Vellevex.ERP.Model.Service.Customer
+{
+    public class CustomerCategoryDeleteResponse : BaseDeleteResponse
+    {
+        public CustomerCategoryDeleteResponse(DeleteAction deleteAction) : base(deleteAction)
+        {
+        }
+    }
+}

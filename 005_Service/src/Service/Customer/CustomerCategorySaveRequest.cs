@@ -1,0 +1,15 @@
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Service.Base;
+
+
+namespace Vellevex.ERP.Model.Service.Customer
+{
+	public class CustomerCategorySaveRequest : BaseSaveRequest<CustomerCategoryToEdit>
+	{
+	}
+
+
+public class CustomerCategorySaveResponse : BaseSaveResponse
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Service.Base;
+
+namespace Vellevex.ERP.Model.Service.Customer
+{
+    public class CustomerDeleteResponse : BaseDeleteResponse
+    {
+        public CustomerDeleteResponse(DeleteAction deleteAction) : base(deleteAction)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Service.Base;
+
+
+namespace Vellevex.ERP.Model.Service.Customer
+{
+	public class CustomerGetForEditResponse : BaseGetByIdResponse<CustomerToEdit>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Service.Base;
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+    public class ExportInvoicesRequest
+    {
+		public List<int> InvoiceIds { get; set; }
+	}
+}

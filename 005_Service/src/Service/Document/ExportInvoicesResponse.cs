@@ -1,0 +1,10 @@
+using Fenvanex.Framework.Net.Tools.General;
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Service.Base;
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+    public class ExportInvoicesResponse : BaseSaveResponse
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using Fenvanex.Framework.Net.Core.Attributes;
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class InvoiceArticleAppFilesSearchRequest
+    {
+        public Int32[] ArticlesIds { get; set; }
+    }
+}

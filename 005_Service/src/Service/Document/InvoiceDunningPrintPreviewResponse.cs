@@ -1,0 +1,9 @@
+using Vellevex.ERP.Model.Service.Base;
+
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class InvoiceDunningPrintPreviewResponse : BaseReportResponse
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using Fenvanex.Framework.Net.Core.Attributes;
+
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class InvoiceDunningsSearchRequest
+	{
+        public Int32 InvoiceId { get; set; }
+	}
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Service.Base;
+using Vellevex.ERP.Model.Enum;
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class InvoiceDunningsSearchResponse : BaseResponse
+    {
+        public IEnumerable<InvoiceDunningToEdit> Items { get; set; }
+    }
+}

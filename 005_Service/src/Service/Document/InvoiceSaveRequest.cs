@@ -1,0 +1,10 @@
+using Vellevex.ERP.Model.Service.Base;
+using Vellevex.ERP.Model.DTO;
+
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class InvoiceSaveRequest : BaseSaveRequest<InvoiceToEdit>
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using Fenvanex.Framework.Net.Core.Attributes;
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Service.Base;
+
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class InvoiceSaveResponse : BaseSaveResponse
+    {
+    }
+}

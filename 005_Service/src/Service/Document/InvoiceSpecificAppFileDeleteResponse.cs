@@ -1,0 +1,12 @@
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Service.Base;
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+    public class InvoiceSpecificAppFileDeleteResponse : BaseDeleteResponse
+    {
+        public InvoiceSpecificAppFileDeleteResponse(DeleteAction deleteAction) : base(deleteAction)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Vellevex.ERP.Model.Service.Base;
+using Vellevex.ERP.Model.DTO;
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class InvoiceSpecificAppFileSaveRequest : BaseSaveRequest<InvoiceSpecificAppFileToEdit>
+    {
+    }
+}

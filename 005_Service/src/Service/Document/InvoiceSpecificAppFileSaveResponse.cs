@@ -1,0 +1,8 @@
+using Vellevex.ERP.Model.Service.Base;
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class InvoiceSpecificAppFileSaveResponse : BaseSaveResponse
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Service.Base;
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class InvoiceSpecificAppFileSearchRequest : BaseSearchRequest
+    {
+        public int InvoiceId { get; set; }
+    }
+}

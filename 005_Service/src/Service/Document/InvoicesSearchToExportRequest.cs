@@ -1,0 +1,9 @@
+using Fenvanex.Framework.Net.Core.Attributes;
+using Vellevex.ERP.Model.Service.Base;
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class InvoicesSearchToExportRequest : BaseSearchRequest
+	{
+	}
+}

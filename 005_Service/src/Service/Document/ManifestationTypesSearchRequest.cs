@@ -1,0 +1,12 @@
+using System;
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Service.Base;
+
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class ManifestationTypesSearchRequest : BaseSearchRequest
+	{
+		public Boolean? IsActive { get; set; }
+	}
+}

@@ -1,0 +1,10 @@
+using Fenvanex.Framework.Net.Core.Attributes;
+using Vellevex.ERP.Model.Service.Base;
+using Vellevex.ERP.Model.DTO;
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class NumberingSaveRequest : BaseSaveRequest<NumberingToEdit>
+	{
+	}
+}

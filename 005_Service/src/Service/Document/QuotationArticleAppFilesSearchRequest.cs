@@ -1,0 +1,10 @@
+using System;
+using Fenvanex.Framework.Net.Core.Attributes;
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class QuotationArticleAppFilesSearchRequest
+    {
+        public Int32[] ArticlesIds { get; set; }
+    }
+}

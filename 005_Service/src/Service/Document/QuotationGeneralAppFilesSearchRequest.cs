@@ -1,0 +1,8 @@
+using Fenvanex.Framework.Net.Core.Attributes;
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+	public class QuotationGeneralAppFilesSearchRequest
+	{
+	}
+}

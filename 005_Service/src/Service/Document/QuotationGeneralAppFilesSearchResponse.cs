@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Service.Base;
+
+
+namespace Vellevex.ERP.Model.Service.Document
+{
+    public class QuotationGeneralAppFilesSearchResponse : BaseResponse
+	{
+		public IEnumerable<QuotationGeneralAppFileToList> Items { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using Vellevex.ERP.Model.Enum;
+
+namespace Vellevex.ERP.Model.DTO
+{
+    public class KilometerRateToList : ObjectWithId
+    {
+        public decimal? Rate { get; set; }
+        public DateTime? StartDate { get; set; }
+
+        public string RateDisplay => $"{Rate:f}";
+
+        public override string ToString()
+        {
+            return $"{RateDisplay} à partir du {StartDate:d}";
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Vellevex.ERP.Model.Enum;
+
+namespace Vellevex.ERP.Model.DTO;
+
+public class PrintSettingToPrint
+{
+    public int? Id { get; set; }
+    public DocumentType? DocumentType { get; set; }
+    public DocumentHeaderDisposition? Header_Disposition { get; set; }
+    public decimal? Header_ImageHeight { get; set; }
+    public byte[] Header_Image { get; set; } = Array.Empty<byte>();
+    public string? Header_Text { get; set; }
+    public DocumentFooterDisposition? Footer_Disposition { get; set; }
+    public decimal? Footer_ImageHeight { get; set; }
+    public byte[] Footer_Image { get; set; } = Array.Empty<byte>();
+    public string? Footer_Text { get; set; }
+    public string Default_FontFamily { get; set; } = "Segoe UI";
+    public float Default_FontSize { get; set; } = 10f;
+    public string? LegalNotes { get; set; }
+    public string? DefaultDocumentNotes { get; set; }
+    public string? AccentColor { get; set; }
+    public string? AccentColorText { get; set; }
+
+}

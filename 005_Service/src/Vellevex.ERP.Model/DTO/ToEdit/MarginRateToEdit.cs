@@ -1,0 +1,11 @@
+using System;
+
+namespace Vellevex.ERP.Model.DTO
+{
+    public class MarginRateToEdit
+    {
+        public int? Id { get; set; }
+        public decimal? Rate { get; set; }
+        public DateTime? StartDate { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Vellevex.ERP.Model.Service.Article
+{
+    public class ReservationsGetDetailledConflictsRequest
+    {
+        public DateTime ReservationDate { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using Vellevex.ERP.Model.Enum;
+
+namespace Vellevex.ERP.Model.DTO
+{
+    public class GeneralAppFileToList : AppFileToList
+    {
+        public bool IsQuotationDefault { get; set; }
+        public bool IsInvoiceDefault { get; set; }
+        public bool IsMergedDefault { get; set; }
+        public int? Order { get; set; }
+    }
+}

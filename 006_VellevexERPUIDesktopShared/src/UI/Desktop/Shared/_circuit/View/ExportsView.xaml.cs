@@ -1,0 +1,19 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using Vellevex.ERP.UI.Shared.ViewModel;
+using Vellevex.ERP.UI.Shared.ViewModel.Transactions;
+
+namespace Vellevex.ERP.UI.Desktop.Shared.View
+{
+    /// <summary>
+    /// Interaction logic for ExportsView.xaml
+    /// </summary>
+    public partial class ExportsView : UserControl
+    {
+        public ExportsView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+#pragma warning disable
+using Vellevex.ERP.UI.Desktop.Shared;
+using System.Windows;
+using System.Windows.Automation;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+
+namespace Vellevex.ERP.UI.Desktop.Shared.View
+{
+    /// <summary>
+    /// UserGroupsView
+    /// </summary>
+    public partial class UserGroupsView : UserControl
+    {
+        public UserGroupsView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+#pragma warning disable
+using Vellevex.ERP.UI.Desktop.Shared;
+using System.Windows;
+using System.Windows.Automation;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+
+namespace Vellevex.ERP.UI.Desktop.Shared.View
+{
+    /// <summary>
+    /// ChartView
+    /// </summary>
+    public partial class ChartView : UserControl
+    {
+        public ChartView()
+        {
+            InitializeComponent();
+        }
+    }
+}

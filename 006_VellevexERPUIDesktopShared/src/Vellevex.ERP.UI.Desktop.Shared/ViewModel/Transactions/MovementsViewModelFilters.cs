@@ -1,0 +1,11 @@
+using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
+
+namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Transactions
+{
+    public class MovementsViewModelFilters : BaseFiltersModel
+    {
+        public DateTime? Filter_DateStart;
+
+        public DateTime? Filter_DateEnd { get; set; }
+    }
+}

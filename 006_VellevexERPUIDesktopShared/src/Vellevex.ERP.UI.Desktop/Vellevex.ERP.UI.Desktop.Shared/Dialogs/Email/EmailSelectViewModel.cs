@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CommunityToolkit.Mvvm.ComponentModel;
+using HandyControl.Tools.Extension;
+using Vellevex.ERP.ProxyClient;
+using Vellevex.ERP.UI.Desktop.Shared.Model;
+using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
+using Vellevex.ERP.Model.Service.Base;
+using Vellevex.ERP.UI.Shared.Extensions.MailHelper;
+using Vellevex.ERP.Model.Extensions;
+using Vellevex.ERP.Common.Tools;
+
+namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
+{
+    internal class EmailSelectViewModel : ListSelectDialogViewModelBase<EmailInfoToSelect>, IDialogResultable<object>
+    {
+
+        public override IReadOnlyList<SortMemberValue> SortMembers => [
+            new SortMemberValue("DisplayName", "Nom" ),
+            new SortMemberValue("Email", "Email" ),
+            ];
+
+        public override string ViewTitle => "Sélection des contacts destinataires (email)";
+
+        public override string ViewSubtitle => "Sélectionnez les contacts destinataires parmi la liste ci-après";
+        private List<EmailInfoToSelect> allItems;
+        public EmailSelectViewModel(List<EmailInfo> emailInfos) : base()
+        {
+            allItems = emailInfos.Select(o => new EmailInfoToSelect(o)).ToList();
+        }
+        protected override async Task OnLoadedAsync()
+        {
+            await SearchCommand.ExecuteAsync(null);
+        }
+
+        protected override Task<object?> RefreshCoreAsync()
+        {
+            return Task.FromResult<object?>(null);
+        }
+
+        public async override Task<BaseSearchResponse<EmailInfoToSelect>> SearchCoreAsync()
+        {
+            EmailSearchResponse response = new();
+            if (allItems != null)
+            {
+                List<EmailInfoToSelect> fmList = [];
+                if (!string.IsNullOrEmpty(Filter))
+                    fmList.AddRange(allItems.FilterWithText(o => string.Join(' ', o.EmailInfo.DisplayName, o.EmailInfo.Email), Filter));
+                else
+                    fmList.AddRange(allItems);
+                response.Items = fmList;
+                response.TotalItemsCount = fmList.Count;
+            }
+            return await Task.FromResult<BaseSearchResponse<EmailInfoToSelect>>(response);
+        }
+    }
+    public class EmailSearchResponse : BaseSearchResponse<EmailInfoToSelect> { }
+}
