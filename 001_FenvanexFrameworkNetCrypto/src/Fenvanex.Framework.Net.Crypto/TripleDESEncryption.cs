@@ -65,16 +65,16 @@ namespace Fenvanex.Framework.Net.Crypto
 
         public string Encrypt(string stringToEncrypt)
         {
-            byte[] arrayToEncrypt = Encoding.Default.GetBytes(stringToEncrypt);
+            byte[] arrayToEncrypt = Encoding.UTF8.GetBytes(stringToEncrypt);
             byte[] arrayEncrypt = Encrypt(arrayToEncrypt);
-            return Encoding.Default.GetString(arrayEncrypt);
+            return Convert.ToBase64String(arrayEncrypt);
         }
 
         public string Decrypt(string stringToDecrypt)
         {
-            byte[] arrayToDecrypt = Encoding.Default.GetBytes(stringToDecrypt);
+            byte[] arrayToDecrypt = Convert.FromBase64String(stringToDecrypt);
             byte[] arrayDecrypt = Decrypt(arrayToDecrypt);
-            return Encoding.Default.GetString(arrayDecrypt);
+            return Encoding.UTF8.GetString(arrayDecrypt);
         }
 
     }

@@ -2,6 +2,7 @@ using Fenvanex.Framework.Net.Wpf.Input.Extensions;
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Threading;
 

@@ -15,6 +15,7 @@ namespace Fenvanex.Framework.Net.Tools
         /// <param name="outFolder">Path de sortie pour extraire</param>
         public static void ExtractZipFile(string archiveFilenameIn, string outFolder)
         {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             var fileBytes = File.ReadAllBytes(archiveFilenameIn);
 
             Encoding encoding;
