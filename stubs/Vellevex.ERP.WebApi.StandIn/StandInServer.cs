@@ -1,0 +1,243 @@
+// Stand-in for the Vellevex ERP web API server (not part of this repository, and not to be had here).
+// A plain in-memory JSON store per entity (the route segment before the action) that answers the routes the
+// client calls with the shapes of Vellevex.ERP.Model's base classes: search (Items, TotalItemsCount),
+// getforedit (ItemToEdit), save (SavedItemId), delete (IsDeleted), reports (ReportData), the blob-file chunks.
+// Sign-in checks the users of users.json; every other route but the security ones wants the bearer token.
+// It computes no business rules: the client's code does the work.
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json.Nodes;
+
+namespace Vellevex.ERP.WebApi.StandIn;
+
+public static class StandInServer
+{
+    private const string ReadyDownloadState = "Ready";
+
+    public static WebApplication Build(string[] args)
+    {
+        var builder = WebApplication.CreateBuilder(args);
+        builder.Logging.SetMinimumLevel(LogLevel.Warning);
+        var app = builder.Build();
+        var store = new Store(JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "users.json"))).AsArray());
+
+        app.MapPost("/webapi/security/authenticate", async (HttpContext context) =>
+        {
+            var request = await ReadAsync(context);
+            var account = store.Users.FirstOrDefault(u => (string)u["UserName"] == (string)request["UserName"]
+                                                          && (string)u["Password"] == (string)request["Password"]);
+            if (account == null)
+                return Results.Text("Identifiant ou mot de passe incorrect", statusCode: StatusCodes.Status401Unauthorized);
+            return Results.Json(store.SignIn(account["User"].AsObject(), context), (System.Text.Json.JsonSerializerOptions)null);
+        });
+        app.MapGet("/webapi/security/refresh-token", (HttpContext context) =>
+        {
+            var user = store.TakeRefreshToken(context.Request.Cookies["refreshToken"]);
+            return user == null ? Results.Unauthorized() : Results.Json(store.SignIn(user, context), (System.Text.Json.JsonSerializerOptions)null);
+        });
+        app.MapPut("/webapi/security/revoke-token", async (HttpContext context) =>
+        {
+            store.TakeRefreshToken((string)(await ReadAsync(context))["Token"]);
+            return Results.Ok();
+        });
+        app.MapPost("/webapi/{**route}", async (HttpContext context, string route) =>
+        {
+            var segments = route.ToLowerInvariant().Split('/', StringSplitOptions.RemoveEmptyEntries);
+            if (segments[0] != "security" && !store.IsSignedIn(context.Request.Headers.Authorization.ToString()))
+                return Results.Unauthorized();
+            var request = await ReadAsync(context);
+            if (segments[^1] == "downloadstream")
+                return Results.Bytes(store.Files[(int)request["Id"]]);
+            return Results.Json(store.Answer(segments[^2], segments[^1], request), (System.Text.Json.JsonSerializerOptions)null);
+        });
+        return app;
+    }
+
+    private static async Task<JsonObject> ReadAsync(HttpContext context)
+    {
+        using var reader = new StreamReader(context.Request.Body);
+        var body = await reader.ReadToEndAsync();
+        return string.IsNullOrWhiteSpace(body) ? new JsonObject() : JsonNode.Parse(body) as JsonObject ?? new JsonObject();
+    }
+
+    private sealed class Store
+    {
+        private readonly object _lock = new();
+        private readonly Dictionary<string, SortedDictionary<int, JsonObject>> _entities = new();
+        private readonly Dictionary<string, JsonObject> _accessTokens = new();
+        private readonly Dictionary<string, JsonObject> _refreshTokens = new();
+        private readonly Dictionary<string, byte[]> _blobs = new();
+        private int _nextId = 1;
+
+        public Store(JsonArray users) => Users = users.Select(u => u.AsObject()).ToList();
+
+        public List<JsonObject> Users { get; }
+        public Dictionary<int, byte[]> Files { get; } = new();
+
+        public JsonObject SignIn(JsonObject user, HttpContext context)
+        {
+            lock (_lock)
+            {
+                var token = Convert.ToHexString(RandomNumberGenerator.GetBytes(24));
+                var refreshToken = Convert.ToHexString(RandomNumberGenerator.GetBytes(24));
+                _accessTokens[token] = user;
+                _refreshTokens[refreshToken] = user;
+                context.Response.Cookies.Append("refreshToken", refreshToken, new CookieOptions { HttpOnly = true });
+                return new JsonObject { ["IsValid"] = true, ["AuthenticatedUser"] = user.DeepClone(), ["Token"] = token, ["RefreshToken"] = refreshToken };
+            }
+        }
+
+        public JsonObject TakeRefreshToken(string refreshToken)
+        {
+            lock (_lock)
+                return refreshToken != null && _refreshTokens.Remove(refreshToken, out var user) ? user : null;
+        }
+
+        public bool IsSignedIn(string authorization)
+        {
+            lock (_lock)
+                return authorization.StartsWith("Bearer ") && _accessTokens.ContainsKey(authorization["Bearer ".Length..]);
+        }
+
+        public JsonObject Answer(string entity, string action, JsonObject request)
+        {
+            lock (_lock)
+            {
+                if (!_entities.TryGetValue(entity, out var items))
+                    _entities[entity] = items = new SortedDictionary<int, JsonObject>();
+
+                switch (action)
+                {
+                    case "save":
+                        return new JsonObject { ["SavedItemId"] = Save(items, request["ItemToSave"] as JsonObject) };
+                    case "generate":
+                        var savedId = Save(items, request["ItemToSave"] as JsonObject);
+                        return new JsonObject { ["SavedItemId"] = savedId, ["ReportData"] = Pdf($"{entity} {savedId}"), ["OriginalReportData"] = Pdf($"{entity} {savedId}") };
+                    case "getforedit":
+                    case "getforduplicate":
+                        var item = items.GetValueOrDefault(IdOf(request) ?? 0)?.DeepClone().AsObject();
+                        if (item != null && action == "getforduplicate")
+                            item["Id"] = null;
+                        return new JsonObject { ["ItemToEdit"] = item };
+                    case "search":
+                    case "searchtoexport":
+                        return Search(items.Values, request);
+                    case "delete":
+                        return new JsonObject { ["IsDeleted"] = items.Remove(IdOf(request) ?? 0) };
+                    case "setstate":
+                        if (items.TryGetValue(IdOf(request) ?? 0, out var stateItem))
+                            stateItem["State"] = request["NewState"]?.DeepClone();
+                        return new JsonObject();
+                    case "getstate":
+                        return new JsonObject { ["State"] = items.GetValueOrDefault(IdOf(request) ?? 0)?["State"]?.DeepClone() };
+                    case "print":
+                    case "printpreview":
+                    case "preview":
+                        return new JsonObject { ["ReportData"] = Pdf($"{entity} {IdOf(request)}") };
+                    case "createblobfile":
+                        var blobId = Guid.NewGuid().ToString();
+                        _blobs[blobId] = Array.Empty<byte>();
+                        return new JsonObject { ["BlobFileUpload"] = new JsonObject { ["Id"] = blobId } };
+                    case "addblobfilechunk":
+                        var chunk = request["Chunk"];
+                        var blob = _blobs[(string)chunk["BlobFileId"]];
+                        var offset = (long)chunk["Offset"];
+                        var data = Convert.FromBase64String((string)chunk["Data"]);
+                        var buffer = new byte[Math.Max(blob.Length, offset + data.Length)];
+                        blob.CopyTo(buffer, 0);
+                        data.CopyTo(buffer, offset);
+                        _blobs[(string)chunk["BlobFileId"]] = buffer;
+                        return new JsonObject();
+                    case "checkblobfilehash":
+                        return new JsonObject { ["Hash"] = BitConverter.ToString(MD5.HashData(_blobs[(string)request["BlobFileId"]])) };
+                    case "saveuploadedfile":
+                        var appFileId = _nextId++;
+                        Files[appFileId] = _blobs[(string)request["BlobFileId"]];
+                        return new JsonObject { ["AppFileId"] = appFileId };
+                    case "download":
+                        var downloadId = Guid.NewGuid().ToString();
+                        _blobs[downloadId] = Files[IdOf(request) ?? 0];
+                        return new JsonObject { ["BlobToDownload"] = Download(downloadId) };
+                    case "getfiletodownloadstate":
+                        return new JsonObject { ["BlobFileDownload"] = Download((string)request["TempFileDownloadId"]) };
+                    case "getblobfilechunck":
+                        var file = _blobs[(string)request["Chunk"]["BlobFileId"]];
+                        var start = (int)Math.Min((long)request["Chunk"]["Offset"], file.Length);
+                        var length = Math.Min((int)request["Chunk"]["BufferSize"], file.Length - start);
+                        return new JsonObject { ["BlobChunk"] = Convert.ToBase64String(file, start, length) };
+                    case "checkforupdate":
+                        return new JsonObject { ["IsUpToDate"] = true, ["AppName"] = request["AppName"]?.DeepClone(), ["NewAppVersion"] = request["AppVersion"]?.DeepClone() };
+                    default:
+                        return new JsonObject();
+                }
+            }
+        }
+
+        private int Save(SortedDictionary<int, JsonObject> items, JsonObject itemToSave)
+        {
+            var item = itemToSave?.DeepClone().AsObject() ?? new JsonObject();
+            var id = IdOf(item);
+            if (id is null or <= 0)
+                id = _nextId++;
+            _nextId = Math.Max(_nextId, id.Value + 1);
+            item["Id"] = id;
+            items[id.Value] = item;
+            return id.Value;
+        }
+
+        private static JsonObject Search(IEnumerable<JsonObject> items, JsonObject request)
+        {
+            var text = (string)request["TextFilter"];
+            var found = items.Where(i => string.IsNullOrWhiteSpace(text)
+                                         || i.Any(p => p.Value is JsonValue v && v.TryGetValue<string>(out var s)
+                                                                              && s.Contains(text, StringComparison.OrdinalIgnoreCase)))
+                             .ToList();
+            var pageSize = (int?)request["PageSize"] ?? int.MaxValue;
+            var page = Math.Max(1, (int?)request["PageNumber"] ?? 1);
+            var pageItems = found.Skip((int)Math.Min(int.MaxValue, (long)(page - 1) * pageSize)).Take(pageSize);
+            return new JsonObject { ["Items"] = new JsonArray(pageItems.Select(i => (JsonNode)i.DeepClone()).ToArray()), ["TotalItemsCount"] = found.Count };
+        }
+
+        private static int? IdOf(JsonObject request)
+        {
+            foreach (var name in new[] { "Id", "ItemIdToDelete" })
+                if (request[name] is JsonValue value && value.TryGetValue<int>(out var id))
+                    return id;
+            return request.Where(p => p.Key.EndsWith("Id") && p.Value is JsonValue).Select(p => (int?)p.Value).FirstOrDefault(id => id != null);
+        }
+
+        private JsonObject Download(string downloadId) => new()
+        {
+            ["Id"] = downloadId,
+            ["FileSize"] = _blobs[downloadId].Length,
+            ["State"] = ReadyDownloadState,
+            ["Progress"] = 100
+        };
+
+        // Un petit PDF d'une page qui nomme le document
+        private static string Pdf(string title)
+        {
+            var content = $"BT /F1 18 Tf 72 720 Td ({title}) Tj ET";
+            var objects = new[]
+            {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Contents 4 0 R /Resources << /Font << /F1 5 0 R >> >> >>",
+                $"<< /Length {content.Length} >>\nstream\n{content}\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>"
+            };
+            var pdf = new StringBuilder("%PDF-1.4\n");
+            var offsets = new List<int>();
+            for (var i = 0; i < objects.Length; i++)
+            {
+                offsets.Add(pdf.Length);
+                pdf.Append($"{i + 1} 0 obj\n{objects[i]}\nendobj\n");
+            }
+            var xref = pdf.Length;
+            pdf.Append($"xref\n0 {objects.Length + 1}\n0000000000 65535 f \n");
+            offsets.ForEach(o => pdf.Append($"{o:D10} 00000 n \n"));
+            pdf.Append($"trailer\n<< /Size {objects.Length + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
+            return Convert.ToBase64String(Encoding.ASCII.GetBytes(pdf.ToString()));
+        }
+    }
+}
