@@ -1,5 +1,4 @@
 using Vellevex.ERP.Model.Enum;
-using InfoProvider = Vellevex.ERP.Model.Providers.InfoProvider;
 
 namespace Vellevex.ERP.Model.DTO;
 

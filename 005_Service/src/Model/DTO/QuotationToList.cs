@@ -1,6 +1,5 @@
 using Vellevex.ERP.Model.Enum;
 using Vellevex.ERP.Model.Extensions;
-using InfoProvider = Vellevex.ERP.Model.Providers.InfoProvider;
 
 namespace Vellevex.ERP.Model.DTO;
 

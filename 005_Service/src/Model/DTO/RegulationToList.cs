@@ -1,4 +1,3 @@
-using Vellevex.ERP.Model.Providers;
 
 namespace Vellevex.ERP.Model.DTO;
 

@@ -161,10 +161,10 @@ namespace Vellevex.ERP.Model.Extensions
 			return final;
 		}
 
-		public static string CreateRTFStringFromPlainText(string plainText)
+		public static string CreateRTFStringFromPlainText(this string plainText)
 		{
 			//sanitize 
-			if (!plainText.HasContent())
+			if (plainText.HasContent())
 			{
 				var sanitizedHtmlNote = plainText.Replace("\\", "\\\\").Replace("{", "\\{").Replace("}", "\\}");
 

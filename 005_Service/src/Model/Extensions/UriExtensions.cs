@@ -2,7 +2,7 @@ namespace Vellevex.ERP.Model.Extensions
 {
 	public static class UriExtensions
 	{
-		public static string TransformLastSegment(string originalUri, string fromSegment, string toSegment)
+		public static string TransformLastSegment(this string originalUri, string fromSegment, string toSegment)
 		{
 			// Créer un objet Uri à partir de l'URI d'origine
 			var uri = new Uri(originalUri);

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.Caching;
 using Vellevex.ERP.Model.Enum;
 
 namespace Vellevex.ERP.Model.File;

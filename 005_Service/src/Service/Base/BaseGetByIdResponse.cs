@@ -1,4 +1,3 @@
-using Fenvanex.Framework.Net.Core.Attributes;
 
 
 namespace Vellevex.ERP.Model.Service.Base

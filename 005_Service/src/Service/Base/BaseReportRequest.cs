@@ -1,5 +1,3 @@
-using Fenvanex.Framework.Net.Core.Attributes;
-using Fenvanex.Framework.Net.Tools.Reports;
 using Vellevex.ERP.Model;
 using Vellevex.ERP.Model.Enum;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Fenvanex.Framework.Net.Core.Attributes;
 using Fenvanex.Framework.Net.Tools;
 using Vellevex.ERP.Model.Enum;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Fenvanex.Framework.Net.Core.Attributes;
 namespace Vellevex.ERP.Model.Service.Base
 {
 	public abstract class BaseSearchResponse<T>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Fenvanex.Framework.Net.Core.Attributes;
 
 
 namespace Vellevex.ERP.Model.Service.Base

@@ -1,5 +1,4 @@
 using System;
-using Fenvanex.Framework.Net.Core.Attributes;
 using Vellevex.ERP.Model.Enum;
 using static Vellevex.ERP.Model.Enum.Enums;
 

@@ -1,4 +1,3 @@
-using Fenvanex.Framework.Net.Core.Attributes;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Service.Base;
 

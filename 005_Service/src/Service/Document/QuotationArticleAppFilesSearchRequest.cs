@@ -1,5 +1,4 @@
 using System;
-using Fenvanex.Framework.Net.Core.Attributes;
 
 namespace Vellevex.ERP.Model.Service.Document
 {

@@ -1,4 +1,3 @@
-using Vellevex.ERP.Model.Config;
 using Vellevex.ERP.Model.Extensions;
 
 namespace Vellevex.ERP.Model.DTO;

@@ -1,4 +1,3 @@
-using Vellevex.ERP.Model.Config;
 using Vellevex.ERP.Model.Enum;
 using Vellevex.ERP.Model.Extensions;
 using Vellevex.ERP.Model.Tools;

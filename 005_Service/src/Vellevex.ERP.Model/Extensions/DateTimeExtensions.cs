@@ -174,7 +174,7 @@ namespace Vellevex.ERP.Model.Extensions
             return dateToCheck >= startDate && dateToCheck <= endDate;
         }
 
-        public static DateTime? MaxDate(DateTime? date1, DateTime? date2)
+        public static DateTime? MaxDate(this DateTime? date1, DateTime? date2)
         {
             if (date1.HasValue && date2.HasValue)
                 return date1.Value > date2.Value ? date1 : date2;
@@ -187,7 +187,7 @@ namespace Vellevex.ERP.Model.Extensions
         }
 
 
-        public static DateTime? MinDate(DateTime? date1, DateTime? date2)
+        public static DateTime? MinDate(this DateTime? date1, DateTime? date2)
         {
             if (date1.HasValue && date2.HasValue)
                 return date1.Value > date2.Value ? date2 : date1;
@@ -248,7 +248,7 @@ namespace Vellevex.ERP.Model.Extensions
             Month
         }
 
-        public static void GetPeriod(DateTime? selectedDate, bool isMonth, bool isWeek, bool isWorkWeek, bool isDay, out DateTime? startDate, out DateTime? endDate)
+        public static void GetPeriod(this DateTime? selectedDate, bool isMonth, bool isWeek, bool isWorkWeek, bool isDay, out DateTime? startDate, out DateTime? endDate)
         {
             var type = PeriodType.None;
 
@@ -311,7 +311,7 @@ namespace Vellevex.ERP.Model.Extensions
                     var lastSunday = GetStartOfWeek(lastDayMonth);
                     var lastMonday = lastSunday.AddDays(DaysInWeek);
 
-                    endDate = lastMonday.AddDays(-1).AddTicks(-1);
+                    endDate = lastMonday.AddTicks(-1);
 
                     break;
             }

@@ -3,6 +3,8 @@ using System.ComponentModel;
 
 namespace Vellevex.ERP.Model.Extensions
 {
+    using Enum = System.Enum;
+
     public static class EnumExtensions
     {
         public static string GetDescription(this Enum value)

@@ -44,7 +44,7 @@ namespace Vellevex.ERP.Model.Extensions
 
                 var newFilePath = fileDirectoryPath + @"\" + newName + oldExtension;
 
-                if (newName.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && !File.Exists(newFilePath))
+                if (newName.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && !System.IO.File.Exists(newFilePath))
                 {
                     try
                     {

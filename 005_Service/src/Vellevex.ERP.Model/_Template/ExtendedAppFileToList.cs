@@ -8,6 +8,8 @@ public abstract class QuotationAppFileToList : AppFileToList {
 
 	public int? QuotationId { get; set; }
 
+	public int? AppFileId => Id;
+
 	public bool IsSelected {
 		get => isSelected;
 		set {

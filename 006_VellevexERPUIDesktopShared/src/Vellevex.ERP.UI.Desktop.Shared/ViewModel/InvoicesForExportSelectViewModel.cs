@@ -14,7 +14,7 @@ public partial class InvoicesForExportSelectViewModel : ListSelectDialogViewMode
     public override IReadOnlyList<SortMemberValue> SortMembers => new SortMemberValue[]
     {
             new SortMemberValue(nameof(InvoiceToList.InvoiceNumber), "N° de pièce"),
-            new SortMemberValue(nameof(InvoiceToList.Name), "Nom du client"),
+            new SortMemberValue(nameof(InvoiceToList.Customer_Billing_Name), "Nom du client"),
     };
 
     #endregion

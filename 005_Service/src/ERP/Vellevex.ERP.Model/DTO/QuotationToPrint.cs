@@ -138,6 +138,7 @@ namespace Vellevex.ERP.Model.DTO
 
 			this.TotalHT = quotation.TotalHT;
 			this.TotalVAT = quotation.TotalVAT;
+			this.TotalTTC = quotation.TotalTTC;
 
 			this.Rib = quotation.RibId != null ? ribs?.FirstOrDefault(o => o.Id == quotation.RibId) : null;
 

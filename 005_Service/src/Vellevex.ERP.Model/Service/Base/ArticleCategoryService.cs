@@ -1,6 +1,5 @@
 using System;
 using Vellevex.ERP.Model.DTO;
-using Vellevex.ERP.Model.DTO.Base;
 using Vellevex.ERP.Model.Service.Base;
 
 namespace Vellevex.ERP.Model.Service.Article

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
 using Vellevex.ERP.Model.DTO;
-using Vellevex.ERP.Model.DTO.Base;
 using Vellevex.ERP.Model.Service.Base;
 
 namespace Vellevex.ERP.Model.Service.Article

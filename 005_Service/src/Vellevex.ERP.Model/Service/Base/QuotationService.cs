@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Vellevex.ERP.Model.DTO;
-using Vellevex.ERP.Model.DTO.Base;
 using Vellevex.ERP.Model.Enum;
 using Vellevex.ERP.Model.Service.Base;
 

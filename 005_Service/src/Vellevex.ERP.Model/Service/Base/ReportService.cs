@@ -1,5 +1,4 @@
 using Vellevex.ERP.Model.DTO;
-using Vellevex.ERP.Model.DTO.Base;
 using Vellevex.ERP.Model.Service.Base;
 
 namespace Vellevex.ERP.Model.Service.Document

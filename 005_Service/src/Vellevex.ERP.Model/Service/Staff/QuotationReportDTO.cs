@@ -3,6 +3,22 @@ using Vellevex.ERP.Model.Service.Base;
 
 namespace Vellevex.ERP.Model.Service.Staff
 {
+    public class QuotationReportDeleteRequest : BaseDeleteRequest
+    {
+    }
+
+    public class QuotationReportDeleteResponse : BaseDeleteResponse
+    {
+        public QuotationReportDeleteResponse(DeleteAction deleteAction)
+            : base(deleteAction)
+        {
+        }
+    }
+
+    public class QuotationReportGetForEditRequest : BaseGetByIdRequest
+    {
+    }
+
     public class QuotationReportGetForEditResponse : BaseGetByIdResponse<QuotationReportToEdit>
     {
 

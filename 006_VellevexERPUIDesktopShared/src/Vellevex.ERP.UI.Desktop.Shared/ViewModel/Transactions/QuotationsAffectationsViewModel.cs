@@ -44,7 +44,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Transactions
         {
             if (!DateStart.HasValue || !DateEnd.HasValue) return;
             QuotationSearchResponse? r = await _serviceManager.QuotationSearchAsync(onlyDone: true);
-            Quotations = new(r?.Items?.Where(q => q.ManifestationDate2 > DateStart && q.ManifestationDate1 < DateEnd) ?? Enumerable.Empty<QuotationToList>());
+            Quotations = new(r?.Items?.Where(q => q.ManifestationFin > DateStart && q.ManifestationDebut < DateEnd) ?? Enumerable.Empty<QuotationToList>());
         }
     }
 }

@@ -7,6 +7,8 @@ namespace Vellevex.ERP.Model.DTO
     {
         public bool IsActive { get; set; }
 
+        public int? Entity_Id { get; set; }
+
         public string? LegalStatus { get; set; }
 
         public string? Name { get; set; }
