@@ -12,7 +12,8 @@ namespace Vellevex.ERP.WebApi.StandIn;
 
 public static class StandInServer
 {
-    private const string ReadyDownloadState = "Ready";
+    // DownloadState : toute valeur autre que InPreparation (0) dit que le fichier est prêt
+    private const int ReadyDownloadState = 1;
 
     public static WebApplication Build(string[] args)
     {

@@ -69,7 +69,7 @@ public static class MailHelper
 			try
 			{
 				var attachmentFileStream = new FileStream(attachment.Item1, FileMode.Open);
-				dummyMail.Attachments.Add(new Attachment(attachmentFileStream, attachment.Item2));
+				dummyMail.Attachments.Add(new System.Net.Mail.Attachment(attachmentFileStream, attachment.Item2));
 			}
 			catch
 			{

@@ -12,7 +12,7 @@ namespace Vellevex.ERP.UI.Shared.Managers;
 
 public partial class ServiceManager
 {
-    public async Task<VehicleSearchResponse> VehicleSearchAsync(string? textFilter, bool? isActive, int[] vehiclesIds, PaginationRequest pagination)
+    public async Task<VehicleSearchResponse> VehicleSearchAsync(string? textFilter, bool? isActive = null, int[] vehiclesIds = null, PaginationRequest pagination = null)
     {
         var request = new VehicleSearchRequest
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using AutoMapper;
 using Vellevex.ERP.Model.Service;
+using Vellevex.ERP.Model.Service.AppFile;
 using Vellevex.ERP.Model.Service.Article;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.Model.Service.Customer;
@@ -14,6 +15,94 @@ namespace Vellevex.ERP.UI.Shared.Managers
 
     public partial class ServiceManager
     {
+        #region articles
+
+        public async Task<ArticleSearchResponse> ArticleSearchAsync(string? textFilter, bool? isActive, int[]? articlesIds, int[]? articlesCategoriesIds, int[]? kitsIds, int? forcedKitId, bool checkAvailableQuantity, PaginationRequest? pagination)
+        {
+            var req = new ArticleSearchRequest()
+            {
+                TextFilter = textFilter,
+                IsActive = isActive,
+
+                ArticlesIds = articlesIds,
+                ArticlesCategoriesIds = articlesCategoriesIds,
+                KitsIds = kitsIds,
+                ForcedKitId = forcedKitId,
+                CheckAvailableQuantity = checkAvailableQuantity,
+
+                PageNumber = pagination?.PageNumber,
+                PageSize = pagination?.PageSize,
+                SortColumn = pagination?.SortColumn,
+                SortDirection = pagination?.SortDirection
+            };
+            return await _dataService.ArticlesSearchAsync(req);
+        }
+        public async Task<BArticleToEdit> ArticleGetForEditAsync(int? articleId)
+        {
+            var previousResp = await _dataService.ArticleGetForEditAsync(new ArticleGetForEditRequest() { Id = articleId });
+            if (previousResp != null)
+                return _mapper.Map<BArticleToEdit>(previousResp.ItemToEdit);
+            else
+                return null;
+        }
+        public async Task<ArticleSaveResponse> ArticleSaveAsync(BArticleToEdit itemToEdit)
+        {
+            var itemToSave = _mapper.Map<Vellevex.ERP.Model.DTO.ArticleToEdit>(itemToEdit);
+            return await _dataService.ArticleSaveAsync(new ArticleSaveRequest() { ItemToSave = itemToSave });
+        }
+        public async Task<ArticleDeleteResponse> ArticleDeleteAsync(int itemIdToDelete)
+        {
+            return await _dataService.ArticleDeleteAsync(new ArticleDeleteRequest() { ItemIdToDelete = itemIdToDelete });
+        }
+
+        #endregion
+
+        #region nomenclatures
+
+        public async Task<NomenclatureSearchResponse> NomenclatureSearchAsync(string? textFilter, bool? isActive, int[]? nomenclaturesIds, bool availability_Check, DateTime? availability_DateBegin, DateTime? availability_DateEnd, PaginationRequest? pagination)
+        {
+            var req = new NomenclatureSearchRequest()
+            {
+                TextFilter = textFilter,
+                IsActive = isActive,
+
+                NomenclaturesIds = nomenclaturesIds,
+
+                Availability_Check = availability_Check,
+                Availability_DateBegin = availability_DateBegin,
+                Availability_DateEnd = availability_DateEnd,
+
+                PageNumber = pagination?.PageNumber,
+                PageSize = pagination?.PageSize,
+                SortColumn = pagination?.SortColumn,
+                SortDirection = pagination?.SortDirection
+            };
+            return await _dataService.NomenclaturesSearchAsync(req);
+        }
+        public async Task<BNomenclatureToEdit> NomenclatureGetForEditAsync(int? nomenclatureId)
+        {
+            var previousResp = await _dataService.NomenclatureGetForEditAsync(new NomenclatureGetForEditRequest() { Id = nomenclatureId });
+            if (previousResp != null)
+                return _mapper.Map<BNomenclatureToEdit>(previousResp.ItemToEdit);
+            else
+                return null;
+        }
+        /// <summary>
+        /// Même chargement que <see cref="NomenclatureGetForEditAsync"/>
+        /// </summary>
+        public Task<BNomenclatureToEdit> NomenclatureReadAsync(int? nomenclatureId) => NomenclatureGetForEditAsync(nomenclatureId);
+
+        public async Task<IEnumerable<BArticleInNomenclatureToEdit>> NomenclatureGetArticlesAsync(int? nomenclatureId)
+        {
+            NomenclatureGetArticlesResponse previousResp = await _dataService.NomenclatureGetArticlesAsync(new NomenclatureGetArticlesRequest() { NomenclatureId = nomenclatureId });
+            if (previousResp != null)
+                return _mapper.Map<IEnumerable<BArticleInNomenclatureToEdit>>(previousResp.Items);
+            else
+                return null;
+        }
+
+        #endregion
+
         #region staffProfiles
 
         public async Task<IEnumerable<BStaffProfileInNomenclatureToEdit>> NomenclatureGetStaffProfilesAsync(int? nomenclatureId)
@@ -76,7 +165,7 @@ namespace Vellevex.ERP.UI.Shared.Managers
 
         #region kits
 
-        public async Task<KitSearchResponse> KitSearchAsync(string? textFilter, bool? isActive, int[]? kitsIds, int[]? nomenclatureIds, bool availability_Check, DateTime? availability_DateBegin, DateTime? availability_DateEnd, PaginationRequest? pagination)
+        public async Task<KitSearchResponse> KitSearchAsync(string? textFilter, bool? isActive, int[]? kitsIds, int[]? nomenclatureIds = null, bool availability_Check = false, DateTime? availability_DateBegin = null, DateTime? availability_DateEnd = null, PaginationRequest? pagination = null)
         {
             var req = new KitSearchRequest()
             {
@@ -355,9 +444,39 @@ namespace Vellevex.ERP.UI.Shared.Managers
         }
         #endregion
 
+        #region generalAppFiles
+
+        public async Task<GeneralAppFileSearchResponse> GetGeneralAppFileSearchAsync(string? textFilter, PaginationRequest? pagination)
+        {
+            var req = new GeneralAppFileSearchRequest()
+            {
+                TextFilter = textFilter,
+                PageNumber = pagination?.PageNumber,
+                PageSize = pagination?.PageSize,
+                SortColumn = pagination?.SortColumn,
+                SortDirection = pagination?.SortDirection
+            };
+            return await _dataService.GeneralAppFileSearchAsync(req);
+        }
+        public async Task<BGeneralAppFileToEdit> GetGeneralAppFileForEditAsync(int appFileId)
+        {
+            var resp = await _dataService.GeneralAppFileGetForEditAsync(new GeneralAppFileGetForEditRequest() { AppFileId = appFileId });
+            return _mapper.Map<BGeneralAppFileToEdit>(resp?.ItemToEdit);
+        }
+        public async Task<GeneralAppFileSaveResponse> SaveGeneralAppFileAsync(BGeneralAppFileToEdit itemToEdit)
+        {
+            var itemToSave = _mapper.Map<Vellevex.ERP.Model.DTO.GeneralAppFileToEdit>(itemToEdit);
+            return await _dataService.GeneralAppFileSaveAsync(new GeneralAppFileSaveRequest() { ItemToSave = itemToSave });
+        }
+        public async Task<GeneralAppFileDeleteResponse> DeleteGeneralAppFileAsync(int appFileId)
+        {
+            return await _dataService.GeneralAppFileDeleteAsync(new GeneralAppFileDeleteRequest() { AppFileId = appFileId });
+        }
+        #endregion
+
         #region Documents
 
-        public async Task<Vellevex.ERP.Model.Service.Document.BarCodePrintResponse> BarCodePrintAsync(int[] articleIds, int[] kitIds)
+        public async Task<Vellevex.ERP.Model.Service.Document.BarCodePrintResponse> BarCodePrintAsync(int[] articleIds, int[] kitIds = null)
         {
             return await _dataService.BarCodePrintAsync(new Vellevex.ERP.Model.Service.Document.BarCodePrintRequest() { ArticleIds = articleIds, KitIds = kitIds });
         }
@@ -368,14 +487,14 @@ namespace Vellevex.ERP.UI.Shared.Managers
         #region Customers
 
 
-        public async Task<CustomersSearchResponse> CustomerSearchAsync(string? textFilter, bool? isActive, int[]? customersIds, int[]? categoriesIds, PaginationRequest? pagination)
+        public async Task<CustomersSearchResponse> CustomerSearchAsync(string? textFilter = null, bool? isActive = null, int[]? customerIds = null, int[]? categoriesIds = null, PaginationRequest? pagination = null)
         {
             var req = new CustomersSearchRequest()
             {
                 TextFilter = textFilter,
                 IsActive = isActive,
 
-                CustomersIds = customersIds,
+                CustomersIds = customerIds,
                 CategoriesIds = categoriesIds,
 
 

@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Vellevex.ERP.Model;
 using Vellevex.ERP.Model.DTO;
-using Vellevex.ERP.Model.DTO.Common;
 
 namespace Vellevex.ERP.UI.Shared.Model
 {

@@ -956,8 +956,8 @@ namespace Vellevex.ERP.UI.Shared.Model
                 {
                     OtherCosts.Add(new BOtherCostToSimulate
                     {
-                        Id = otherCost.Id,
-                        NomenclatureSimulationOtherCostId = src.Id,
+                        Id = otherCost.OtherCostId,
+                        NomenclatureSimulationOtherCostId = otherCost.Id,
                         NomenclatureId = src.NomenclatureId,
                         IsActiveForSimulation = otherCost.IsActiveForSimulation,
                         Designation = otherCost.Designation,

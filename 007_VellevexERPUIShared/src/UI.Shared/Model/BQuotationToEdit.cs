@@ -5,9 +5,7 @@ using System.Linq;
 using Vellevex.ERP.Model;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Enum;
-using Vellevex.ERP.Model.DTO.Exceptions;
 using Newtonsoft.Json;
-using Vellevex.ERP.Model.Interface;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Vellevex.ERP.Model.Tools;
 using System.Collections.ObjectModel;
@@ -431,17 +429,17 @@ namespace Vellevex.ERP.UI.Shared.Model
 
         #region Méthode privées
 
-        public void SetCustomerInfos(bool forceContractor = false, bool forceBilling = false, bool forceDelivery = false)
+        public void SetCustomerInfos(bool forContractor = false, bool forBilling = false, bool forDelivery = false)
         {
-            if (forceContractor)
+            if (forContractor)
             {
                 Entete_Contractor = GetEntete(Customer_Contractor?.DisplayedName, Customer_Contractor?.ContactForQuotation, Address_Contractor?.DisplayedAddress);
             }
-            if (forceBilling)
+            if (forBilling)
             {
                 Entete_Billing = GetEntete(Customer_Billing?.DisplayedName, Customer_Billing?.ContactForBilling, Address_Billing?.DisplayedAddress);
             }
-            if (forceDelivery)
+            if (forDelivery)
             {
                 Entete_Delivery = GetEntete(Customer_Delivery?.DisplayedName, Customer_Delivery?.ContactForDelivery, Address_Delivery?.DisplayedAddress);
             }

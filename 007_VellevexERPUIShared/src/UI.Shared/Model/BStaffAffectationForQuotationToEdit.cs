@@ -8,7 +8,7 @@ namespace Vellevex.ERP.UI.Shared.Model
 {
     public partial class BStaffAffectationForQuotationToEdit : SelectableModel<StaffToList>
     {
-        public BStaffAffectationForQuotationToEdit(StaffToList item, bool isSelectedprimary, bool isSelectedSecondary, int? additionalCount) : base(item, isSelectedprimary, isSelectedSecondary)
+        public BStaffAffectationForQuotationToEdit(StaffToList item, bool isSelected, bool isManager, int? additionalCount) : base(item, isSelected, isManager)
         {
             AdditionalCount = additionalCount;
         }

@@ -8,7 +8,6 @@ using Vellevex.ERP.Model.Service;
 using Vellevex.ERP.Model.Service.Article;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.Model.Service.Document;
-using Vellevex.ERP.Model.Service.System;
 using Vellevex.ERP.UI.Shared.Extensions;
 using Vellevex.ERP.UI.Shared.Model;
 using Vellevex.ERP.UI.Shared.Services;
@@ -326,7 +325,7 @@ namespace Vellevex.ERP.UI.Shared.Managers
         /// <summary>
         /// Search manifestation types
         /// </summary>
-        public async Task<ManifestationTypesSearchResponse> ManifestationTypesSearchAsync(string textFilter, bool? isActive, PaginationRequest pagination)
+        public async Task<ManifestationTypesSearchResponse> ManifestationTypesSearchAsync(string textFilter = null, bool? isActive = null, PaginationRequest pagination = null)
         {
             var req = new ManifestationTypesSearchRequest()
             {
@@ -444,17 +443,17 @@ namespace Vellevex.ERP.UI.Shared.Managers
         /// Search regulations with server
         /// </summary>
         public async Task<RegulationsSearchResponse> RegulationsSearchAsync(
-            string textFilter,
-            int? regulationId,
-            DateTime? dateRefBegin,
-            DateTime? dateRefEnd,
-            int? invoiceId,
-            int? quotationId,
-            bool showAutomatic,
-            bool showManual,
-            DateTime? Filter_ManifDateStart,
-            DateTime? Filter_ManifDateEnd,
-            PaginationRequest pagination)
+            string textFilter = null,
+            int? regulationId = null,
+            DateTime? dateRefBegin = null,
+            DateTime? dateRefEnd = null,
+            int? invoiceId = null,
+            int? quotationId = null,
+            bool showAutomatic = true,
+            bool showManual = true,
+            DateTime? Filter_ManifDateStart = null,
+            DateTime? Filter_ManifDateEnd = null,
+            PaginationRequest pagination = null)
         {
 
             var req = new RegulationsSearchRequest()

@@ -251,11 +251,11 @@ public partial class ServiceManager
 		return await _dataService.CheckForUpdateAsync(appName, AssemblyHelper.CurrentVersion);
 	}
 
-	public async Task<UsersSearchResponse> UserSearchAsync(string textFilter, int[] usersIds, bool onlyForQuotations = false, PaginationRequest? pagination = null)
+	public async Task<UsersSearchResponse> UserSearchAsync(string filter = null, int[] usersIds = null, bool onlyForQuotations = false, PaginationRequest? pagination = null)
 	{
 		var request = new UsersSearchRequest
 		{
-			TextFilter = textFilter,
+			TextFilter = filter,
 			UsersIds = usersIds,
 			OnlyForQuotations = onlyForQuotations,
 			PageNumber = pagination?.PageNumber,
@@ -314,7 +314,7 @@ public partial class ServiceManager
 		return await _dataService.UserGroupSaveAsync(new UserGroupSaveRequest { ItemToSave = itemToSave });
 	}
 
-	public async Task<PaymentModesSearchResponse> PaymentModesSearchAsync(string textFilter, bool? isActive, int[] paymentModesIds, PaginationRequest pagination)
+	public async Task<PaymentModesSearchResponse> PaymentModesSearchAsync(string textFilter = null, bool? isActive = null, int[] paymentModesIds = null, PaginationRequest pagination = null)
 	{
 		var request = new PaymentModesSearchRequest
 		{
@@ -350,7 +350,10 @@ public partial class ServiceManager
 		return await _dataService.PaymentModeDeleteAsync(new PaymentModeDeleteRequest { ItemIdToDelete = idToDelete });
 	}
 
-	public async Task<VATRateSearchResponse> VATRatesSearchAsync(string textFilter, bool? isActive, int[] vatRatesIds, PaginationRequest pagination)
+	public Task<VATRateSearchResponse> VATRatesSearchAsync(string filter, bool? filterIsActive, PaginationRequest pagination)
+		=> VATRatesSearchAsync(filter, filterIsActive, null, pagination);
+
+	public async Task<VATRateSearchResponse> VATRatesSearchAsync(string textFilter = null, bool? isActive = null, int[] vatRatesIds = null, PaginationRequest pagination = null)
 	{
 		var request = new VATRateSearchRequest
 		{

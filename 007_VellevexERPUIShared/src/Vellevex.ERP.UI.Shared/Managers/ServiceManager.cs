@@ -43,11 +43,11 @@ namespace Vellevex.ERP.UI.Shared.Managers
         #region Addresses
 
         public async Task<AddressesSearchResponse> AddressesSearchAsync(
-            string textFilter,
-            int? customerId,
-            bool? isActive,
-            int[] adressesIds,
-            PaginationRequest pagination)
+            string textFilter = null,
+            int? customerId = null,
+            bool? isActive = null,
+            int[] adressesIds = null,
+            PaginationRequest pagination = null)
         {
             var request = new AddressesSearchRequest
             {
@@ -103,8 +103,8 @@ namespace Vellevex.ERP.UI.Shared.Managers
             string textFilter,
             int? customerId,
             bool? isActive,
-            int[] contactsIds,
-            PaginationRequest pagination)
+            int[] contactsIds = null,
+            PaginationRequest pagination = null)
         {
             var request = new ContactsSearchRequest
             {
@@ -197,7 +197,7 @@ namespace Vellevex.ERP.UI.Shared.Managers
         public async Task<CustomerCategoriesSearchResponse> CustomerCategoriesSearchAsync(
               string textFilter,
               bool? isActive,
-              PaginationRequest pagination)
+              PaginationRequest pagination = null)
         {
             var request = new CustomerCategoriesSearchRequest
             {
@@ -238,23 +238,24 @@ namespace Vellevex.ERP.UI.Shared.Managers
         #region Quotations
 
         public async Task<QuotationSearchResponse> QuotationSearchAsync(
-              string textFilter,
-              List<QuotationState> States,
-              DateTime? sendingDate_FilterStart,
-              DateTime? sendingDate_FilterEnd,
-              DateTime? validDate_FilterStart,
-              DateTime? validDate_FilterEnd,
-              DateTime? manifestationDate_FilterStart,
-              DateTime? manifestationDate_FilterEnd,
-              DateTime? manifestationDate_FilterEndedBefore,
-              int[] creatorUserIds,
-              int[] sellerUserIds,
-              PaginationRequest pagination)
+              string textFilter = null,
+              List<QuotationState> States = null,
+              DateTime? sendingDate_FilterStart = null,
+              DateTime? sendingDate_FilterEnd = null,
+              DateTime? validDate_FilterStart = null,
+              DateTime? validDate_FilterEnd = null,
+              DateTime? manifestationDate_FilterStart = null,
+              DateTime? manifestationDate_FilterEnd = null,
+              DateTime? manifestationDate_FilterEndedBefore = null,
+              int[] creatorUserIds = null,
+              int[] sellerUserIds = null,
+              PaginationRequest pagination = null,
+              bool onlyDone = false)
         {
             var request = new QuotationSearchRequest
             {
                 TextFilter = textFilter,
-                States = States,
+                States = onlyDone ? new() { QuotationState.ACHIEVED } : States,
                 SendingDate_FilterStart = sendingDate_FilterStart,
                 SendingDate_FilterEnd = sendingDate_FilterEnd,
                 ValidDate_FilterStart = validDate_FilterStart,

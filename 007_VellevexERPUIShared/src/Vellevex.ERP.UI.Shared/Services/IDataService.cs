@@ -89,7 +89,7 @@ public interface IDataService
     Task<CustomerAppFileGetForEditResponse> CustomerAppFileGetForEditAsync(CustomerAppFileGetForEditRequest req);
     Task<CustomerAppFileSaveResponse>     CustomerAppFileSaveAsync(CustomerAppFileSaveRequest req);
     Task<CustomerAppFileDeleteResponse>   CustomerAppFileDeleteAsync(CustomerAppFileDeleteRequest req);
-    Task<Model.Service.Article.CustomerCategoriesSearchResponse>    CustomerCategoriesSearchAsync(Model.Service.Article.CustomerCategoriesSearchRequest req);
+    Task<Vellevex.ERP.Model.Service.Article.CustomerCategoriesSearchResponse>    CustomerCategoriesSearchAsync(Vellevex.ERP.Model.Service.Article.CustomerCategoriesSearchRequest req);
     Task<CustomerCategoryGetForEditResponse>   CustomerCategoryGetForEditAsync(CustomerCategoryGetForEditRequest req);
     Task<CustomerCategorySaveResponse>         CustomerCategorySaveAsync(CustomerCategorySaveRequest req);
     Task<CustomerCategoryDeleteResponse>       CustomerCategoryDeleteAsync(CustomerCategoryDeleteRequest req);

@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Vellevex.ERP.Model.DTO;
-using Vellevex.ERP.Model.DTO.Common;
 
 namespace Vellevex.ERP.UI.Shared.Model
 {

@@ -14,7 +14,10 @@ namespace Vellevex.ERP.UI.Shared.Managers
     public partial class ServiceManager
     {
         #region RIB
-        public async Task<RIBsSearchResponse> RIBsSearchAsync(string? textFilter, bool? isActive, int[]? ribsIds, PaginationRequest? pagination)
+        public Task<RIBsSearchResponse> RIBsSearchAsync(string? textFilter, bool? displayActive, PaginationRequest? pagination)
+            => RIBsSearchAsync(textFilter, displayActive, null, pagination);
+
+        public async Task<RIBsSearchResponse> RIBsSearchAsync(string? textFilter = null, bool? isActive = null, int[]? ribsIds = null, PaginationRequest? pagination = null)
         {
             var request = new RIBsSearchRequest();
             {
@@ -171,13 +174,13 @@ namespace Vellevex.ERP.UI.Shared.Managers
             return await _dataService.StaffSearchAsync(request);
         }
 
-        public async Task<StaffSearchResponse> StaffSearchAsync(DateTime availabilityDateBegin, DateTime availabilityDateEnd, int[]? staffProfileIds = null, PaginationRequest? pagination = null)
+        public async Task<StaffSearchResponse> StaffSearchAsync(DateTime dateFrom, DateTime dateTo, int[]? staffTypeIds = null, PaginationRequest? pagination = null)
         {
             var request = new StaffSearchRequest();
             {
-                request.StaffProfileIds = staffProfileIds;
-                request.AvailabilityStartDate = availabilityDateBegin;
-                request.AvailabilityEndDate = availabilityDateEnd;
+                request.StaffProfileIds = staffTypeIds;
+                request.AvailabilityStartDate = dateFrom;
+                request.AvailabilityEndDate = dateTo;
                 request.PageNumber = pagination?.PageNumber;
                 request.PageSize = pagination?.PageSize;
                 request.SortColumn = pagination?.SortColumn;
@@ -211,7 +214,7 @@ namespace Vellevex.ERP.UI.Shared.Managers
         #endregion
 
         #region StaffProfile
-        public async Task<StaffProfileSearchResponse> StaffProfileSearchAsync(string? textFilter, bool? isActive, int[]? staffProfilesIds, PaginationRequest? pagination)
+        public async Task<StaffProfileSearchResponse> StaffProfileSearchAsync(string? textFilter, bool? isActive = null, int[]? staffProfilesIds = null, PaginationRequest? pagination = null)
         {
             var request = new StaffProfileSearchRequest();
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Vellevex.ERP.Model.Dto;
 using Vellevex.ERP.Model.Service;
 using Vellevex.ERP.Model.Constants;
 using System.Net.Http;
@@ -15,8 +14,6 @@ using Vellevex.ERP.Model.Service.Settings;
 using Vellevex.ERP.Model.Service.PrintSetting;
 using Vellevex.ERP.Model.Service.Staff;
 using Vellevex.ERP.Model.Service.Vehicle;
-using Vellevex.ERP.Model.Dto.HtmlModel;
-using Vellevex.ERP.Model.Serialization;
 
 namespace Vellevex.ERP.UI.Shared.Services
 {

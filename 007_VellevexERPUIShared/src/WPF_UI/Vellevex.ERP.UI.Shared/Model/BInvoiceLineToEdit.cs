@@ -228,14 +228,8 @@ public class BInvoiceLineToEdit : BObjectWithId
                                     decimal? calculatedCost = default)
     {
         var line = new DocumentLineItemToList(articleId,
-                                              documentTypeId: default,
-                                              familyArticleId: default,
-                                              timeTrackingCodeId: default,
                                               lineCode: lineCode,
-                                              name: name,
-                                              userName: default,
-                                              familyArticleName: default,
-                                              unitPrice: default);
+                                              name: name);
         SetDocumentLineItem(line);
 
         if (calculatedCost.HasValue)

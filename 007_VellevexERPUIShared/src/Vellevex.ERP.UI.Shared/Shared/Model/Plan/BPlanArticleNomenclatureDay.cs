@@ -1,6 +1,5 @@
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Enum;
-using Vellevex.ERP.Model.Models;
 
 namespace Vellevex.ERP.UI.Shared.Model
 {

@@ -57,7 +57,7 @@ namespace Vellevex.ERP.UI.Shared.Model
                 if (i % 7 == 0)
                 {
                     weeksCount++;
-                    weekNumber = firstDayOfWeek.GetAbsoluteIso8601WeekOfYear();
+                    weekNumber = firstDayOfWeek.AddDays(i).GetAbsoluteIso8601WeekOfYear();
                 }
                 DateTime newDate = firstDayOfWeek.AddDays(i);
 

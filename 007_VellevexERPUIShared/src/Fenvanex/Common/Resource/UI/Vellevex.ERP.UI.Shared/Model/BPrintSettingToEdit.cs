@@ -1,4 +1,3 @@
-using Fenvanex.Framework.Net.MVVM_MV__.Implementation;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Vellevex.ERP.Model.Enum;
 
