@@ -116,7 +116,7 @@ public static class StandInServer
                         return new JsonObject { ["SavedItemId"] = savedId, ["ReportData"] = Pdf($"{entity} {savedId}"), ["OriginalReportData"] = Pdf($"{entity} {savedId}") };
                     case "getforedit":
                     case "getforduplicate":
-                        var item = items.GetValueOrDefault(IdOf(request) ?? 0)?.DeepClone().AsObject();
+                        var item = Find(entity, items, request)?.DeepClone().AsObject();
                         if (item != null && action == "getforduplicate")
                             item["Id"] = null;
                         return new JsonObject { ["ItemToEdit"] = item };
@@ -124,17 +124,17 @@ public static class StandInServer
                     case "searchtoexport":
                         return Search(items.Values, request);
                     case "delete":
-                        return new JsonObject { ["IsDeleted"] = items.Remove(IdOf(request) ?? 0) };
+                        return new JsonObject { ["IsDeleted"] = Find(entity, items, request) is { } deleted && items.Remove((int)deleted["Id"]) };
                     case "setstate":
-                        if (items.TryGetValue(IdOf(request) ?? 0, out var stateItem))
+                        if (Find(entity, items, request) is { } stateItem)
                             stateItem["State"] = request["NewState"]?.DeepClone();
                         return new JsonObject();
                     case "getstate":
-                        return new JsonObject { ["State"] = items.GetValueOrDefault(IdOf(request) ?? 0)?["State"]?.DeepClone() };
+                        return new JsonObject { ["State"] = Find(entity, items, request)?["State"]?.DeepClone() };
                     case "print":
                     case "printpreview":
                     case "preview":
-                        return new JsonObject { ["ReportData"] = Pdf($"{entity} {IdOf(request)}") };
+                        return new JsonObject { ["ReportData"] = Pdf($"{entity} {KeyOf(request, "Id")}") };
                     case "createblobfile":
                         var blobId = Guid.NewGuid().ToString();
                         _blobs[blobId] = Array.Empty<byte>();
@@ -157,7 +157,7 @@ public static class StandInServer
                         return new JsonObject { ["AppFileId"] = appFileId };
                     case "download":
                         var downloadId = Guid.NewGuid().ToString();
-                        _blobs[downloadId] = Files[IdOf(request) ?? 0];
+                        _blobs[downloadId] = Files[(int)request["Id"]];
                         return new JsonObject { ["BlobToDownload"] = Download(downloadId) };
                     case "getfiletodownloadstate":
                         return new JsonObject { ["BlobFileDownload"] = Download((string)request["TempFileDownloadId"]) };
@@ -177,7 +177,7 @@ public static class StandInServer
         private int Save(SortedDictionary<int, JsonObject> items, JsonObject itemToSave)
         {
             var item = itemToSave?.DeepClone().AsObject() ?? new JsonObject();
-            var id = IdOf(item);
+            var id = KeyOf(item, "Id");
             if (id is null or <= 0)
                 id = _nextId++;
             _nextId = Math.Max(_nextId, id.Value + 1);
@@ -199,12 +199,18 @@ public static class StandInServer
             return new JsonObject { ["Items"] = new JsonArray(pageItems.Select(i => (JsonNode)i.DeepClone()).ToArray()), ["TotalItemsCount"] = found.Count };
         }
 
-        private static int? IdOf(JsonObject request)
+        private static int? KeyOf(JsonObject request, string name) => request[name] is JsonValue value && value.TryGetValue<int>(out var id) ? id : null;
+
+        // L'élément désigné par Id (ou ItemIdToDelete), sinon par toutes les clés XxxId de la demande :
+        // celle qui nomme l'entité elle-même (AppFileId pour customerappfile) est son Id, les autres ses propres champs
+        private static JsonObject Find(string entity, SortedDictionary<int, JsonObject> items, JsonObject request)
         {
-            foreach (var name in new[] { "Id", "ItemIdToDelete" })
-                if (request[name] is JsonValue value && value.TryGetValue<int>(out var id))
-                    return id;
-            return request.Where(p => p.Key.EndsWith("Id") && p.Value is JsonValue).Select(p => (int?)p.Value).FirstOrDefault(id => id != null);
+            var id = KeyOf(request, "Id") ?? KeyOf(request, "ItemIdToDelete");
+            if (id != null)
+                return items.GetValueOrDefault(id.Value);
+            var keys = request.Where(p => p.Key.EndsWith("Id") && p.Value is JsonValue).ToList();
+            return keys.Count == 0 ? null : items.Values.FirstOrDefault(i => keys.All(k =>
+                JsonNode.DeepEquals(i[entity.EndsWith(k.Key[..^2], StringComparison.OrdinalIgnoreCase) ? "Id" : k.Key], k.Value)));
         }
 
         private JsonObject Download(string downloadId) => new()

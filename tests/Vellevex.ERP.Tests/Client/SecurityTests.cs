@@ -1,0 +1,42 @@
+using Vellevex.ERP.UI.Shared;
+using Xunit;
+
+namespace Vellevex.ERP.Tests.Client;
+
+[Collection("Client")]
+public class SecurityTests(StandInClient client)
+{
+    [Fact]
+    public async Task A_wrong_password_is_refused_and_leaves_the_account_logged_out_then_login_and_logout_work()
+    {
+        await client.ServiceManager.LogoutAsync();
+        Assert.False(client.AccountStore.IsAuthenticated);
+
+        await Assert.ThrowsAsync<SimpleHttpResponseException>(() => client.ServiceManager.AuthenticateAsync(null, "admin", "faux"));
+        Assert.False(client.AccountStore.IsAuthenticated);
+        await Assert.ThrowsAsync<SimpleHttpResponseException>(() => client.ServiceManager.CustomerSearchAsync());
+
+        await client.SignInAsync();
+        Assert.Equal("A.Vellevex", client.AccountStore.UserDisplay);
+        Assert.NotNull(await client.ServiceManager.CustomerSearchAsync());
+    }
+
+    [Fact]
+    public async Task An_expired_token_is_renewed_once_and_the_call_retried()
+    {
+        var refreshToken = client.AccountStore.RefreshToken;
+        client.AccountStore.TokenRenewed("jeton-perime", refreshToken);
+
+        Assert.NotNull(await client.ServiceManager.CustomerSearchAsync());
+        Assert.NotEqual("jeton-perime", client.AccountStore.Token);
+        Assert.NotEqual(refreshToken, client.AccountStore.RefreshToken);
+    }
+
+    [Fact]
+    public async Task The_update_check_says_there_is_none()
+    {
+        var response = await client.ServiceManager.CheckForUpdateAsync("Vellevex.ERP");
+        Assert.True(response.IsUpToDate);
+        Assert.False(response.HasErrors);
+    }
+}
