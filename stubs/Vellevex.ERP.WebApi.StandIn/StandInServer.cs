@@ -110,7 +110,11 @@ public static class StandInServer
                 switch (action)
                 {
                     case "save":
+                        if (request["ItemsToSave"] is JsonArray itemsToSave)
+                            return new JsonObject { ["SavedItemId"] = itemsToSave.Select(i => Save(items, i as JsonObject)).LastOrDefault() };
                         return new JsonObject { ["SavedItemId"] = Save(items, request["ItemToSave"] as JsonObject) };
+                    case "create":
+                        return new JsonObject { ["SavedItemId"] = Save(items, request) };
                     case "generate":
                         var savedId = Save(items, request["ItemToSave"] as JsonObject);
                         return new JsonObject { ["SavedItemId"] = savedId, ["ReportData"] = Pdf($"{entity} {savedId}"), ["OriginalReportData"] = Pdf($"{entity} {savedId}") };
