@@ -49,7 +49,8 @@ public static class StandInServer
             var request = await ReadAsync(context);
             if (segments[^1] == "downloadstream")
                 return Results.Bytes(store.Files[(int)request["Id"]]);
-            return Results.Json(store.Answer(segments[^2], segments[^1], request), (System.Text.Json.JsonSerializerOptions)null);
+            // printsettings/save et printsetting/getforedit désignent la même entité
+            return Results.Json(store.Answer(segments[^2].TrimEnd('s'), segments[^1], request), (System.Text.Json.JsonSerializerOptions)null);
         });
         return app;
     }
@@ -112,7 +113,9 @@ public static class StandInServer
                     case "save":
                         if (request["ItemsToSave"] is JsonArray itemsToSave)
                             return new JsonObject { ["SavedItemId"] = itemsToSave.Select(i => Save(items, i as JsonObject)).LastOrDefault() };
-                        return new JsonObject { ["SavedItemId"] = Save(items, request["ItemToSave"] as JsonObject) };
+                        if (request["ItemToSave"] is not JsonObject itemToSave)
+                            return new JsonObject { ["Errors"] = new JsonArray(new JsonObject { ["Message"] = "Rien à enregistrer" }) };
+                        return new JsonObject { ["SavedItemId"] = Save(items, itemToSave) };
                     case "create":
                         return new JsonObject { ["SavedItemId"] = Save(items, request) };
                     case "generate":
@@ -205,16 +208,19 @@ public static class StandInServer
 
         private static int? KeyOf(JsonObject request, string name) => request[name] is JsonValue value && value.TryGetValue<int>(out var id) ? id : null;
 
-        // L'élément désigné par Id (ou ItemIdToDelete), sinon par toutes les clés XxxId de la demande :
-        // celle qui nomme l'entité elle-même (AppFileId pour customerappfile) est son Id, les autres ses propres champs
+        // L'élément désigné par Id (ou ItemIdToDelete), sinon par toutes les valeurs de la demande (XxxId, DocumentType…) :
+        // la clé qui nomme l'entité elle-même (AppFileId pour customerappfile) est son Id, les autres ses propres champs.
+        // Une demande sans rien (réglages uniques) désigne le dernier enregistré, une demande d'Id vide aucun.
         private static JsonObject Find(string entity, SortedDictionary<int, JsonObject> items, JsonObject request)
         {
             var id = KeyOf(request, "Id") ?? KeyOf(request, "ItemIdToDelete");
             if (id != null)
                 return items.GetValueOrDefault(id.Value);
-            var keys = request.Where(p => p.Key.EndsWith("Id") && p.Value is JsonValue).ToList();
-            return keys.Count == 0 ? null : items.Values.FirstOrDefault(i => keys.All(k =>
-                JsonNode.DeepEquals(i[entity.EndsWith(k.Key[..^2], StringComparison.OrdinalIgnoreCase) ? "Id" : k.Key], k.Value)));
+            var keys = request.Where(p => p.Key != "Id" && p.Value is JsonValue).ToList();
+            if (keys.Count == 0)
+                return request.ContainsKey("Id") ? null : items.Values.LastOrDefault();
+            return items.Values.LastOrDefault(i => keys.All(k => JsonNode.DeepEquals(
+                i[k.Key.EndsWith("Id") && entity.EndsWith(k.Key[..^2], StringComparison.OrdinalIgnoreCase) ? "Id" : k.Key], k.Value)));
         }
 
         private JsonObject Download(string downloadId) => new()
