@@ -16,7 +16,6 @@ using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using NLog;
 using Vellevex.ERP.UI.Desktop.Shared.Configuration;
-using Vellevex.ERP.UI.Desktop.Shared.Model;
 using Vellevex.ERP.UI.Shared.Managers;
 using System.Windows.Controls;
 using CommunityToolkit.Mvvm.ComponentModel;
@@ -25,7 +24,6 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Xaml.Behaviors;
 using Nito.AsyncEx;
-using SkiaSharp;
 using Vellevex.ERP.UI.Shared;
 using Vellevex.ERP.UI.Shared.Model;
 using Vellevex.ERP.Model.Service.Customer;
@@ -612,6 +610,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
 
         #region Customer
 
+#if CUSTOMER_SCREENS // PENDING: comes into the build with the customer screens (CustomerEditViewModel, CustomerEditView)
         [RelayCommand]
         private async Task OpenCustomerAsync(int customerId)
         {
@@ -619,6 +618,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
 
             await ShowAsWindowAsync<CustomerEditView>(viewModel);
         }
+#endif
         public Func<int?, Task<object?>> GetCustomerInfoFunc
         {
             get
@@ -638,6 +638,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
 
             return await Task.FromResult((BCustomerToEdit?)null);
         }
+#if CUSTOMER_SCREENS // PENDING: comes into the build with the e-mail picker (EmailSelectViewModel, EmailSelectView)
         public async Task<List<EmailInfo>> SelectEmailAddressesAsync(int[] customerIds)
         {
             var customers = new List<CustomerToList>();
@@ -696,6 +697,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
 
             return emails;
         }
+#endif
         #endregion Customer
 
         #region Message

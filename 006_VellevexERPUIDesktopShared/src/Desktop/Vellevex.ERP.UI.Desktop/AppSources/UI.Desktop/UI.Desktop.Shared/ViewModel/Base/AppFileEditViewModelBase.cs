@@ -1,3 +1,12 @@
+using System.IO;
+using System.Windows;
+using System.Windows.Media;
+using CommunityToolkit.Mvvm.ComponentModel;
+using Vellevex.ERP.Model.File;
+using Vellevex.ERP.Model.Service.Base;
+using Vellevex.ERP.UI.Desktop.Shared.Configuration;
+using Vellevex.ERP.UI.Shared.Model;
+
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 
 /// <summary>

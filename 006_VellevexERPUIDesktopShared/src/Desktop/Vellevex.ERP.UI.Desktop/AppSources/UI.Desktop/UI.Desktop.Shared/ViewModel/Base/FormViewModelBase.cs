@@ -1,3 +1,10 @@
+using System.ComponentModel;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using HandyControl.Tools.Extension;
+using Nito.AsyncEx;
+using Vellevex.ERP.Model.Service.Base;
+
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 
 /// <summary>
@@ -31,7 +38,7 @@ public abstract partial class FormViewModelBase : ViewModelBase, IDialogResultab
     /// <summary>
     /// Echangée avec <see cref="SaveCommand"/>
     /// </summary>
-    protected abstract Task SaveAsync();
+    protected abstract Task<int?> SaveAsync();
 
     /// <summary>
     /// Echangée avec <see cref="SaveCoreAsync"/>
