@@ -48,9 +48,13 @@ public class ArticleTests(StandInClient client)
         Assert.Contains((await sm.NomenclatureSearchAsync("stand", null, null, false, null, null, null)).Items, n => n.Id == id);
         var nomenclature = await sm.NomenclatureReadAsync(id);
         Assert.Equal(600, nomenclature.BasePrice);
+        var opened = new BNomenclatureToEdit { Id = id };  // the editor opens an existing nomenclature so
+        opened.Map(nomenclature);
+        Assert.Equal(("Stand 3x3", 600m), (opened.Name, opened.BasePrice!.Value));
 
         var simulation = new BNomenclatureToSimulate(nomenclature, new List<StaffProfileToList> { new() { Id = 1 } }, new List<VehicleToList>()) { SimulationDistance = 40 };
         await sm.NomenclatureSimulationSaveAsync(simulation);
+        Assert.Equal(simulation.NomenclatureSimulationId, simulation.Id);
         var loaded = await sm.NomenclatureSimulationGetForEditAsync(simulation.NomenclatureSimulationId);
         Assert.Equal(id, loaded.NomenclatureId);
         Assert.Equal(40, loaded.SimulationDistance);

@@ -8,9 +8,9 @@ using System.Threading.Tasks;
 using System.Windows.Media;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Enum;
+using Vellevex.ERP.Model.Extensions;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.UI.Desktop.Shared.View;
-using Vellevex.ERP.UI.Desktop.Shared.View.Article;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.UI.Shared.Model;
 
@@ -214,7 +214,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         var currentArticleIds = ItemToEdit.ArticlesInKit?.Select(o => o.Article?.Id ?? -1);
         var selectedItems = currentArticleIds?.Where(i => i > 0);
 
-        var result = await ShowAsDialogAsync<ArticleSelectView>(new ArticleSelectViewModel(selectedItems, WarehouseId: null, WarehouseParcelId: null, OnlyUsed: false, WithFilterOnRegexReference: false));
+        var result = await ShowAsDialogAsync<ArticleSelectView>(new ArticleSelectViewModel(selectedItems, selectedKitId: null, forcedSelectedKitId: null, checkAvailableQuantity: false, showSelectedKit: false));
         if (result != null)
         {
           var results = result as List<object>;

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Service.Base;
-using Vellevex.ERP.UI.Desktop.Shared.Model;
+using Vellevex.ERP.UI.Shared.Model;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.UI.Shared.Managers;
 

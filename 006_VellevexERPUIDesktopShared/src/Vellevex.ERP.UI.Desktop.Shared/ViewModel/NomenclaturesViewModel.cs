@@ -1,4 +1,9 @@
 using System.Diagnostics.CodeAnalysis;
+using System.Windows.Media;
+using CommunityToolkit.Mvvm.Input;
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Service.Base;
+using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel;
 
@@ -26,7 +31,7 @@ public partial class NomenclaturesViewModel : ListViewModelBase<NomenclatureToLi
         if (nomenclature is not null)
         {
             await ShowAsWindowAsync<Desktop.Shared.View.NomenclatureSimulationView>(
-                new NomenclatureSimulationViewModel(nomenclature, readOnly: false));
+                new NomenclatureSimulationViewModel(nomenclature, isNotEditable: false));
         }
     }
 
@@ -45,7 +50,7 @@ public partial class NomenclaturesViewModel : ListViewModelBase<NomenclatureToLi
         if (SelectedItem is not null)
         {
             await ShowAsWindowAsync<Desktop.Shared.View.NomenclatureEditView>(
-                new NomenclatureEditViewModel(SelectedItem.Id, duplicate: true));
+                new NomenclatureEditViewModel(SelectedItem.Id, openForDuplicate: true));
         }
     }
     #endregion
@@ -106,7 +111,7 @@ public partial class NomenclaturesViewModel : ListViewModelBase<NomenclatureToLi
     {
         if (obj is not null)
         {
-            var vm = new NomenclatureEditViewModel(objId: obj.Id);
+            var vm = new NomenclatureEditViewModel(nomenclatureId: obj.Id);
             await ShowAsWindowAsync<Desktop.Shared.View.NomenclatureEditView>(vm);
         }
         
@@ -121,9 +126,9 @@ public partial class NomenclaturesViewModel : ListViewModelBase<NomenclatureToLi
     public override async Task<BaseSearchResponse<NomenclatureToList>?> SearchCoreAsync()
     {
         var result = await _serviceManager.NomenclatureSearchAsync(
-            filter: Filter,
-            filterIsActive: FilterIsActive,
-            paginationRequest: GetPaginationRequest());
+            textFilter: Filter,
+            isActive: FilterIsActive,
+            pagination: GetPaginationRequest());
         return result;
     }
 

@@ -6,9 +6,8 @@ using Vellevex.ERP.Model.Enum;
 using Vellevex.ERP.Model.Extensions;
 using Vellevex.ERP.Model.Service.Article;
 using Vellevex.ERP.Model.Service.Base;
-using Vellevex.ERP.UI.Desktop.Shared.View.Article;
+using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.Messages;
-using Vellevex.ERP.UI.Desktop.Shared.Model;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Transactions;
 using Vellevex.ERP.UI.Shared.Model;
@@ -66,7 +65,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         {
             if (recipient != null)
             {
-                InvoicesViewModel invoicesViewModel = recipient as InvoicesViewModel;
+                MovementsViewModel invoicesViewModel = recipient as MovementsViewModel;
                 if (invoicesViewModel != null)
                 {
                     invoicesViewModel.SearchCommand.Execute(null);

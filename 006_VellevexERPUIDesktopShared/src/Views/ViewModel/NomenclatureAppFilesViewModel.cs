@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.Input;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Vellevex.ERP.Model.CommandEnum;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.UI.Desktop.Shared.View;

@@ -59,7 +59,7 @@ namespace Vellevex.ERP.UI.Shared.Managers
 
         #region nomenclatures
 
-        public async Task<NomenclatureSearchResponse> NomenclatureSearchAsync(string? textFilter, bool? isActive, int[]? nomenclaturesIds, bool availability_Check, DateTime? availability_DateBegin, DateTime? availability_DateEnd, PaginationRequest? pagination)
+        public async Task<NomenclatureSearchResponse> NomenclatureSearchAsync(string? textFilter, bool? isActive, int[]? nomenclaturesIds = null, bool availability_Check = false, DateTime? availability_DateBegin = null, DateTime? availability_DateEnd = null, PaginationRequest? pagination = null)
         {
             var req = new NomenclatureSearchRequest()
             {

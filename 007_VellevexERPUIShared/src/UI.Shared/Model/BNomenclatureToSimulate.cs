@@ -16,6 +16,11 @@ namespace Vellevex.ERP.UI.Shared.Model
         private int? _nomenclatureSimulationId;
         public int? NomenclatureSimulationId { get => _nomenclatureSimulationId; set => SetProperty(ref _nomenclatureSimulationId, value); }
 
+        /// <summary>
+        /// L'identifiant d'une simulation est celui de la simulation enregistrée (<see cref="NomenclatureSimulationId"/>)
+        /// </summary>
+        public override int? Id { get => NomenclatureSimulationId; set => NomenclatureSimulationId = value; }
+
         private int? _nomenclatureId;
         public int? NomenclatureId { get => _nomenclatureId; set => SetProperty(ref _nomenclatureId, value); }
 

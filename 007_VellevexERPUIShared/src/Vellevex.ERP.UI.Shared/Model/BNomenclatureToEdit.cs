@@ -121,6 +121,32 @@ namespace Vellevex.ERP.UI.Shared.Model
             set { SetProperty(ref _otherCosts, value); }
         }
 
+        /// <summary>
+        /// Reprend les valeurs de la nomenclature <paramref name="nomenclature"/> (chargée depuis le serveur)
+        /// </summary>
+        public void Map(BNomenclatureToEdit nomenclature)
+        {
+            if (nomenclature == null)
+                return;
+
+            this.Id = nomenclature.Id;
+            this.IsActive = nomenclature.IsActive;
+            this.Name = nomenclature.Name;
+            this.Designation = nomenclature.Designation;
+            this.Color = nomenclature.Color;
+            this.TransportCostKm = nomenclature.TransportCostKm;
+            this.TransportComment = nomenclature.TransportComment;
+            this.BasePrice = nomenclature.BasePrice;
+            this.DepreciationPerSurfacePerDay = nomenclature.DepreciationPerSurfacePerDay;
+            this.MaintenanceCostPerSurface = nomenclature.MaintenanceCostPerSurface;
+            this.Surface = nomenclature.Surface;
+            this.AccountingCode = nomenclature.AccountingCode;
+            this.ArticlesInNomenclature = nomenclature.ArticlesInNomenclature;
+            this.StaffProfilesInNomenclature = nomenclature.StaffProfilesInNomenclature;
+            this.VehiclesInNomenclature = nomenclature.VehiclesInNomenclature;
+            this.OtherCosts = nomenclature.OtherCosts;
+        }
+
         public void Init(List<VehicleToList> vehicles, List<StaffProfileToList> staffProfiles)
         {
             this.InitVehicles(vehicles);

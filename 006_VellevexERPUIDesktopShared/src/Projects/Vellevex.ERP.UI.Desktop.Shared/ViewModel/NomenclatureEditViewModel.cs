@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using GongSolutions.Wpf.DragDrop;
-using GongSolutions.Wpf.DragDrop.Utilities;
 using HandyControl.Tools.Extension;
 using System;
 using System.Collections.Generic;
@@ -19,14 +18,9 @@ using Vellevex.ERP.Model;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Service.Article;
 using Vellevex.ERP.Model.Service.Base;
-using Vellevex.ERP.Model.Service.Nomenclature;
 using Vellevex.ERP.Model.Service.Staff;
-using Vellevex.ERP.Model.Service.Unit;
 using Vellevex.ERP.Model.Service.Vehicle;
 using System.Windows.Controls;
-using Vellevex.ERP.UI.Shared.Model.Report.Nomenclature;
-using Vellevex.ERP.UI.Desktop.Shared.Report;
-using Vellevex.ERP.UI.Shared.Report;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel;
 
@@ -107,12 +101,15 @@ internal partial class NomenclatureEditViewModel : FormViewModelBase<BNomenclatu
             OnPropertyChanged(nameof(Vehicles));
         }
 
-        if (OpenForDuplicate)
+        if (ItemToEdit?.Id != null)
         {
             var nomenclatureToEdit = await _serviceManager.NomenclatureReadAsync(ItemToEdit.Id.Value);
             ItemToEdit.Map(nomenclatureToEdit);
-            ItemToEdit.Id = null;
-            InitFiles();
+            if (OpenForDuplicate)
+            {
+                ItemToEdit.Id = null;
+                InitFiles();
+            }
         }
         return null;
     }
@@ -178,7 +175,7 @@ internal partial class NomenclatureEditViewModel : FormViewModelBase<BNomenclatu
         if (ItemToEdit is not null)
         {
             var vm = new ArticleEditViewModel();
-            await ShowAsWindowAsync<ArticleEditView>(vm, resultCallback: async () =>
+            await ShowAsWindowAsync<ArticleEditView>(vm, actionToPerformIfClosedSuccessfully: async () =>
             {
                 await SelectNewArticleAsync(vm.ItemToEdit?.Id);
             });

@@ -56,7 +56,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 		public ObservableCollection<StaffProfileToList> StaffProfiles { get; set; } = [];
 		public ObservableCollection<VehicleToList> Vehicles { get; set; } = [];
 
-		public NomenclatureSimulationViewModel(BNomenclatureToEdit nomenclatureToEdit, bool isNotEditable, int? kitId, DateTime? startDate, DateTime? endDate)
+		public NomenclatureSimulationViewModel(BNomenclatureToEdit nomenclatureToEdit, bool isNotEditable, int? kitId = null, DateTime? startDate = null, DateTime? endDate = null)
 		{
 			SelectedArticles = [];
 
@@ -68,7 +68,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 			KitId = kitId;
 		}
 
-		public NomenclatureSimulationViewModel(BNomenclatureToSimulate nomenclatureToSimulate, bool isNotEditable, DateTime? startDate, DateTime? endDate)
+		public NomenclatureSimulationViewModel(BNomenclatureToSimulate nomenclatureToSimulate, bool isNotEditable, DateTime? startDate = null, DateTime? endDate = null)
 		{
 			SelectedArticles = [];
 
@@ -258,7 +258,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 				if (startDate != null && ItemToEdit.SimulationDuration != null)
 					endDate = startDate.Value.Date.AddDays((double)(ItemToEdit.SimulationDuration.Value - 1));
 
-				var kit = await ViewModelBase.ShowAsDialogAsync<KitSelectView>(new KitSelectViewModel(null, nomenclatureIds.ToArray(), startDate: startDate, endDate: endDate));
+				var kit = await ViewModelBase.ShowAsDialogAsync<KitSelectView>(new KitSelectViewModel(null, nomenclatureIds.ToArray(), availabilityCheckDateBegin: startDate, availabilityCheckDateEnd: endDate));
 				{
 					if (kit is List<dynamic> list && list != null)
 					{

@@ -5,7 +5,6 @@ using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Service.AppFile;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
-using Vellevex.ERP.UI.Shared.Converters;
 using Vellevex.ERP.UI.Shared.Model;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel

@@ -11,7 +11,6 @@ using Vellevex.ERP.Model.Enum;
 using Vellevex.ERP.Model.Service;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.UI.Desktop.Shared.Messages;
-using Vellevex.ERP.UI.Desktop.Shared.Service.Interface;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.UI.Shared.Model;
@@ -110,7 +109,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         {
             if (ItemToEdit != null)
             {
-                if ((ItemToEdit.MovementType == MovementType.Reintegration || ItemToEdit.MovementType == MovementType.Liquidation) && ItemToEdit.MovementsArticles != null)
+                if ((ItemToEdit.MovementType == MovementType.Reintegration || ItemToEdit.MovementType == MovementType.Liquidation || ItemToEdit.MovementType == MovementType.VSE) && ItemToEdit.MovementsArticles != null)
                 {
                     foreach (var item in ItemToEdit.MovementsArticles)
                         if (item.KitId == null)
@@ -284,6 +283,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                         break;
                     case MovementType.Reintegration:
                     case MovementType.Liquidation:
+                    case MovementType.VSE:
                         IsKitColumnVisible = false;
                         IsGlobalSelectedKitVisible = true;
                         break;

@@ -103,6 +103,30 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
         }
 
         #endregion
+
+        #region Add / Edit / Delete
+
+        // A selection dialog only selects: it neither adds, edits nor deletes items
+
+        /// <inheritdoc/>
+        protected override bool CanAdd() => false;
+
+        /// <inheritdoc/>
+        protected override Task AddAsync() => Task.CompletedTask;
+
+        /// <inheritdoc/>
+        protected override bool CanEdit(T? obj) => false;
+
+        /// <inheritdoc/>
+        protected override Task EditAsync(T? obj) => Task.CompletedTask;
+
+        /// <inheritdoc/>
+        protected override bool CanDelete(T? obj) => false;
+
+        /// <inheritdoc/>
+        protected override Task DeleteAsync(T? obj) => Task.CompletedTask;
+
+        #endregion
     }
 
     /// <summary>

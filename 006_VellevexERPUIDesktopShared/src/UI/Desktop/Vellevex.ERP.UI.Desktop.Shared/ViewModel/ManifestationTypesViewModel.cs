@@ -1,6 +1,6 @@
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Service.Base;
-using Vellevex.ERP.UI.Desktop.Shared.Service;
+using System.Windows.Media;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 
