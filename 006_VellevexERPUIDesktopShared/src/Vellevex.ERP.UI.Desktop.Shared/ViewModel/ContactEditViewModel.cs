@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using HandyControl.Tools.Extension;
-using Vellevex.ERP.Model.Service.Autocomplete;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.Model.Service.Customer;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;

@@ -102,7 +102,7 @@ namespace Vellevex.ERP.UI.Shared.Managers
         public async Task<ContactsSearchResponse> ContactsSearchAsync(
             string textFilter,
             int? customerId,
-            bool? isActive,
+            bool? isActive = null,
             int[] contactsIds = null,
             PaginationRequest pagination = null)
         {

@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Vellevex.ERP.Model.DTO;
 
@@ -28,8 +29,8 @@ public partial class BCustomerToEdit : BObjectWithId
     [ObservableProperty]
     private string email;
 
-    public List<AddressToList> Addresses { get; set; } = new();
-    public List<ContactToList> Contacts { get; set; } = new();
+    public ObservableCollection<AddressToList> Addresses { get; set; } = new();
+    public ObservableCollection<ContactToList> Contacts { get; set; } = new();
 
     public BCustomerToEdit()
     {

@@ -1,25 +1,16 @@
-using Vellevex.ERP.Model.DTO.Options;
 using CommunityToolkit.Mvvm.Input;
 using System.Net.Http.Json;
 using Vellevex.ERP.Model.DTO;
-using Fenvanex.Framework.Net.Wpf.Common.Dialog;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.Model.Service.Base;
-using Vellevex.ERP.Model.DTO.Base;
 using CommunityToolkit.Mvvm.Messaging;
-using Vellevex.ERP.Model.Enums;
-using Vellevex.ERP.UI.Desktop.Shared.Model;
-using Vellevex.ERP.Model.DTO.Options.CustomerFollowups;
-using Vellevex.ERP.Model.Transient;
 using Vellevex.ERP.UI.Shared.Model;
-using static Vellevex.ERP.UI.Desktop.Shared.Converters.AppFileByteArrayToImageConverter;
 using Vellevex.ERP.UI.Desktop.Shared.Extensions;
-using Vellevex.ERP.UI.Shared.TransactionModels;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Customer;
 
-internal class CustomerAppFilesViewModel(int customerId) : ListViewModelBase<CustomerAppFileToList>
+internal partial class CustomerAppFilesViewModel(int customerId) : ListViewModelBase<CustomerAppFileToList>
 {
     private readonly int CustomerId = customerId;
 

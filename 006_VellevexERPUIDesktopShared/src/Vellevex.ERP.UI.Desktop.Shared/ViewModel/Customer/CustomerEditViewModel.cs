@@ -412,7 +412,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         private async Task AddCategoryAsync()
         {
             var vm = new CustomerCategoryEditViewModel(null);
-            await this.ShowAsWindowAsync<CustomerCategoryEditView>(vm, callbackClose: async () =>
+            await this.ShowAsWindowAsync<CustomerCategoryEditView>(vm, actionToPerformIfClosedSuccessfully: async () =>
             {
                 await RefreshCategoriesAsync(vm.ItemToEdit?.Id);
             });

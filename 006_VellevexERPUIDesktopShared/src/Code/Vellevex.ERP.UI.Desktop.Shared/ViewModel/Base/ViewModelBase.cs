@@ -610,7 +610,6 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
 
         #region Customer
 
-#if CUSTOMER_SCREENS // PENDING: comes into the build with the customer screens (CustomerEditViewModel, CustomerEditView)
         [RelayCommand]
         private async Task OpenCustomerAsync(int customerId)
         {
@@ -618,7 +617,6 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
 
             await ShowAsWindowAsync<CustomerEditView>(viewModel);
         }
-#endif
         public Func<int?, Task<object?>> GetCustomerInfoFunc
         {
             get
@@ -638,7 +636,6 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
 
             return await Task.FromResult((BCustomerToEdit?)null);
         }
-#if CUSTOMER_SCREENS // PENDING: comes into the build with the e-mail picker (EmailSelectViewModel, EmailSelectView)
         public async Task<List<EmailInfo>> SelectEmailAddressesAsync(int[] customerIds)
         {
             var customers = new List<CustomerToList>();
@@ -697,7 +694,6 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
 
             return emails;
         }
-#endif
         #endregion Customer
 
         #region Message

@@ -55,6 +55,15 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
             AllowMultiSelect = allowMultiSelect;
         }
 
+        #region Add / Edit / Delete
+        // Select dialog: nothing is added, edited or deleted from it.
+        protected override Task AddAsync() => throw new NotSupportedException();
+
+        protected override Task EditAsync(T? obj) => throw new NotSupportedException();
+
+        protected override Task DeleteAsync(T? obj) => throw new NotSupportedException();
+        #endregion
+
         #region Bottom buttons
 
         /// <summary>

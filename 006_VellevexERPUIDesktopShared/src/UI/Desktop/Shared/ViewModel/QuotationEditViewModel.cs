@@ -14,13 +14,13 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
     {
         private async Task CreateCustomerAsync(SelectCustomersType customerType)
         {
-            var vm = new CustomerEditViewModel(id: null);
+            var vm = new CustomerEditViewModel(customerId: null);
             var result = await ShowAsWindowDialogAsync<CustomerEditView, BCustomerToEdit>(vm);
             if (result != null)
             {
                 if (result is BCustomerToEdit customer && customer.Id.HasValue)
                 {
-                    var response=await _serviceManager.CustomerSearchAsync(ids:new[]{ customer.Id.Value });
+                    var response=await _serviceManager.CustomerSearchAsync(customerIds:new[]{ customer.Id.Value });
                     if (response?.Items != null && response.Items.Count()==1)
                     {
                         CustomerToList customerToList = response.Items.First();

@@ -4,13 +4,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using HandyControl.Tools.Extension;
-using Vellevex.ERP.ProxyClient;
-using Vellevex.ERP.UI.Desktop.Shared.Model;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.Model.Service.Base;
-using Vellevex.ERP.UI.Shared.Extensions.MailHelper;
+using static Vellevex.ERP.UI.Shared.Extensions.MailHelper;
 using Vellevex.ERP.Model.Extensions;
-using Vellevex.ERP.Common.Tools;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 {

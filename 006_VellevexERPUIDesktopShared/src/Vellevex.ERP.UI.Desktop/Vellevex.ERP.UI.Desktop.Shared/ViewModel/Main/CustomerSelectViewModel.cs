@@ -5,15 +5,13 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Vellevex.ERP.Model.DTO;
-using Vellevex.ERP.ProxyClient;
-using Vellevex.ERP.UI.Desktop.Shared.Model;
+using Vellevex.ERP.UI.Shared.Model;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.Model.Extensions;
-using Vellevex.ERP.Common.Tools;
 using Vellevex.ERP.Model.Service.Article;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
@@ -72,7 +70,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             object? result = await ShowAsDialogAsync(this, dialog);
             if (result != null)
             {
-                if (result is CustomerToList customer)
+                if (result is List<object> selection && selection.FirstOrDefault() is CustomerToList customer)
                 {
                     Result = customer;
                 }

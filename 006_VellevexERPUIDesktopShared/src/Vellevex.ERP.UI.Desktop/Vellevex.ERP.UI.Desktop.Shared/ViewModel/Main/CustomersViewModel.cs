@@ -5,16 +5,16 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Vellevex.ERP.Model.DTO;
-using Vellevex.ERP.ProxyClient;
-using Vellevex.ERP.UI.Desktop.Shared.Model;
+using Vellevex.ERP.UI.Shared.Model;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.Windows.Media;
 using Vellevex.ERP.Model.Service.Base;
+using Vellevex.ERP.Model.Service.Article;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.Model.Extensions;
-using Vellevex.ERP.UI.Shared.Extensions.MailHelper;
+using static Vellevex.ERP.UI.Shared.Extensions.MailHelper;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 {
