@@ -108,7 +108,7 @@ public class EventTrigger : Freezable
     }
 }
 
-/// <summary>Executes Command, passing it the event's arguments when PassEventArgsToCommand is set.</summary>
+/// <summary>Executes Command, passing it the event's arguments when PassEventArgsToCommand is set, else CommandParameter.</summary>
 public class InvokeCommandAction : Freezable
 {
     public static readonly DependencyProperty CommandProperty = DependencyProperty.Register(
@@ -120,11 +120,20 @@ public class InvokeCommandAction : Freezable
         set => SetValue(CommandProperty, value);
     }
 
+    public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register(
+        nameof(CommandParameter), typeof(object), typeof(InvokeCommandAction));
+
+    public object? CommandParameter
+    {
+        get => GetValue(CommandParameterProperty);
+        set => SetValue(CommandParameterProperty, value);
+    }
+
     public bool PassEventArgsToCommand { get; set; }
 
     internal void Invoke(EventArgs e)
     {
-        var parameter = PassEventArgsToCommand ? e : null;
+        var parameter = PassEventArgsToCommand ? e : CommandParameter;
         if (Command?.CanExecute(parameter) == true)
         {
             Command.Execute(parameter);

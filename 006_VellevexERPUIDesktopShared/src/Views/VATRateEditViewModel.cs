@@ -1,8 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Media;
-using Vellevex.ERP.Model.Service.ModelView;
-using Vellevex.ERP.Model.Service.Settings.Parameters;
 using Vellevex.ERP.UI.Desktop.Shared.Helper;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.UI.Shared.Managers;

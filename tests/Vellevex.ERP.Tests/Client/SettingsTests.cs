@@ -9,12 +9,13 @@ namespace Vellevex.ERP.Tests.Client;
 public class SettingsTests(StandInClient client)
 {
     [Fact]
-    public async Task A_staff_member_is_saved_found_and_read()
+    public async Task A_staff_member_is_saved_found_read_and_deleted()
     {
         var sm = client.ServiceManager;
         var id = (await sm.StaffSaveAsync(new BStaffToEdit { FirstName = "Paul", LastName = "Girard", AvailableFrom = new DateTime(2026, 1, 1) })).SavedItemId!.Value;
         Assert.Contains((await sm.StaffSearchAsync("girard", null, null, null)).Items, s => s.Id == id);
         Assert.Equal(new DateTime(2026, 1, 1), (await sm.StaffGetForEditAsync(id)).AvailableFrom);
+        Assert.True((await sm.StaffDeleteAsync(id)).IsDeleted);
     }
 
     [Fact]
@@ -47,6 +48,7 @@ public class SettingsTests(StandInClient client)
 
         var fuelId = (await sm.FuelCostSaveAsync(new BFuelCostToEdit { FuelType = FuelType.Gasoil, UnitCost = 1.72m, StartDate = new DateTime(2026, 1, 1) })).SavedItemId!.Value;
         Assert.Equal(FuelType.Diesel, (await sm.FuelCostGetForEditAsync(fuelId)).FuelType);
+        Assert.Contains((await sm.FuelCostSearchAsync(null, null, FuelType.Gasoil)).Items, f => f.Id == fuelId);
         Assert.True((await sm.FuelCostDeleteAsync(fuelId)).IsDeleted);
     }
 

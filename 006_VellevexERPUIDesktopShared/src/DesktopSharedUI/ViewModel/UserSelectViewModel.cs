@@ -6,10 +6,7 @@ using HandyControl.Data;
 using HandyControl.Tools.Extension;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Service.Base;
-using Vellevex.ERP.Model.Service.ModelView;
-using Vellevex.ERP.Model.Service.Settings.Parameters;
 using Vellevex.ERP.UI.Desktop.Shared.Helper;
-using Vellevex.ERP.UI.Desktop.Shared.Model;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.UI.Shared.Managers;
@@ -36,6 +33,21 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         protected override async Task OnLoadedAsync()
         {
             await RefreshCommand.ExecuteAsync(null);
+        }
+
+        protected override Task AddAsync()
+        {
+            throw new NotImplementedException();
+        }
+
+        protected override Task DeleteAsync(UserToList obj)
+        {
+            throw new NotImplementedException();
+        }
+
+        protected override Task EditAsync(UserToList obj)
+        {
+            throw new NotImplementedException();
         }
 
         protected override async Task<object> RefreshCoreAsync()

@@ -60,6 +60,11 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             }
             return null;
         }
+        private async Task RefreshProfilesAsync()
+        {
+            var profiles = await _serviceManager.StaffProfileSearchAsync(textFilter: null, isActive: null);
+            StaffProfiles = new ObservableCollection<StaffProfileToList>(profiles?.Items ?? []);
+        }
         protected override async Task OnLoadedAsync()
         {
             await RefreshCoreAsync();

@@ -48,6 +48,17 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                 await this.ShowAsWindowAsync<StaffEditView>(viewModel);
             }
         }
+        protected override async Task DeleteAsync(StaffToList obj)
+        {
+            var item = obj ?? SelectedItem;
+            if (item is not null && item.Id > 0)
+            {
+                await ConfirmDeletionAndActAsync($"le personnel {item.FullName}", async () =>
+                {
+                    await _serviceManager.StaffDeleteAsync(item.Id);
+                });
+            }
+        }
         protected async override Task<object> RefreshCoreAsync()
         {
             return await Task.FromResult<object>(null);

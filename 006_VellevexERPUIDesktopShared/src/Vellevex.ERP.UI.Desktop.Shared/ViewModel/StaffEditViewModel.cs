@@ -1,4 +1,13 @@
+using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
+using System.Windows.Media;
+using CommunityToolkit.Mvvm.ComponentModel;
+using HandyControl.Tools.Extension;
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Extensions;
+using Vellevex.ERP.Model.Service.Base;
+using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
+using Vellevex.ERP.UI.Shared.Model;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel;
 
@@ -36,7 +45,7 @@ public partial class StaffEditViewModel : FormViewModelBase<BStaffToEdit>, IDial
 
     private async Task RefreshProfilesAsync()
     {
-        var profiles = await _serviceManager.StaffProfileSearchAsync(profilesRequested: null, filterIsActive: null);
+        var profiles = await _serviceManager.StaffProfileSearchAsync(textFilter: null, isActive: null);
         if (profiles is not null && profiles.Items is not null) profiles.Items.ForEach(StaffProfiles.Add);
     }
 

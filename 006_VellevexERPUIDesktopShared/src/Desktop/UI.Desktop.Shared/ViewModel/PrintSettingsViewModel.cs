@@ -13,8 +13,10 @@ public partial class PrintSettingsViewModel : ViewModelBase
 {
     List<Tuple<DocumentType, string>> allDocumentTypes;
 
+#if ARTICLE_SCREENS // PENDING: comes into the build with the general files (GeneralAppFilesViewModel, issue 9)
     [ObservableProperty]
     GeneralAppFilesViewModel? filesVM;
+#endif
 
     [ObservableProperty]
     InvoiceDunningSettingsViewModel? invoiceDunningSettingsVM;
@@ -40,7 +42,9 @@ public partial class PrintSettingsViewModel : ViewModelBase
 
     protected override Task<object?> RefreshCoreAsync()
     {
+#if ARTICLE_SCREENS // PENDING: comes into the build with the general files (GeneralAppFilesViewModel, issue 9)
         InitFiles();
+#endif
         InitInvoiceDunningSettings();
         return Task.FromResult((object?)null);
     }
@@ -92,11 +96,13 @@ public partial class PrintSettingsViewModel : ViewModelBase
         return documentType != null && documentType == DocumentType.Invoice;
     }
 
+#if ARTICLE_SCREENS // PENDING: comes into the build with the general files (GeneralAppFilesViewModel, issue 9)
     void InitFiles()
     {
         FilesVM = new GeneralAppFilesViewModel();
         FilesVM?.RefreshCommand?.Execute(null);
     }
+#endif
     void InitInvoiceDunningSettings()
     {
         InvoiceDunningSettingsVM = new InvoiceDunningSettingsViewModel();
@@ -117,6 +123,7 @@ public partial class PrintSettingsViewModel : ViewModelBase
         }
     }
 
+#if ARTICLE_SCREENS // PENDING: comes into the build with the general files (GeneralAppFilesViewModel, issue 9)
     public void Drop(IDropInfo dropInfo)
     {
         if(dropInfo.Data is System.Windows.DataObject dataObject && dataObject.ContainsFileDropList())
@@ -132,6 +139,7 @@ public partial class PrintSettingsViewModel : ViewModelBase
             }                
         }
     }
+#endif
     #endregion
 
 }

@@ -6,12 +6,9 @@ using System.Threading.Tasks;
 using System.Windows.Media;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Service.Base;
-using Vellevex.ERP.Model.Service.Errors;
-using Vellevex.ERP.Model.Service.ModelView;
 using Vellevex.ERP.UI.Desktop.Shared.Helper;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
-using Vellevex.ERP.UI.Shared.Interfaces;
 using Vellevex.ERP.UI.Shared.Managers;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel

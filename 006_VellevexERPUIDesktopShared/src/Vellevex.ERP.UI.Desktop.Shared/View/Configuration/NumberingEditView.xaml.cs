@@ -1,4 +1,3 @@
-using Vellevex.ERP.Model.Helper;
 using Vellevex.ERP.UI.Desktop.Shared;
 using System.Windows;
 using System.Windows.Controls;

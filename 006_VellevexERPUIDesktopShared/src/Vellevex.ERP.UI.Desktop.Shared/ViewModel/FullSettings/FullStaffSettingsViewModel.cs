@@ -3,10 +3,10 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using HandyControl.Tools.Extension;
 using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Extensions;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.Model.Service.Staff;
 using Vellevex.ERP.UI.Desktop.Shared.View;
-using Vellevex.ERP.UI.Desktop.Shared.View.Base;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.UI.Shared.Managers;
 

@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Vellevex.ERP.Model.Enum;
-using Vellevex.ERP.UI.Desktop.Shared.View.Base;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel;

@@ -12,7 +12,6 @@ using HandyControl.Tools.Extension;
 using Vellevex.ERP.Model.Service.Settings;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
-using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Staff;
 using Vellevex.ERP.UI.Shared.Model;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel

@@ -1,3 +1,4 @@
+using System.Windows.Media;
 using Vellevex.ERP.Model;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 
@@ -12,9 +13,15 @@ public class GeneralSettingsViewModel : ViewModelBase
     private RIBsViewModel? ribsVM;
     private MarginRatesViewModel? marginRatesVM;
     private KilometerRatesViewModel? kilometerRatesVM;
+#if ARTICLE_SCREENS // PENDING: comes into the build with the article screens (issue 9)
     private ArticleCategoriesViewModel? articleCategoriesVM;
+#endif
+#if CUSTOMER_SCREENS // PENDING: comes into the build with the customer screens (issue 8)
     private CustomerCategoriesViewModel? customerCategoriesVM;
+#endif
+#if ARTICLE_SCREENS // PENDING: comes into the build with the article screens (issue 9)
     private ManifestationTypesViewModel? manifestationTypesVM;
+#endif
 
     #endregion member
 
@@ -28,9 +35,15 @@ public class GeneralSettingsViewModel : ViewModelBase
     public RIBsViewModel RIBsVM => ribsVM ?? (ribsVM = new());
     public MarginRatesViewModel MarginRatesVM => marginRatesVM ?? (marginRatesVM = new());
     public KilometerRatesViewModel KilometerRatesVM => kilometerRatesVM ?? (kilometerRatesVM = new());
+#if ARTICLE_SCREENS // PENDING: comes into the build with the article screens (issue 9)
     public ArticleCategoriesViewModel ArticleCategoriesVM => articleCategoriesVM ?? (articleCategoriesVM = new());
+#endif
+#if CUSTOMER_SCREENS // PENDING: comes into the build with the customer screens (issue 8)
     public CustomerCategoriesViewModel CustomerCategoriesVM => customerCategoriesVM ?? (customerCategoriesVM = new());
+#endif
+#if ARTICLE_SCREENS // PENDING: comes into the build with the article screens (issue 9)
     public ManifestationTypesViewModel ManifestationTypesVM => manifestationTypesVM ?? (manifestationTypesVM = new());
+#endif
 
     #endregion Properties
 
@@ -51,9 +64,13 @@ public class GeneralSettingsViewModel : ViewModelBase
             RIBsVM.RefreshCommand.ExecuteAsync(null),
             MarginRatesVM.RefreshCommand.ExecuteAsync(null),
             KilometerRatesVM.RefreshCommand.ExecuteAsync(null),
+#if CUSTOMER_SCREENS // PENDING: comes into the build with the customer screens (issue 8)
             CustomerCategoriesVM.RefreshCommand.ExecuteAsync(null),
+#endif
+#if ARTICLE_SCREENS // PENDING: comes into the build with the article screens (issue 9)
             ArticleCategoriesVM.RefreshCommand.ExecuteAsync(null),
             ManifestationTypesVM.RefreshCommand.ExecuteAsync(null),
+#endif
         });
 
         return Task.FromResult<object?>(null);

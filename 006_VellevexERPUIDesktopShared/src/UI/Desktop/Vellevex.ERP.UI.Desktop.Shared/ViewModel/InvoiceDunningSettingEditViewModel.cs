@@ -60,7 +60,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             {
                 return await _serviceManager.InvoiceDunningSettingsSaveAsync(ItemToEdit);
             }
-            return new EmptyBaseSaveResponse(null);
+            return new EmptyBaseSaveResponse((int?)null);
         }
         #endregion Action method(s)
     }

@@ -1,3 +1,4 @@
+using System.Windows.Media;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.UI.Shared.Model;
@@ -36,7 +37,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             {
                 return await _serviceManager.InvoiceSettingsSaveAsync(ItemToEdit);
             }
-            return new EmptyBaseSaveResponse(null);
+            return new EmptyBaseSaveResponse((int?)null);
         }
         #endregion Action method(s)
     }

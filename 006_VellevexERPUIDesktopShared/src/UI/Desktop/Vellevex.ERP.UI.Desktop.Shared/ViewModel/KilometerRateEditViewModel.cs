@@ -1,3 +1,4 @@
+using System.Windows.Media;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;

@@ -1,7 +1,7 @@
+using System.Windows.Media;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.UI.Desktop.Shared.Configuration;
-using Vellevex.ERP.UI.Desktop.Shared.Service;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 

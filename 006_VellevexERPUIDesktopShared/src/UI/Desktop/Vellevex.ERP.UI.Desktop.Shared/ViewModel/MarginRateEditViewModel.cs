@@ -1,3 +1,4 @@
+using System.Windows.Media;
 using System;
 using System.Threading.Tasks;
 using Vellevex.ERP.Model.DTO;
