@@ -9,7 +9,7 @@ using Vellevex.ERP.UI.Desktop.Shared.View;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel;
 
-public partial class PrintSettingsViewModel : ViewModelBase
+public partial class PrintSettingsViewModel : ViewModelBase, IDropTarget
 {
     List<Tuple<DocumentType, string>> allDocumentTypes;
 
