@@ -1,3 +1,4 @@
+using CommunityToolkit.Common;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Vellevex.ERP.Model.Enum;
@@ -412,12 +413,12 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             {
                 if (forceContractor && ItemToEdit.Customer_Contractor != null)
                 {
-                    var contractorResult = await _serviceManager.CustomerSearchAsync(null, null, null, new int[] { ItemToEdit.Customer_Contractor.Id }, null);
+                    var contractorResult = await _serviceManager.CustomerSearchAsync(null, null, new int[] { ItemToEdit.Customer_Contractor.Id }, null, null);
                     ItemToEdit.Customer_Contractor = contractorResult?.Items?.FirstOrDefault() ?? ItemToEdit.Customer_Contractor;
                 }
                 if (forceBilling && ItemToEdit.Customer_Billing != null)
                 {
-                    var billingResult = await _serviceManager.CustomerSearchAsync(null, null, null, new int[] { ItemToEdit.Customer_Billing.Id }, null);
+                    var billingResult = await _serviceManager.CustomerSearchAsync(null, null, new int[] { ItemToEdit.Customer_Billing.Id }, null, null);
                     ItemToEdit.Customer_Billing = billingResult?.Items?.FirstOrDefault() ?? ItemToEdit.Customer_Billing;
                 }
                 ItemToEdit.SetCustomerInfos(forceContractor, forceBilling);
@@ -1482,7 +1483,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             var result = await this.ShowAsWindowDialogAsync<CustomerEditView, BCustomerToEdit>(vm);
             if (result != null && result is BCustomerToEdit customer && customer.Id != null)
             {
-                var customerResult = await _serviceManager.CustomerSearchAsync(null, null, null, new int[] { customer.Id.Value }, PaginationRequest.Empty); //Use await because previous method is not able to manage error side of response
+                var customerResult = await _serviceManager.CustomerSearchAsync(null, null, new int[] { customer.Id.Value }, null, PaginationRequest.Empty); //Use await because previous method is not able to manage error side of response
                 if (customerResult != null && customerResult.Items != null && customerResult.Items.Count() == 1)
                 {
                     var customerSelected = customerResult.Items.First();

@@ -80,12 +80,12 @@ public partial class InvoicesForExportSelectViewModel : ListSelectDialogViewMode
             DataContext = this
         };
 
-        var res = await this.ShowAsDialogAsync(dialog);
+        var res = await ShowAsDialogAsync(this, dialog);
         if (res != null)
         {
             switch (res)
             {
-                case CustomerToList item: Result = item; break;
+                case List<object> invoices: Result = invoices; break;
             }
         }
     }

@@ -103,6 +103,12 @@ public class RegulationsViewModel : ListViewModelBase<RegulationToList, Regulati
         return null;
     }
 
+    protected override async Task AddAsync()
+    {
+        var vm = new RegulationEditViewModel(null);
+        await ShowAsWindowAsync<RegulationEditView>(vm);
+    }
+
     protected override async Task EditAsync(RegulationToList obj)
     {
         if (SelectedItem is not null)

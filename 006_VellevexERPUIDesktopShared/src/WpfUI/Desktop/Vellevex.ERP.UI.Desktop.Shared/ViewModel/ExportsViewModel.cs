@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Diagnostics;
+using System.IO;
 using System.Text;
 using System.Windows.Media;
 using CommunityToolkit.Mvvm.Input;
@@ -9,7 +10,6 @@ using Vellevex.ERP.UI.Desktop.Shared.Extensions;
 using Vellevex.ERP.Model.Tools;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
-using Vellevex.ERP.UI.Shared.Extensions.MailHelper;
 using Vellevex.ERP.UI.Shared.Model;
 using Vellevex.ERP.Model.Enum;
 using Vellevex.ERP.Model.DTO;
@@ -122,6 +122,11 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                 }
             }
         }
+
+        // Un export comptable ne se modifie pas : sa sélection affiche ses factures
+        protected override bool CanEdit(ExportToList? obj) => false;
+
+        protected override Task EditAsync(ExportToList? obj) => Task.CompletedTask;
 
         protected async override Task DeleteAsync(ExportToList obj)
         {

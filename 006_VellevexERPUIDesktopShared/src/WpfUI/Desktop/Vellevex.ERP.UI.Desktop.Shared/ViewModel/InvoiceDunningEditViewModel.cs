@@ -1,13 +1,13 @@
 using System.ComponentModel;
 using System.Diagnostics;
+using System.IO;
 using System.Windows.Media;
 using CommunityToolkit.Mvvm.Input;
 using HandyControl.Tools.Extension;
 using Vellevex.ERP.Model.Service.Document;
-using Vellevex.ERP.Model.Service.Platform;
 using Vellevex.ERP.UI.Desktop.Shared.Messages;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
-using Vellevex.ERP.UI.Shared.Extensions.MailHelper;
+using Vellevex.ERP.UI.Shared.Extensions;
 using Vellevex.ERP.UI.Shared.Model;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.Model.Tools;
@@ -78,7 +78,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         protected override async Task<BaseSaveResponse> SaveCoreAsync()
         {
             Result = true;
-            return await Task.FromResult(new EmptyBaseSaveResponse(null));
+            return await Task.FromResult(new EmptyBaseSaveResponse((int?)null));
         }
 
         private bool CanPreview() => ItemToEdit != null;

@@ -1,8 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using Vellevex.ERP.UI.Shared.ViewModel;
-using Vellevex.ERP.UI.Shared.ViewModel.Transactions;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.View
 {
