@@ -9,7 +9,7 @@ using Vellevex.ERP.Model.Extensions;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.Model.Service.Staff;
 using Vellevex.ERP.UI.Desktop.Shared.Messages;
-using Vellevex.ERP.UI.Desktop.Shared.Model;
+using Vellevex.ERP.UI.Shared.Model;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Transactions;
@@ -134,7 +134,7 @@ public partial class QuotationReportsViewModel
     /// </summary>
     protected override async Task AddAsync()
     {
-        var viewModelModal = new QuotationReportEditViewModel();
+        var viewModelModal = new QuotationReportEditViewModel(null);
         await ShowAsWindowAsync<QuotationReportEditView>(viewModelModal);
     }
     

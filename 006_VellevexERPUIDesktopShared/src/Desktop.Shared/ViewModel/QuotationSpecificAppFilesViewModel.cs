@@ -4,7 +4,7 @@ using Vellevex.ERP.Model.Enum;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.Model.Service.Document;
 using Vellevex.ERP.UI.Desktop.Shared.Extensions;
-using Vellevex.ERP.UI.Desktop.Shared.Model;
+using Vellevex.ERP.UI.Shared.Model;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 

@@ -6,19 +6,10 @@ using System.Threading.Tasks;
 using System.Windows;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Service.Base;
-using Vellevex.ERP.Model.Service.Base.Search;
 using Vellevex.ERP.Model.Service.Document;
-using Vellevex.ERP.Model.Service.Warehouse;
 using Vellevex.ERP.Model.Tools;
-using Vellevex.ERP.UI.Desktop.Shared.Common;
-using Vellevex.ERP.UI.Desktop.Shared.Common.Selectors;
 using Vellevex.ERP.UI.Desktop.Shared.Extensions;
 using Vellevex.ERP.UI.Desktop.Shared.Messages;
-using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Common;
-using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Mappings;
-using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Warehouses;
-using Vellevex.ERP.UI.Shared.Extensions.NomenclatureExtensions.SpecProductProvider;
-using Vellevex.ERP.UI.Shared.Extensions.NomenclatureExtensions.SpecQuantityProvider;
 using Vellevex.ERP.UI.Shared.Model;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel

@@ -9,27 +9,14 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Vellevex.ERP.Model.Common.Emailing;
-using Vellevex.ERP.Model.Common.Emails;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Service.Base;
-using Vellevex.ERP.Model.Service.Carriage;
-using Vellevex.ERP.Model.Service.Common;
 using Vellevex.ERP.Model.Service.Document;
-using Vellevex.ERP.Model.Service.Payroll;
-using Vellevex.ERP.Model.Service.Stock;
 using Vellevex.ERP.Model.Tools;
-using Vellevex.ERP.UI.Desktop.Shared.Common.Validations;
 using Vellevex.ERP.UI.Desktop.Shared.Extensions;
 using Vellevex.ERP.UI.Desktop.Shared.Messages;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
-using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Common;
-using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Mappings;
-using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Warehouses;
-using Vellevex.ERP.UI.Shared.Common.Emails;
 using Vellevex.ERP.UI.Shared.Extensions;
-using Vellevex.ERP.UI.Shared.Extensions.NomenclatureExtensions.SpecProductProvider;
-using Vellevex.ERP.UI.Shared.Extensions.NomenclatureExtensions.SpecQuantityProvider;
 using Vellevex.ERP.UI.Shared.Model;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel

@@ -11,16 +11,13 @@ using System.Windows.Media;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Enum;
 using Vellevex.ERP.Model.Extensions;
-using Vellevex.ERP.Model.ListingFilters;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.Model.Service.Evenement;
-using Vellevex.ERP.Model.Validation;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Transactions;
 using Vellevex.ERP.UI.Shared;
 using Vellevex.ERP.UI.Shared.Model;
-using Vellevex.ERP.UI.Shared.Model.Enum;
 using Window = System.Windows.Window;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
@@ -37,7 +34,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         /// <summary>
         /// <see cref="ViewModelBase"/>
         /// </summary>
-        public override string           ViewTitle { get; } = "Planification";
+        public override string           ViewTitle => "Planification";
 
         /// <summary>
         /// <see cref="ViewModelBase"/>
@@ -270,7 +267,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             if (SelectedDate is null)
                 OnPropertyChanged(nameof(SelectedDate));
 
-            SelectedDate.GetPeriod(IsMonthDisplayMode, IsWeekDisplayMode, IsWorkWeekDisplayMode, IsDayDisplayMode, ref startDate, ref endDate);
+            SelectedDate.GetPeriod(IsMonthDisplayMode, IsWeekDisplayMode, IsWorkWeekDisplayMode, IsDayDisplayMode, out startDate, out endDate);
         }
 
         #endregion
@@ -318,7 +315,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         {
             if (plan is not null)
             {
-                await ShowAsWindowAsync<QuotationEditView>(new QuotationEditViewModel(plan.QuotationId, false), refreshCallbackTask: async () => await RefreshAsync());
+                await ShowAsWindowAsync<QuotationEditView>(new QuotationEditViewModel(plan.QuotationId, false), actionToPerformIfClosedSuccessfully: async () => await RefreshAsync());
             }
         }
 

@@ -1,8 +1,6 @@
 using CommunityToolkit.Common;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using Fenvanex.Framework.Net.Communication;
-using Fenvanex.Framework.Net.Wpf.Attached;
 using Fenvanex.Framework.Net.Wpf.Input;
 using System;
 using System.Windows;
@@ -12,15 +10,9 @@ using System.Threading.Tasks;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Enum;
 using Vellevex.ERP.UI.Shared;
-using Vellevex.ERP.UI.Shared.Constants;
 using Vellevex.ERP.UI.Shared.Managers;
 using Vellevex.ERP.UI.Shared.Model;
-using Vellevex.ERP.UI.Shared.Model.TextFile;
-using Vellevex.ERP.UI.Shared.Outils;
-using Vellevex.ERP.UI.Shared.ViewModel.Base;
-using Vellevex.ERP.UI.Desktop.Shared.Model.Extension;
 using Vellevex.ERP.UI.Desktop.Shared.View;
-using Vellevex.ERP.UI.Desktop.Shared.View.Base;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
@@ -350,8 +342,8 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 		{
 			if (ItemToEdit != null && ItemToEdit.QuotationLines != null)
 			{
-				var taskForArticles = GetQuotationArticleAppFilesAsync();
-				var taskForNomenclatures = GetNomenclatureAppFilesAsync();
+				var taskForArticles = GetArticlesAppFilesAsync();
+				var taskForNomenclatures = GetNomenclaturesAppFilesAsync();
 
 				await Task.WhenAll(taskForArticles, taskForNomenclatures);
 
@@ -365,7 +357,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 					articleAppFiles.ForEach(aaf => QuotationElementAppFiles.Add(new(aaf)));
 					nomenclatureAppFiles.ForEach(naf => QuotationElementAppFiles.Add(new(naf)));
 
-					QuotationElementAppFiles.ForEach(qeaf => RefreshElementAppFileIndex(qeaf));
+					QuotationElementAppFiles.ForEach(qeaf => AutoSelectQuotationAppFilesForQuotationLine(qeaf));
 				}
 			}
 		}
@@ -385,7 +377,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
 		#region Comparaison
 
-		public AsyncRelayCommand RefreshNomenclatureSimulationMarginsCommand => refreshNomenclatureSimulationMarginsCommand ??= new(RefreshNomenclatureSimulationMarginsAsync, CanRefreshNomenclatureSimulationMargins);
+		public AsyncRelayCommand RefreshNomenclatureSimulationMarginsCommand => refreshNomenclatureSimulationMarginsCommand ??= new(RefreshMarginAsync, CanRefreshNomenclatureSimulationMargins);
 		private bool CanRefreshNomenclatureSimulationMargins()
 		{
 			return true;

@@ -386,7 +386,7 @@ public partial class QuotationEditViewModel
 	}
 	private async Task RefreshCustomerContractorAsync()
 	{
-		await RefreshEntitiesAsync(true);
+		await CheckCustomersIfNeededAsync(true, false, false);
 	}
 	public AsyncRelayCommand RefreshCustomerBillingCommand => refreshCustomerBillingCommand ?? (refreshCustomerBillingCommand = new AsyncRelayCommand(RefreshCustomerBillingAsync, CanRefreshCustomerBilling));
 	private bool CanRefreshCustomerBilling()
@@ -396,7 +396,7 @@ public partial class QuotationEditViewModel
 	}
 	private async Task RefreshCustomerBillingAsync()
 	{
-		await RefreshEntitiesAsync(false, true);
+		await CheckCustomersIfNeededAsync(false, true, false);
 	}
 	public AsyncRelayCommand RefreshCustomerDeliveryCommand => refreshCustomerDeliveryCommand ?? (refreshCustomerDeliveryCommand = new AsyncRelayCommand(RefreshCustomerDeliveryAsync, CanRefreshCustomerDelivery));
 	private bool CanRefreshCustomerDelivery()
@@ -406,17 +406,6 @@ public partial class QuotationEditViewModel
 	}
 	private async Task RefreshCustomerDeliveryAsync()
 	{
-		await RefreshEntitiesAsync(false, false, true);
-	}
-	private async Task RefreshEntitiesAsync(bool forceContractor = false, bool forceBilling = false, bool forceDelivery = false)
-	{
-		var retEntities = await _serviceManager.EntitiesRefreshAsync(contractorEntityId: ItemToEdit.Customer_Contractor?.Entity_Id,
-																billingEntityId: ItemToEdit.Customer_Billing?.Entity_Id,
-																deliveryEntityId: ItemToEdit.Customer_Delivery?.Entity_Id);
-
-		if (retEntities is not null)
-		{
-			ItemToEdit.SetCustomerInfos(forContractor: forceContractor, forBilling: forceBilling,forDelivery: forceDelivery);
-		}
+		await CheckCustomersIfNeededAsync(false, false, true);
 	}
 }

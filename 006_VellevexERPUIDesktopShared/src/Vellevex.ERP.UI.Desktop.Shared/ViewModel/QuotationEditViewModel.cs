@@ -6,22 +6,15 @@ using System.Threading.Tasks;
 using System.Windows;
 using CommunityToolkit.Mvvm.Input;
 using HandyControl.Controls;
-using LiveChartsCore;
-using LiveChartsCore.SkiaSharpView;
-using LiveChartsCore.SkiaSharpView.Extensions;
 using Microsoft.Office.Interop.Excel;
 using Vellevex.ERP.Model;
 using Vellevex.ERP.Model.DTO;
-using Vellevex.ERP.Model.Response;
 using Vellevex.ERP.Model.Service.Base;
-using Vellevex.ERP.Model.Service.Common;
 using Vellevex.ERP.Model.Service.Document;
 using Vellevex.ERP.Model.Tools;
-using Vellevex.ERP.UI.Desktop.Service;
-using Vellevex.ERP.UI.Desktop.Shared.Services;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
-using Vellevex.ERP.UI.Shared.Extensions.MailHelper;
+using static Vellevex.ERP.UI.Shared.Extensions.MailHelper;
 using Vellevex.ERP.UI.Shared.Model;
 using MenuItem = System.Windows.Controls.MenuItem;
 using MessageBox = HandyControl.Controls.MessageBox;
@@ -41,7 +34,7 @@ public partial class QuotationEditViewModel : FormViewModelBase<BQuotationToEdit
         if (ItemToEdit != null && ItemToEdit.Customer_Contractor != null)
         {
             await EditCustomerAsync(ItemToEdit.Customer_Contractor.Id);
-            await RefreshEntitiesAsync(true, false, false);
+            await CheckCustomersIfNeededAsync(true, false, false);
         }
     }
 
@@ -55,7 +48,7 @@ public partial class QuotationEditViewModel : FormViewModelBase<BQuotationToEdit
         if (ItemToEdit != null && ItemToEdit.Customer_Billing != null)
         {
             await EditCustomerAsync(ItemToEdit.Customer_Billing.Id);
-            await RefreshEntitiesAsync(false, true, false);
+            await CheckCustomersIfNeededAsync(false, true, false);
         }
     }
 
@@ -69,7 +62,7 @@ public partial class QuotationEditViewModel : FormViewModelBase<BQuotationToEdit
         if (ItemToEdit != null && ItemToEdit.Customer_Delivery != null)
         {
             await EditCustomerAsync(ItemToEdit.Customer_Delivery.Id);
-            await RefreshEntitiesAsync(false, false, true);
+            await CheckCustomersIfNeededAsync(false, false, true);
         }
     }
 
@@ -104,53 +97,12 @@ public partial class QuotationEditViewModel : FormViewModelBase<BQuotationToEdit
     {
         if (ItemToEdit != null)
         {
-            windowService.StartInProgressStylizedWindow();
-            try
-            {
-                await PrepareItemToEditForSaveAsync();
-                var report = await _serviceManager.QuotationPrintAsync(ItemToEdit);
-                if (report != null)
-                {
-                    var reportCode = report.Code.ToUpper();
-                    var fileName = CreateQuotationpPdfFileName(false, ItemToEdit.QuotationNumber);
-                    var customCss = await _serviceManager.GetDocumentCssAsync();
-                    var reportData = await this._HtmlToPdfUpdateAsync(reportCode, fileName, report.ReportData, "", false, customCss);
-
-                    if (reportData != null)
-                    {
-                        if (ItemToEdit.fmTrackUId != null)
-                        {
-                            var userInfo = _serviceManager.ApplicationSettingsTools.UserInfo;
-                            var response = await _serviceManager.DeleteFileManagerLineByTrackingAsync(ItemToEdit.fmTrackUId,
-                                ItemToEdit.fmTrackCd, ItemToEdit.fmTrackLe, GetPartId().ToString(), ItemToEdit.QuotationNumber, 2, userInfo.upuId.ToString());
-                            ItemToEdit.fmTrackUId = null;
-                        }
-
-                        var partId = GetPartId();
-                        var files = new Dictionary<string, byte[]>();
-                        files.Add(fileName.Replace(" ", "_") + ".pdf", reportData);
-                        var uploadResponse = await _serviceManager.UploadGeneratedDocumentAsync(files, partId, ItemToEdit.QuotationNumber, true, true);
-                    }
-                }
-            }
-            finally
-            {
-                windowService.EndInProcessStylizedWindow();
-            }
+            await GenerateAndOpenOfficialReportAsync(openEmail);
         }
     }
 
     private bool CanGenerate() => ItemToEdit != null;
 
-
-    [RelayCommand(CanExecute = nameof(CanRefreshConflicts))]
-    private async Task RefreshConflictsAsync()
-    {
-        if (ItemToEdit != null)
-        {
-            await ItemToEdit.RefreshConflictsAsync();
-        }
-    }
 
     private bool CanRefreshConflicts() => ItemToEdit != null;
 
@@ -202,13 +154,13 @@ public partial class QuotationEditViewModel : FormViewModelBase<BQuotationToEdit
             if (ItemToEdit.Customer_Contractor != null)
             {
                 result = new List<EmailInfo>();
-                result.Add(new EmailInfo() { Email = ItemToEdit.Customer_ContractorDefaultEmail, Name = ItemToEdit.Customer_Contractor.Name });
+                result.Add(new EmailInfo() { Email = ItemToEdit.Customer_Contractor.Email, DisplayName = ItemToEdit.Customer_Contractor.Name });
                 findEmailAddress = true;
             }
             else if (ItemToEdit.Customer_Billing != null)
             {
                 result = new List<EmailInfo>();
-                result.Add(new EmailInfo() { Email = ItemToEdit.Customer_BillingDefaultEmail, Name = ItemToEdit.Customer_Billing.Name });
+                result.Add(new EmailInfo() { Email = ItemToEdit.Customer_Billing.Email, DisplayName = ItemToEdit.Customer_Billing.Name });
                 findEmailAddress = true;
             }
             if (findEmailAddress == false)

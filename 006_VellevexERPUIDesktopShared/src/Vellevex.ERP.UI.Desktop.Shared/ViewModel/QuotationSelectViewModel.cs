@@ -1,4 +1,15 @@
 using System.Diagnostics.CodeAnalysis;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using HandyControl.Tools.Extension;
+using Vellevex.ERP.Model.DTO;
+using Vellevex.ERP.Model.Enum;
+using Vellevex.ERP.Model.Extensions;
+using Vellevex.ERP.Model.Service.Base;
+using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
+using Vellevex.ERP.UI.Shared.Model;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel;
 
@@ -58,9 +69,9 @@ internal partial class QuotationSelectViewModel : ListSelectDialogViewModelBase<
     public override async Task<BaseSearchResponse<QuotationToList>?> SearchCoreAsync()
     {
         var response = await _serviceManager.QuotationSearchAsync(
-            filter: Filter,
-            quotationStates: [QuotationState.Closed, QuotationState.Delivery, QuotationState.Sent],
-            paginationRequest: PaginationRequest.Empty);
+            textFilter: Filter,
+            States: [QuotationState.Closed, QuotationState.Delivery, QuotationState.Sent],
+            pagination: PaginationRequest.Empty);
         if (response is not null && response.Items is not null && AlreadySelectedArticles is not null && AlreadySelectedArticles.Any())
         {
             response.Items = response.Items
@@ -71,7 +82,7 @@ internal partial class QuotationSelectViewModel : ListSelectDialogViewModelBase<
 
     private async Task RefreshArticleCategoriesAsync()
     {
-        var articleCategoriesSearchResponse = await _serviceManager.ArticleCategoriesSearchAsync(articleStatus: true, paginationRequest: PaginationRequest.Empty);
+        var articleCategoriesSearchResponse = await _serviceManager.ArticleCategoriesSearchAsync(null, isActive: true, pagination: PaginationRequest.Empty);
         if (articleCategoriesSearchResponse is not null && articleCategoriesSearchResponse.Items is not null)
         {
             Categories = new ObservableCollection<BArticleCategoryToSelect>(
@@ -97,14 +108,14 @@ internal partial class QuotationSelectViewModel : ListSelectDialogViewModelBase<
     {
         if (ForcedSelectedKitId is not null)
         {
-            var kits = await _serviceManager.KitSearchAsync(forcedKitsRequested: ForcedSelectedKitId == null ? null : [ForcedSelectedKitId.Value]);
+            var kits = await _serviceManager.KitSearchAsync(null, null, kitsIds: ForcedSelectedKitId == null ? null : [ForcedSelectedKitId.Value]);
 
             if (kits is not null && kits.Items is not null && kits.Items.Count() == 1)
                 SelectedKit = kits.Items.FirstOrDefault();
         }
         else
         {
-            var kitsResponse = await _serviceManager.KitSearchAsync();
+            var kitsResponse = await _serviceManager.KitSearchAsync(null, null, null);
 
             if (kitsResponse?.Items is not null)
             {

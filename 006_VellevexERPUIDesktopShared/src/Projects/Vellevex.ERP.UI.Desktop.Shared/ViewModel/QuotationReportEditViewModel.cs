@@ -14,9 +14,7 @@ using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.Model.Service.Security;
 using Vellevex.ERP.Model.Service.Staff;
 using Vellevex.ERP.UI.Desktop.Shared.Messages;
-using Vellevex.ERP.UI.Desktop.Shared.Model;
 using Vellevex.ERP.UI.Desktop.Shared.View;
-using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Authentication;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
 using Vellevex.ERP.UI.Shared.Model;
 

@@ -1,23 +1,15 @@
 using CommunityToolkit.Mvvm.Input;
 using Vellevex.ERP.Model.Enum;
-using Vellevex.ERP.UI.Desktop.Shared.Model;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base;
-using Vellevex.ERP.UI.Model;
-using Vellevex.ERP.UI.Shared.Enums;
 using Vellevex.ERP.UI.Shared.Model;
-using Vellevex.ERP.UI.Shared.PropertyPath;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Fenvanex.Framework.Net.Tools;
-using Vellevex.ERP.UI.Shared.Base;
-using Vellevex.ERP.UI.Shared.ViewModel.Base;
 using Vellevex.ERP.Model.DTO;
 using System.Collections.Generic;
-using Vellevex.ERP.UI.Shared.Services.Interfaces;
 using Vellevex.ERP.Model.Service.Customer;
 using Vellevex.ERP.UI.Shared.Services;
-using Vellevex.ERP.UI.Desktop.Shared.Services;
 
 namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 {
@@ -25,6 +17,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
     {
         #region Private Methods
 
+        [RelayCommand(CanExecute = nameof(CanRefreshConflicts))]
         async Task RefreshConflictsAsync()
         {
             if (ItemToEdit != null)
@@ -105,7 +98,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         #region Protected Methods
 
-        protected override async Task<BQuotationToEdit?> LoadItemAsync()
+        protected override async Task<object?> RefreshCoreAsync()
         {
             var taskVATRates = RefreshVATRatesAsync();
             var taskUsers = RefreshUsersAsync();

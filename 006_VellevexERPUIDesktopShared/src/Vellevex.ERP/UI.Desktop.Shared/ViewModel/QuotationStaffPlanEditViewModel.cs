@@ -256,7 +256,7 @@ public partial class QuotationStaffPlanEditViewModel
 	{
 		return this.ItemToEdit is not null
 			? await _serviceManager.QuotationStaffPlanSaveAsync(this.ItemToEdit)
-			: new EmptyBaseSaveResponse(null);
+			: new EmptyBaseSaveResponse((int?)null);
 	}
 	#endregion
 

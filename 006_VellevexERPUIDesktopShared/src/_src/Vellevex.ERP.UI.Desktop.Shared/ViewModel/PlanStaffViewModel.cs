@@ -307,7 +307,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             if (plan is null)
                 return;
 
-            await this.ShowAsWindowAsync<QuotationEditView>(new QuotationEditViewModel(plan.QuotationId, readOnlyForm: false), null, async () =>
+            await this.ShowAsWindowAsync<QuotationEditView>(new QuotationEditViewModel(plan.QuotationId, openForDuplicate: false), null, async () =>
             {
                 await SearchAsync();
             });
