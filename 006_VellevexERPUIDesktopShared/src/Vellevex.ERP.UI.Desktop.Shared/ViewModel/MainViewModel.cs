@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using Vellevex.ERP.Model;
 using Vellevex.ERP.Model.Extensions;
-using Vellevex.ERP.SharedServices.ServiceNotifier;
 using Vellevex.ERP.UI.Desktop.Shared.Configuration;
 using Vellevex.ERP.UI.Desktop.Shared.Messages;
 using Vellevex.ERP.UI.Desktop.Shared.View;
@@ -385,6 +384,7 @@ public partial class MainViewModel : ViewModelBase
             ArticlesVM = new ArticlesViewModel();
             MovementsVM = new MovementsViewModel();
             NomenclaturesVM = new NomenclaturesViewModel();
+            KitsVM = new KitsViewModel();
             VehiclesVM = new FullVehicleSettingsViewModel();
             StaffsVM = new FullStaffSettingsViewModel();
             GeneralSettingsVM = new GeneralSettingsViewModel();

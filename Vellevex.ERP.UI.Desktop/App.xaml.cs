@@ -1,0 +1,62 @@
+using System.IO;
+using System.Net.Http;
+using System.Text.Json;
+using System.Windows;
+using System.Windows.Threading;
+using AutoMapper;
+using CommunityToolkit.Mvvm.DependencyInjection;
+using HandyControl.Controls;
+using HandyControl.Data;
+using HandyControl.Themes;
+using Microsoft.Extensions.DependencyInjection;
+using NLog;
+using Vellevex.ERP.UI.Desktop.Shared.Configuration;
+using Vellevex.ERP.UI.Desktop.Shared.View;
+using Vellevex.ERP.UI.Desktop.Shared.ViewModel;
+using Vellevex.ERP.UI.Shared;
+using Vellevex.ERP.UI.Shared.Configuration.AutoMapper;
+using Vellevex.ERP.UI.Shared.Services;
+
+namespace Vellevex.ERP.UI.Desktop;
+
+/// <summary>
+/// Démarrage du programme : lit appsettings.json, crée les services du client et ouvre la fenêtre principale
+/// </summary>
+public partial class App : Application
+{
+    protected override void OnStartup(StartupEventArgs e)
+    {
+        base.OnStartup(e);
+
+        // Paramètres du programme
+        var settings = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "appsettings.json"))).RootElement;
+        AppSettings.WebApiBaseUri = settings.GetProperty("WebApiBaseUri").GetString()!;
+        AppSettings.TempDirectory = Environment.ExpandEnvironmentVariables(settings.GetProperty("TempDirectory").GetString()!);
+        AppSettings.AppTheme = Enum.Parse<ApplicationTheme>(settings.GetProperty("AppTheme").GetString()!);
+        Directory.CreateDirectory(AppSettings.TempDirectory);
+        ThemeResources.Current.RequestedTheme = AppSettings.AppTheme;
+
+        // Journal : un fichier par jour dans le dossier temporaire
+        LogManager.Setup().LoadConfiguration(builder => builder.ForLogger().WriteToFile(Path.Combine(AppSettings.TempDirectory, "logs", "${shortdate}.log")));
+        DispatcherUnhandledException += App_DispatcherUnhandledException;
+
+        // Services du client (ServiceManager les prend dans Ioc.Default)
+        Ioc.Default.ConfigureServices(new ServiceCollection()
+            .AddSingleton<AccountStore>()
+            .AddSingleton(new MapperConfiguration(c => c.AddProfile<AutoMapperProfile>()).CreateMapper())
+            .AddSingleton(new HttpClient { BaseAddress = new Uri(AppSettings.WebApiBaseUri) })
+            .AddSingleton<ApiHttpClient>()
+            .AddSingleton<IDataService, DataService>()
+            .BuildServiceProvider());
+
+        MainWindow = new MainView { DataContext = new MainViewModel() };
+        MainWindow.Show();
+    }
+
+    private void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
+    {
+        LogManager.GetCurrentClassLogger().Error(e.Exception);
+        Growl.Error(new GrowlInfo { Message = e.Exception.InnerException?.Message ?? e.Exception.Message });
+        e.Handled = true;
+    }
+}
