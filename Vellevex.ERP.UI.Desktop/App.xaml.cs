@@ -2,11 +2,8 @@ using System.IO;
 using System.Net.Http;
 using System.Text.Json;
 using System.Windows;
-using System.Windows.Threading;
 using AutoMapper;
 using CommunityToolkit.Mvvm.DependencyInjection;
-using HandyControl.Controls;
-using HandyControl.Data;
 using HandyControl.Themes;
 using Microsoft.Extensions.DependencyInjection;
 using NLog;
@@ -38,7 +35,6 @@ public partial class App : Application
 
         // Journal : un fichier par jour dans le dossier temporaire
         LogManager.Setup().LoadConfiguration(builder => builder.ForLogger().WriteToFile(Path.Combine(AppSettings.TempDirectory, "logs", "${shortdate}.log")));
-        DispatcherUnhandledException += App_DispatcherUnhandledException;
 
         // Services du client (ServiceManager les prend dans Ioc.Default)
         Ioc.Default.ConfigureServices(new ServiceCollection()
@@ -51,12 +47,5 @@ public partial class App : Application
 
         MainWindow = new MainView { DataContext = new MainViewModel() };
         MainWindow.Show();
-    }
-
-    private void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
-    {
-        LogManager.GetCurrentClassLogger().Error(e.Exception);
-        Growl.Error(new GrowlInfo { Message = e.Exception.InnerException?.Message ?? e.Exception.Message });
-        e.Handled = true;
     }
 }
