@@ -2,10 +2,14 @@
 // A plain in-memory JSON store per entity (the route segment before the action) that answers the routes the
 // client calls with the shapes of Vellevex.ERP.Model's base classes: search (Items, TotalItemsCount),
 // getforedit (ItemToEdit), save (SavedItemId), delete (IsDeleted), reports (ReportData), the blob-file chunks.
-// Sign-in checks the users of users.json; every other route but the security ones wants the bearer token.
-// It computes no business rules: the client's code does the work.
+// It starts with the accounts of users.json and the settings of seed.json (the server's database holds them), and
+// answers the update check from appversion.json. Sign-in checks the stored users; every other route but the security
+// ones wants the bearer token. Searches honour the filters of the request; records come back with what they join
+// (a customer with its addresses and contacts). It computes no business rules: the client's code does the work.
+using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Text.Json.Nodes;
 
 namespace Vellevex.ERP.WebApi.StandIn;
@@ -20,16 +24,26 @@ public static class StandInServer
         var builder = WebApplication.CreateBuilder(args);
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
         var app = builder.Build();
-        var store = new Store(JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "users.json"))).AsArray());
+        var store = new Store(AppContext.BaseDirectory);
 
         app.MapPost("/webapi/security/authenticate", async (HttpContext context) =>
         {
             var request = await ReadAsync(context);
-            var account = store.Users.FirstOrDefault(u => (string)u["UserName"] == (string)request["UserName"]
-                                                          && (string)u["Password"] == (string)request["Password"]);
+            var account = store.FindAccount((string)request["UserName"], (string)request["Password"]);
             if (account == null)
                 return Results.Text("Identifiant ou mot de passe incorrect", statusCode: StatusCodes.Status401Unauthorized);
-            return Results.Json(store.SignIn(account["User"].AsObject(), context), (System.Text.Json.JsonSerializerOptions)null);
+            return Results.Json(store.SignIn(account, context), (System.Text.Json.JsonSerializerOptions)null);
+        });
+        app.MapPost("/webapi/security/checkforupdate", async (HttpContext context) =>
+        {
+            var request = await ReadAsync(context);
+            return Results.Json(store.CheckForUpdate(request, $"{context.Request.Scheme}://{context.Request.Host}/webapi/update/"), (System.Text.Json.JsonSerializerOptions)null);
+        });
+        // Le programme d'installation de la dernière version, déposé dans le dossier updates
+        app.MapGet("/webapi/update/{fileName}", (string fileName) =>
+        {
+            var path = Path.Combine(AppContext.BaseDirectory, "updates", Path.GetFileName(fileName));
+            return File.Exists(path) ? Results.File(path, "application/octet-stream", fileName) : Results.NotFound();
         });
         app.MapGet("/webapi/security/refresh-token", (HttpContext context) =>
         {
@@ -71,10 +85,55 @@ public static class StandInServer
         private readonly Dictionary<string, byte[]> _blobs = new();
         private int _nextId = 1;
 
-        public Store(JsonArray users) => Users = users.Select(u => u.AsObject()).ToList();
+        private readonly JsonObject _latestVersion;
 
-        public List<JsonObject> Users { get; }
+        public Store(string directory)
+        {
+            JsonNode Read(string fileName) => JsonNode.Parse(File.ReadAllText(Path.Combine(directory, fileName)));
+            foreach (var user in Read("users.json").AsArray())
+                Save(Items("user"), user.AsObject());
+            foreach (var (entity, items) in Read("seed.json").AsObject())
+                foreach (var item in items.AsArray())
+                    Save(Items(entity.TrimEnd('s')), item.AsObject());
+            _latestVersion = Read("appversion.json").AsObject();
+        }
+
         public Dictionary<int, byte[]> Files { get; } = new();
+
+        private SortedDictionary<int, JsonObject> Items(string entity)
+        {
+            if (!_entities.TryGetValue(entity, out var items))
+                _entities[entity] = items = new SortedDictionary<int, JsonObject>();
+            return items;
+        }
+
+        public JsonObject FindAccount(string userName, string password)
+        {
+            lock (_lock)
+            {
+                var user = Items("user").Values.FirstOrDefault(u => (string)u["UserName"] == userName && u["IsActive"]?.GetValue<bool>() != false
+                                                                    && password != null && (string)u["Password"] == password);
+                return user == null ? null : new JsonObject
+                {
+                    ["Id"] = user["Id"]?.DeepClone(), ["StaffId"] = user["StaffId"]?.DeepClone(), ["FirstName"] = user["FirstName"]?.DeepClone(),
+                    ["LastName"] = user["LastName"]?.DeepClone(), ["Email"] = user["Email"]?.DeepClone(), ["Rights"] = user["Rights"]?.DeepClone()
+                };
+            }
+        }
+
+        // La version la plus récente du programme (appversion.json) : son programme d'installation est servi sous update/
+        public JsonObject CheckForUpdate(JsonObject request, string downloadBaseUri)
+        {
+            var isUpToDate = (string)request["AppName"] != (string)_latestVersion["AppName"]
+                             || (Version.TryParse((string)request["AppVersion"], out var version) && version >= Version.Parse((string)_latestVersion["Version"]));
+            return new JsonObject
+            {
+                ["IsUpToDate"] = isUpToDate,
+                ["AppName"] = request["AppName"]?.DeepClone(),
+                ["NewAppVersion"] = isUpToDate ? request["AppVersion"]?.DeepClone() : _latestVersion["Version"]?.DeepClone(),
+                ["NewAppDownloadUri"] = isUpToDate ? null : downloadBaseUri + (string)_latestVersion["FileName"]
+            };
+        }
 
         public JsonObject SignIn(JsonObject user, HttpContext context)
         {
@@ -105,9 +164,7 @@ public static class StandInServer
         {
             lock (_lock)
             {
-                if (!_entities.TryGetValue(entity, out var items))
-                    _entities[entity] = items = new SortedDictionary<int, JsonObject>();
-
+                var items = Items(entity);
                 switch (action)
                 {
                     case "save":
@@ -123,13 +180,13 @@ public static class StandInServer
                         return new JsonObject { ["SavedItemId"] = savedId, ["ReportData"] = Pdf($"{entity} {savedId}"), ["OriginalReportData"] = Pdf($"{entity} {savedId}") };
                     case "getforedit":
                     case "getforduplicate":
-                        var item = Find(entity, items, request)?.DeepClone().AsObject();
+                        var item = View(entity, Find(entity, items, request));
                         if (item != null && action == "getforduplicate")
                             item["Id"] = null;
                         return new JsonObject { ["ItemToEdit"] = item };
                     case "search":
                     case "searchtoexport":
-                        return Search(items.Values, request);
+                        return Search(entity, items.Values, request);
                     case "delete":
                         return new JsonObject { ["IsDeleted"] = Find(entity, items, request) is { } deleted && items.Remove((int)deleted["Id"]) };
                     case "setstate":
@@ -159,9 +216,22 @@ public static class StandInServer
                     case "checkblobfilehash":
                         return new JsonObject { ["Hash"] = BitConverter.ToString(MD5.HashData(_blobs[(string)request["BlobFileId"]])) };
                     case "saveuploadedfile":
+                        // Le client envoie le document compressé seul dans une archive : le fichier de l'application est ce document
                         var appFileId = _nextId++;
-                        Files[appFileId] = _blobs[(string)request["BlobFileId"]];
+                        using (var archive = new ZipArchive(new MemoryStream(_blobs[(string)request["BlobFileId"]])))
+                        using (var document = new MemoryStream())
+                        {
+                            archive.Entries.Single().Open().CopyTo(document);
+                            Files[appFileId] = document.ToArray();
+                        }
                         return new JsonObject { ["AppFileId"] = appFileId };
+                    case "updatecustomerdefault":
+                        var address = items[(int)request["AddressId"]];
+                        var isDefault = (bool)request["IsCustomerDefault"];
+                        foreach (var other in items.Values.Where(a => isDefault && JsonNode.DeepEquals(a["CustomerId"], address["CustomerId"])))
+                            other["IsCustomerDefault"] = false;
+                        address["IsCustomerDefault"] = isDefault;
+                        return new JsonObject();
                     case "download":
                         var downloadId = Guid.NewGuid().ToString();
                         _blobs[downloadId] = Files[(int)request["Id"]];
@@ -173,8 +243,6 @@ public static class StandInServer
                         var start = (int)Math.Min((long)request["Chunk"]["Offset"], file.Length);
                         var length = Math.Min((int)request["Chunk"]["BufferSize"], file.Length - start);
                         return new JsonObject { ["BlobChunk"] = Convert.ToBase64String(file, start, length) };
-                    case "checkforupdate":
-                        return new JsonObject { ["IsUpToDate"] = true, ["AppName"] = request["AppName"]?.DeepClone(), ["NewAppVersion"] = request["AppVersion"]?.DeepClone() };
                     default:
                         return new JsonObject();
                 }
@@ -187,24 +255,133 @@ public static class StandInServer
             var id = KeyOf(item, "Id");
             if (id is null or <= 0)
                 id = _nextId++;
+            if (item.Remove("NewPassword", out var newPassword))    // un utilisateur garde son mot de passe tant qu'il n'en reçoit pas d'autre
+                item["Password"] = newPassword?.DeepClone() ?? items.GetValueOrDefault(id.Value)?["Password"]?.DeepClone();
             _nextId = Math.Max(_nextId, id.Value + 1);
             item["Id"] = id;
             items[id.Value] = item;
             return id.Value;
         }
 
-        private static JsonObject Search(IEnumerable<JsonObject> items, JsonObject request)
+        // Les bornes de dates des demandes de recherche et la date (ou la période) des éléments qu'elles bornent
+        private static readonly (string From, string To, string ItemStart, string ItemEnd)[] DateFilters =
+        {
+            ("SendingDate_FilterStart", "SendingDate_FilterEnd", "SendingDate", "SendingDate"),
+            ("ValidDate_FilterStart", "ValidDate_FilterEnd", "ValidityDate", "ValidityDate"),
+            ("ManifestationDate_FilterStart", "ManifestationDate_FilterEnd", "ManifestationDebut", "ManifestationFin"),
+            ("DueDate_FilterStart", "DueDate_FilterEnd", "DueDate", "DueDate"),
+            ("DateBegin", "DateEnd", "ReportDate", "ReportDate"),
+            ("DateBegin", "DateEnd", "ExportDate", "ExportDate"),
+            ("BeginDate", "EndDate", "StartDate", "StartDate"),
+            ("StartDate", "EndDate", "MovementDate", "MovementDate"),
+            ("StartDate", "EndDate", "StartDate", "EndDate"),
+            ("DateRefBegin", "DateRefEnd", "DateRef", "DateRef"),
+            ("AvailabilityStartDate", "AvailabilityEndDate", "AvailableFrom", "AvailableTo")
+        };
+
+        private static readonly string[] PagingKeys = { "TextFilter", "PageNumber", "PageSize", "SortColumn", "SortDirection", "BeginsWith" };
+
+        private JsonObject Search(string entity, IEnumerable<JsonObject> items, JsonObject request)
         {
             var text = (string)request["TextFilter"];
             var found = items.Where(i => string.IsNullOrWhiteSpace(text)
                                          || i.Any(p => p.Value is JsonValue v && v.TryGetValue<string>(out var s)
-                                                                              && s.Contains(text, StringComparison.OrdinalIgnoreCase)))
-                             .ToList();
+                                                                              && s.Contains(text, StringComparison.OrdinalIgnoreCase)));
+            foreach (var (from, to, itemStart, itemEnd) in DateFilters)
+            {
+                var (start, end) = (DateOf(request[from]), DateOf(request[to]));
+                if (start != null || end != null)
+                    found = found.Where(i => !i.ContainsKey(itemStart) || IsInPeriod(i, itemStart, itemEnd, start, end));
+            }
+            var consumed = DateFilters.SelectMany(f => new[] { f.From, f.To }).Concat(PagingKeys).ToHashSet();
+            foreach (var (key, value) in request.Where(p => p.Value != null && !consumed.Contains(p.Key)))
+                found = value is JsonArray list ? FilterByList(entity, found, key, list) : FilterByValue(entity, found, key, value);
+            // Règlements : les automatiques ne sont montrés qu'à la demande
+            if (request["ShowAutomatic"]?.GetValue<bool>() == false)
+                found = found.Where(i => i["IsAutomatic"]?.GetValue<bool>() != true);
+            if (request["BeginsWith"] is JsonArray { Count: > 0 } letters)
+                found = found.Where(i => (string)(i["Name"] ?? i["LastName"]) is { } name
+                                         && letters.Any(l => name.StartsWith((string)l, StringComparison.OrdinalIgnoreCase)));
+            if ((string)request["SortColumn"] is { } column)
+            {
+                double? Number(JsonObject i) => i[column] is JsonValue v && v.TryGetValue<double>(out var n) ? n : null;
+                string Text(JsonObject i) => i[column] is JsonValue v && v.TryGetValue<string>(out var t) ? t : null;
+                found = (string)request["SortDirection"] == "DESC"
+                    ? found.OrderByDescending(Number).ThenByDescending(Text, StringComparer.CurrentCultureIgnoreCase)
+                    : found.OrderBy(Number).ThenBy(Text, StringComparer.CurrentCultureIgnoreCase);
+            }
+
+            var all = found.ToList();
             var pageSize = (int?)request["PageSize"] ?? int.MaxValue;
             var page = Math.Max(1, (int?)request["PageNumber"] ?? 1);
-            var pageItems = found.Skip((int)Math.Min(int.MaxValue, (long)(page - 1) * pageSize)).Take(pageSize);
-            return new JsonObject { ["Items"] = new JsonArray(pageItems.Select(i => (JsonNode)i.DeepClone()).ToArray()), ["TotalItemsCount"] = found.Count };
+            var pageItems = all.Skip((int)Math.Min(int.MaxValue, (long)(page - 1) * pageSize)).Take(pageSize);
+            return new JsonObject { ["Items"] = new JsonArray(pageItems.Select(i => (JsonNode)View(entity, i)).ToArray()), ["TotalItemsCount"] = all.Count };
         }
+
+        // Une valeur que portent les éléments les garde s'ils ont la même (XxxId de l'entité elle-même : son Id)
+        private static IEnumerable<JsonObject> FilterByValue(string entity, IEnumerable<JsonObject> items, string key, JsonNode value)
+        {
+            var field = key.EndsWith("Id") && IsEntity(entity, key[..^2]) ? "Id" : key;
+            return items.Where(i => !i.ContainsKey(field) || JsonNode.DeepEquals(i[field], value));
+        }
+
+        // States : l'état de l'élément ; XxxIds : les ids de l'entité elle-même, sinon le champ XxxId de l'élément (ou son objet Xxx)
+        private static IEnumerable<JsonObject> FilterByList(string entity, IEnumerable<JsonObject> items, string key, JsonArray list)
+        {
+            if (list.Count == 0)
+                return items;
+            if (key == "States")
+                return items.Where(i => !i.ContainsKey("State") || list.Any(s => JsonNode.DeepEquals(s, i["State"])));
+            if (!key.EndsWith("Ids"))
+                return items;
+            var singular = Regex.Replace(key[..^3], "(ies|s)(?=[A-Z]|$)", m => m.Value == "ies" ? "y" : "");
+            return items.Where(i =>
+            {
+                var field = i.FirstOrDefault(p => p.Key.EndsWith(singular + "Id")).Key;
+                if (field == null && !i.ContainsKey(singular) && !IsEntity(entity, singular))
+                    return true;
+                var id = field != null ? i[field] : i.ContainsKey(singular) ? i[singular]?["Id"] : i["Id"];
+                return list.Any(v => JsonNode.DeepEquals(v, id));
+            });
+        }
+
+        // Les noms des demandes varient (AdressesIds pour address) : on les compare sans lettres doublées ni e/s finaux
+        private static bool IsEntity(string entity, string name)
+        {
+            static string Normalize(string s) => Regex.Replace(s.ToLowerInvariant(), "(.)\\1", "$1").TrimEnd('e', 's');
+            return Normalize(entity) == Normalize(name);
+        }
+
+        private static DateTime? DateOf(JsonNode node) => node is JsonValue v && v.TryGetValue<DateTime>(out var d) ? d : null;
+
+        // Une date de l'élément dans la période, ou une période de l'élément (bornes vides : ouvertes) qui la croise
+        private static bool IsInPeriod(JsonObject item, string itemStart, string itemEnd, DateTime? start, DateTime? end)
+        {
+            var (from, to) = (DateOf(item[itemStart]), DateOf(item[itemEnd]));
+            if (itemStart == itemEnd && from == null)
+                return false;
+            return (from ?? DateTime.MinValue).Date <= (end ?? DateTime.MaxValue).Date && (to ?? DateTime.MaxValue).Date >= (start ?? DateTime.MinValue).Date;
+        }
+
+        // L'élément tel que le client le lit : un client avec ses adresses et ses contacts, un utilisateur sans son mot de passe
+        private JsonObject View(string entity, JsonObject stored)
+        {
+            var item = stored?.DeepClone().AsObject();
+            switch (entity)
+            {
+                case "customer" when item != null:
+                    item["Addresses"] = OfCustomer("addre", item["Id"]);    // address/… : l'entité "addre" (s final ôté)
+                    item["Contacts"] = OfCustomer("contact", item["Id"]);
+                    break;
+                case "user" when item != null:
+                    item["IsCurrentPasswordFilled"] = item.Remove("Password", out var password) && password != null;
+                    break;
+            }
+            return item;
+        }
+
+        private JsonArray OfCustomer(string entity, JsonNode customerId)
+            => new(Items(entity).Values.Where(i => JsonNode.DeepEquals(i["CustomerId"], customerId)).Select(i => (JsonNode)i.DeepClone()).ToArray());
 
         private static int? KeyOf(JsonObject request, string name) => request[name] is JsonValue value && value.TryGetValue<int>(out var id) ? id : null;
 

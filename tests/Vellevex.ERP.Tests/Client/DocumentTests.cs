@@ -26,6 +26,15 @@ public class DocumentTests(StandInClient client)
         var copy = await sm.QuotationGetForDuplicateAsync(id, 1);
         Assert.Null(copy.Id);
         Assert.Equal("Mariage Durand", copy.QuotationObject);
+        var copyId = (await sm.QuotationSaveAsync(copy)).SavedItemId!.Value;
+
+        var dir = Directory.CreateTempSubdirectory().FullName;
+        var bytes = Enumerable.Range(0, 9_000).Select(i => (byte)(i * 3)).ToArray();
+        var appFileId = await client.UploadAsync(dir, "plan-salle.pdf", bytes);
+        await sm.SaveQuotationSpecificAppFileAsync(new BQuotationSpecificAppFileToEdit { Id = appFileId, QuotationId = id, Name = "plan-salle", Extension = ".pdf" });
+        Assert.Equal(appFileId, Assert.Single((await sm.GetQuotationSpecificAppFileSearchAsync(id, null, null)).Items).Id);
+        Assert.Empty((await sm.GetQuotationSpecificAppFileSearchAsync(copyId, null, null)).Items);
+        Assert.Equal(bytes, File.ReadAllBytes(await sm.AppFileDownloadAsync(appFileId, "plan-salle", dir, ".pdf")));
 
         Assert.NotEmpty((await sm.QuotationPrintPreviewAsync(read, false)).ReportData);
     }

@@ -1,4 +1,6 @@
+using CommunityToolkit.Mvvm.DependencyInjection;
 using Vellevex.ERP.UI.Shared;
+using Vellevex.ERP.UI.Shared.Services;
 using Xunit;
 
 namespace Vellevex.ERP.Tests.Client;
@@ -33,10 +35,13 @@ public class SecurityTests(StandInClient client)
     }
 
     [Fact]
-    public async Task The_update_check_says_there_is_none()
+    public async Task The_update_check_compares_the_version_with_the_latest_one()
     {
-        var response = await client.ServiceManager.CheckForUpdateAsync("Vellevex.ERP");
-        Assert.True(response.IsUpToDate);
-        Assert.False(response.HasErrors);
+        Assert.True((await client.ServiceManager.CheckForUpdateAsync("Vellevex.ERP")).IsUpToDate);
+
+        var older = await Ioc.Default.GetRequiredService<IDataService>().CheckForUpdateAsync("Vellevex.ERP", "0.9.0.0");
+        Assert.False(older.IsUpToDate);
+        Assert.Equal("1.0.0.0", older.NewAppVersion);
+        Assert.EndsWith("/webapi/update/Vellevex.ERP.Setup.exe", older.NewAppDownloadUri);
     }
 }

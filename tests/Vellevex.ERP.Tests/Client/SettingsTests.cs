@@ -25,8 +25,11 @@ public class SettingsTests(StandInClient client)
         var profileId = (await sm.StaffProfileSaveAsync(new BStaffProfileToEdit { Name = "Monteur", IsActive = true, HasLunchPrime = true })).SavedItemId!.Value;
         Assert.Contains((await sm.StaffProfileSearchAsync("monteur")).Items, p => p.Id == profileId);
 
+        var otherProfileId = (await sm.StaffProfileSaveAsync(new BStaffProfileToEdit { Name = "Chauffeur", IsActive = true })).SavedItemId!.Value;
         var costId = (await sm.StaffProfileCostSaveAsync(new BStaffProfileCostToEdit { StaffProfileId = profileId, HourCost = 32.5m, StartDate = new DateTime(2026, 1, 1) })).SavedItemId!.Value;
+        await sm.StaffProfileCostSaveAsync(new BStaffProfileCostToEdit { StaffProfileId = otherProfileId, HourCost = 28m, StartDate = new DateTime(2026, 1, 1) });
         Assert.Equal(32.5m, (await sm.StaffProfileCostGetForEditAsync(costId)).HourCost);
+        Assert.Equal(costId, Assert.Single((await sm.StaffProfileCostSearchAsync(null, null, profileId)).Items).Id);
         Assert.True((await sm.StaffProfileCostDeleteAsync(costId)).IsDeleted);
 
         var lunchId = (await sm.LunchCostSaveAsync(new BLunchCostToEdit { Cost = 14m, StartDate = new DateTime(2026, 1, 1) })).SavedItemId!.Value;
@@ -47,8 +50,11 @@ public class SettingsTests(StandInClient client)
         Assert.True((await sm.VehicleGetForEditAsync(id)).IsActive);
 
         var fuelId = (await sm.FuelCostSaveAsync(new BFuelCostToEdit { FuelType = FuelType.Gasoil, UnitCost = 1.72m, StartDate = new DateTime(2026, 1, 1) })).SavedItemId!.Value;
+        var superId = (await sm.FuelCostSaveAsync(new BFuelCostToEdit { FuelType = FuelType.Super, UnitCost = 1.89m, StartDate = new DateTime(2026, 1, 1) })).SavedItemId!.Value;
         Assert.Equal(FuelType.Diesel, (await sm.FuelCostGetForEditAsync(fuelId)).FuelType);
-        Assert.Contains((await sm.FuelCostSearchAsync(null, null, FuelType.Gasoil)).Items, f => f.Id == fuelId);
+        var gasoilPrices = (await sm.FuelCostSearchAsync(null, null, FuelType.Gasoil)).Items;
+        Assert.Contains(gasoilPrices, f => f.Id == fuelId);
+        Assert.DoesNotContain(gasoilPrices, f => f.Id == superId);
         Assert.True((await sm.FuelCostDeleteAsync(fuelId)).IsDeleted);
     }
 
@@ -56,16 +62,24 @@ public class SettingsTests(StandInClient client)
     public async Task A_user_and_a_user_group_with_its_members_are_saved_and_read()
     {
         var sm = client.ServiceManager;
-        var userId = (await sm.UserSaveAsync(new BUserToEdit { UserName = "lmoreau", FirstName = "Lucie", LastName = "Moreau", StaffId = 3 })).SavedItemId!.Value;
+        Assert.Contains((await sm.UserSearchAsync()).Items, u => u.LastName == "Vellevex");
+        var user = new BUserToEdit { UserName = "lmoreau", FirstName = "Lucie", LastName = "Moreau", StaffId = 3, IsActive = true, NewPassword = "s3cret", NewPasswordConfirm = "s3cret" };
+        var userId = (await sm.UserSaveAsync(user)).SavedItemId!.Value;
         Assert.Contains((await sm.UserSearchAsync(filter: "moreau")).Items, u => u.Id == userId);
-        Assert.Equal(3, (await sm.UserGetForEditAsync(userId)).StaffId);
+        var read = await sm.UserGetForEditAsync(userId);
+        Assert.Equal(3, read.StaffId);
+        read.FirstName = "Lucie-Anne";
+        await sm.UserSaveAsync(read);   // saved again without a new password: the old one still signs in
+        await sm.AuthenticateAsync(null, "lmoreau", "s3cret");
+        Assert.Equal("L.Moreau", client.AccountStore.UserDisplay);
+        await client.SignInAsync();
 
         var group = new BUserGroupToEdit { Name = "Commerciaux", AppRights = new ApplicationRights(), Users = new() { new UserToList { Id = userId } } };
         group.Has_WebAccessToAllEvents = true;
         var groupId = (await sm.UserGroupSaveAsync(group)).SavedItemId!.Value;
-        var read = await sm.UserGroupGetForEditAsync(groupId);
-        Assert.Equal(userId, Assert.Single(read.Users).Id);
-        Assert.True(read.Has_WebAccessToAllEvents);
+        var readGroup = await sm.UserGroupGetForEditAsync(groupId);
+        Assert.Equal(userId, Assert.Single(readGroup.Users).Id);
+        Assert.True(readGroup.Has_WebAccessToAllEvents);
     }
 
     [Fact]
@@ -112,7 +126,9 @@ public class SettingsTests(StandInClient client)
         await sm.NumberingSaveAsync(new BNumberingToEdit { Title = "Factures", DocumentType = DocumentType.Invoice, NumberFormat = "F[A4]-[N5]" });
         Assert.Equal("F[A4]-[N5]", (await sm.NumberingGetForEditAsync(null, DocumentType.Invoice)).NumberFormat);
 
-        await sm.InvoiceSettingsSaveAsync(new BInvoiceSettingsToEdit { CPRO_OAuth_ClientId = "vellevex" });
+        var invoiceSettings = await sm.InvoiceSettingsGetForEditAsync();   // exists from the start, as the e-invoicing dialog reads it
+        invoiceSettings.CPRO_OAuth_ClientId = "vellevex";
+        await sm.InvoiceSettingsSaveAsync(invoiceSettings);
         Assert.Equal("vellevex", (await sm.InvoiceSettingsGetForEditAsync()).CPRO_OAuth_ClientId);
     }
 

@@ -39,6 +39,15 @@ public sealed class StandInClient : IAsyncLifetime
 
     public Task SignInAsync() => ServiceManager.AuthenticateAsync(null, "admin", "admin");
 
+    /// <summary>Sends a document as the file editors do (compressed, then uploaded) and saves it as an application file.</summary>
+    public async Task<int> UploadAsync(string directory, string fileName, byte[] bytes)
+    {
+        File.WriteAllBytes(Path.Combine(directory, fileName), bytes);
+        var zip = await ServiceManager.CompressElementsAsync(directory, new List<string> { fileName }, directory);
+        var blob = await ServiceManager.AppFileUploadAsync(zip, CancellationToken.None, 4096, null);
+        return (await ServiceManager.AppFileSaveAsync(blob, Path.GetFileNameWithoutExtension(fileName), Path.GetExtension(fileName)))!.Value;
+    }
+
     public async Task DisposeAsync() => await _server.StopAsync();
 }
 
