@@ -110,6 +110,19 @@ public class DocumentsTests
         Assert.Null(avoir.DueDate);
     }
 
+    [Fact]
+    public void A_new_quotation_is_editable_and_the_switch_offers_its_next_states_and_those_of_a_sent_one()
+    {
+        var quotation = new BQuotationToEdit();
+        Assert.False(quotation.IsNotEditable);
+
+        var fromNew = new BQuotationSwitchState(new QuotationToList { Id = 1, State = quotation.State });
+        Assert.Equal(new[] { "(Ne rien faire)", "Rompu", "En attente", "Chiffré", "Signé" }, fromNew.AvailableStates.Values);
+
+        var fromSent = new BQuotationSwitchState(new QuotationToList { Id = 2, State = QuotationState.Sent });
+        Assert.Equal(new[] { QuotationState.NONE, QuotationState.Draft, QuotationState.PRICED, QuotationState.Accepted }, fromSent.AvailableStates.Keys);
+    }
+
     [Theory]
     // le 30 juin d'exemple tombe avant septembre : l'exercice a commencé l'année d'avant
     [InlineData(CounterInitialisationMode.FiscalYearStart, 9, 9, -1)]

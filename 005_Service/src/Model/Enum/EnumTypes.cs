@@ -7,21 +7,16 @@ namespace Vellevex.ERP.Model.Enum
 	public enum QuotationState
 	{
 		Neutre = 0, NONE = 0,
-		Draft = 1, Composition = 1, Composing = 1, CreationInProgress = 1,
-		Sent = 2,
-		Accepted = 3,
+		[Description("Proposition")] PROPOSAL = 1, Draft = 1, Composition = 1, Composing = 1, CreationInProgress = 1,
+		[Description("En attente")] WAITING = 2, Sent = 2,
+		[Description("Signé")] SIGNED = 3, Accepted = 3,
 		Invoiced = 4,
-		Terminated = 5,
-		Refused = 6,
+		[Description("Réalisé")] ACHIEVED = 5, Terminated = 5,
+		[Description("Rompu")] BROKEN = 6, Refused = 6,
 		Cancelled = 7,
 		Closed = 8,
 		Delivery = 9,
-		[Description("Proposition")] PROPOSAL = 10,
-		[Description("En attente")] WAITING = 11,
 		[Description("Chiffré")] PRICED = 12,
-		[Description("Signé")] SIGNED = 13,
-		[Description("Rompu")] BROKEN = 14,
-		[Description("Réalisé")] ACHIEVED = 15,
 	}
 
 	public enum InvoiceState

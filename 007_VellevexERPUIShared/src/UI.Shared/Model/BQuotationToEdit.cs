@@ -33,7 +33,7 @@ namespace Vellevex.ERP.UI.Shared.Model
         private int? sellerUserId;
         [ObservableProperty]
         private string quotationNumber;
-        private QuotationState _state;
+        private QuotationState _state = QuotationState.Draft;
         [ObservableProperty]
         private DateTime? stateDate;
         [ObservableProperty]
