@@ -111,6 +111,10 @@ internal partial class NomenclatureEditViewModel : FormViewModelBase<BNomenclatu
                 InitFiles();
             }
         }
+        else
+        {
+            ItemToEdit?.Init(Vehicles.ToList(), StaffProfiles.ToList());
+        }
         return null;
     }
 
