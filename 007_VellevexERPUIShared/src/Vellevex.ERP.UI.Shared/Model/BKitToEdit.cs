@@ -10,6 +10,7 @@ namespace Vellevex.ERP.UI.Shared.Model
         public BKitToEdit()
         {
             IsActive = true;
+            ArticlesInKit = new ObservableCollection<BArticleInKitToEdit>();
         }
 
         private NomenclatureToList nomenclature;
