@@ -148,9 +148,9 @@ public partial class ServiceManager
     /// <summary>
     /// Télécharge un fichier de l'application dans le dossier temporaire et l'ouvre avec son programme
     /// </summary>
-    public async Task AppFileLaunchAsync(int appFileId, string name, string tempDirectory)
+    public async Task AppFileLaunchAsync(int appFileId, string name, string tempDirectory, string extension)
     {
-        var filePath = await AppFileDownloadAsync(appFileId, name, tempDirectory, null);
+        var filePath = await AppFileDownloadAsync(appFileId, name, tempDirectory, extension);
         if (filePath != null)
         {
             Process.Start(new ProcessStartInfo(filePath) { UseShellExecute = true });

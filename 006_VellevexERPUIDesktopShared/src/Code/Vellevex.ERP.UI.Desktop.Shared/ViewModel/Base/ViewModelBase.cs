@@ -603,7 +603,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
                 string.IsNullOrWhiteSpace(appFileToList.Name) == false && 
                 System.IO.Directory.Exists(AppSettings.TempDirectory))
             {
-                await _serviceManager.AppFileLaunchAsync(appFileToList.Id, appFileToList.Name, AppSettings.TempDirectory);
+                await _serviceManager.AppFileLaunchAsync(appFileToList.Id, appFileToList.Name, AppSettings.TempDirectory, appFileToList.Extension);
             }
         }
         #endregion AppFiles
