@@ -63,7 +63,7 @@ namespace Vellevex.ERP.UI.Shared.Model
         }
         public bool IsFiscalYearStartMonthEnabled
         {
-            get { return this.CounterInitialisationMode == CounterInitialisationMode.Quarterly || this.CounterInitialisationMode == CounterInitialisationMode.HalfYearly; }
+            get { return this.CounterInitialisationMode == CounterInitialisationMode.FiscalYearStart || this.CounterInitialisationMode == CounterInitialisationMode.FiscalYearEnd || this.CounterInitialisationMode == CounterInitialisationMode.Quarterly || this.CounterInitialisationMode == CounterInitialisationMode.HalfYearly; }
         }
     }
 }
