@@ -1,12 +1,15 @@
+using System.Globalization;
 using System.IO;
 using System.Net.Http;
 using System.Text.Json;
 using System.Windows;
+using System.Windows.Markup;
 using AutoMapper;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using HandyControl.Themes;
 using Microsoft.Extensions.DependencyInjection;
 using NLog;
+using Vellevex.ERP.Model.Constants;
 using Vellevex.ERP.UI.Desktop.Shared.Configuration;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using Vellevex.ERP.UI.Desktop.Shared.ViewModel;
@@ -24,6 +27,10 @@ public partial class App : Application
     protected override void OnStartup(StartupEventArgs e)
     {
         base.OnStartup(e);
+
+        // Langue des vues : la culture de l'application (nombres, dates et monnaie en fr-FR)
+        CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = Globalization.ApplicationCulture;
+        FrameworkElement.LanguageProperty.OverrideMetadata(typeof(FrameworkElement), new FrameworkPropertyMetadata(XmlLanguage.GetLanguage(Globalization.ApplicationCulture.IetfLanguageTag)));
 
         // Paramètres du programme
         var settings = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "appsettings.json"))).RootElement;
