@@ -14,7 +14,7 @@ using System.Text.Json.Nodes;
 
 namespace Vellevex.ERP.WebApi.StandIn;
 
-public static class StandInServer
+public static partial class StandInServer
 {
     // DownloadState : toute valeur autre que InPreparation (0) dit que le fichier est prêt
     private const int ReadyDownloadState = 1;
@@ -76,7 +76,7 @@ public static class StandInServer
         return string.IsNullOrWhiteSpace(body) ? new JsonObject() : JsonNode.Parse(body) as JsonObject ?? new JsonObject();
     }
 
-    private sealed class Store
+    private sealed partial class Store
     {
         private readonly object _lock = new();
         private readonly Dictionary<string, SortedDictionary<int, JsonObject>> _entities = new();
@@ -165,6 +165,8 @@ public static class StandInServer
             lock (_lock)
             {
                 var items = Items(entity);
+                if (AnswerPlanning(entity, action, request) is { } planning)
+                    return planning;
                 switch (action)
                 {
                     case "save":
@@ -366,7 +368,7 @@ public static class StandInServer
         // L'élément tel que le client le lit : un client avec ses adresses et ses contacts, un utilisateur sans son mot de passe
         private JsonObject View(string entity, JsonObject stored)
         {
-            var item = stored?.DeepClone().AsObject();
+            var item = PlanningView(entity, stored?.DeepClone().AsObject());
             switch (entity)
             {
                 case "customer" when item != null:
