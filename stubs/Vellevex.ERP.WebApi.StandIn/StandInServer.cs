@@ -10,6 +10,7 @@ using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
+using Vellevex.ERP.Model.Enum;
 using System.Text.Json.Nodes;
 
 namespace Vellevex.ERP.WebApi.StandIn;
@@ -165,8 +166,8 @@ public static partial class StandInServer
             lock (_lock)
             {
                 var items = Items(entity);
-                if (AnswerPlanning(entity, action, request) is { } planning)
-                    return planning;
+                if ((AnswerPlanning(entity, action, request) ?? AnswerDocument(entity, action, request)) is { } answer)
+                    return answer;
                 switch (action)
                 {
                     case "save":
@@ -183,8 +184,12 @@ public static partial class StandInServer
                     case "getforedit":
                     case "getforduplicate":
                         var item = View(entity, Find(entity, items, request));
-                        if (item != null && action == "getforduplicate")
-                            item["Id"] = null;
+                        if (item != null && action == "getforduplicate")    // la copie d'un devis : un nouveau brouillon, sans numéro ni PDF
+                        {
+                            (item["Id"], item["QuotationNumber"], item["State"], item["StateDate"], item["OriginalAppFileId"]) = (null, null, (int)QuotationState.Draft, null, null);
+                            foreach (var line in item["QuotationLines"]?.AsArray().OfType<JsonObject>() ?? Enumerable.Empty<JsonObject>())
+                                line["Id"] = null;
+                        }
                         return new JsonObject { ["ItemToEdit"] = item };
                     case "search":
                     case "searchtoexport":
@@ -374,6 +379,9 @@ public static partial class StandInServer
                 case "customer" when item != null:
                     item["Addresses"] = OfCustomer("addre", item["Id"]);    // address/… : l'entité "addre" (s final ôté)
                     item["Contacts"] = OfCustomer("contact", item["Id"]);
+                    break;
+                case "invoice" when item != null:
+                    InvoiceView(item);
                     break;
                 case "user" when item != null:
                     item["IsCurrentPasswordFilled"] = item.Remove("Password", out var password) && password != null;
