@@ -5,13 +5,14 @@
 // It starts with the accounts of users.json and the settings of seed.json (the server's database holds them), and
 // answers the update check from appversion.json. Sign-in checks the stored users; every other route but the security
 // ones wants the bearer token. Searches honour the filters of the request; records come back with what they join
-// (a customer with its addresses and contacts). It computes no business rules: the client's code does the work.
+// (a customer with its addresses and contacts). The documents (StandInServer.Documents.cs) and the plannings
+// (StandInServer.Planning.cs) are built from what the client saved. It computes no business rules of the client.
 using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Vellevex.ERP.Model.Enum;
-using System.Text.Json.Nodes;
 
 namespace Vellevex.ERP.WebApi.StandIn;
 
