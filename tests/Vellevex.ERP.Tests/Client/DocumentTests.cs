@@ -44,11 +44,27 @@ public class DocumentTests(StandInClient client)
     {
         var sm = client.ServiceManager;
         var day = new DateTime(2026, 6, 12);
-        var plan = new BQuotationStaffPlanToEdit(day, new QuotationToList { Id = 41 }) { IsMontage = true };
-        plan.Staffs.Add(new BStaffAffectationForQuotationToEdit(new StaffToList { Id = 7 }, isSelected: true, isManager: true, null) { IsSelectedPrimary = true });
-        await sm.QuotationStaffPlanSaveAsync(new BQuotationStaffPlansToEdit { Items = { plan } });
+        var quotationId = (await sm.QuotationSaveAsync(new BQuotationToEdit { QuotationObject = "Salon Martin", State = QuotationState.Accepted, QuotationLines = new() })).SavedItemId!.Value;
+        var lefort = (await sm.StaffSaveAsync(new BStaffToEdit { FirstName = "Jean", LastName = "Lefort" })).SavedItemId!.Value;
+        var marchand = (await sm.StaffSaveAsync(new BStaffToEdit { FirstName = "Anne", LastName = "Marchand" })).SavedItemId!.Value;
+        BQuotationStaffPlansToEdit Assignment(params int[] staffIds)  // as the staff plan editor saves a quotation's day: its selected staff
+        {
+            var plan = new BQuotationStaffPlanToEdit(day, new QuotationToList { Id = quotationId }) { IsMontage = true };
+            foreach (var staffId in staffIds)
+                plan.Staffs.Add(new BStaffAffectationForQuotationToEdit(new StaffToList { Id = staffId }, isSelected: true, isManager: staffId == lefort, null));
+            return new BQuotationStaffPlansToEdit { Items = { plan } };
+        }
+        async Task<List<QuotationStaffPlanToList>> FoundAsync(DateTime date) => (await sm.QuotationStaffPlanSearchAsync(date)).Items.Where(p => p.QuotationId == quotationId).ToList();
 
-        Assert.Contains((await sm.QuotationStaffPlanSearchAsync(day)).Items, p => p.PlanDate == day && p.IsMontage && p.IsManager);
+        await sm.QuotationStaffPlanSaveAsync(Assignment(lefort, marchand));
+        var found = await FoundAsync(day);
+        Assert.Equal(new[] { "Anne Marchand", "Jean Lefort" }, found.Select(p => p.Staff.FullName).Order());
+        Assert.All(found, p => Assert.True(p.PlanDate == day && p.IsMontage && p.Quotation.QuotationObject == "Salon Martin"));
+        Assert.True(found.Single(p => p.Staff.Id == lefort).IsManager);
+        Assert.Empty(await FoundAsync(day.AddDays(1)));
+
+        await sm.QuotationStaffPlanSaveAsync(Assignment(marchand));   // an edit of the day replaces its assignment
+        Assert.Equal(marchand, Assert.Single(await FoundAsync(day)).Staff.Id);
     }
 
     [Fact]
@@ -56,9 +72,13 @@ public class DocumentTests(StandInClient client)
     {
         var sm = client.ServiceManager;
         var start = new DateTime(2026, 6, 12);
-        var id = (await sm.QuotationReportSaveAsync(new BQuotationReportToEdit { ReportDate = start, RepasPanier = true })).SavedItemId!.Value;
-        Assert.True((await sm.QuotationReportGetForEditAsync(id)).RepasPanier);
-        Assert.Contains((await sm.QuotationReportSearchAsync(null, start, start, null, null, null)).Items, r => r.Id == id);
+        var report = new BQuotationReportToEdit { ReportDate = start, RepasPanier = true, ChantierDebut = start.AddHours(8), ChantierFin = start.AddHours(17.5) };
+        var id = (await sm.QuotationReportSaveAsync(report)).SavedItemId!.Value;
+        var read = await sm.QuotationReportGetForEditAsync(id);
+        Assert.True(read.RepasPanier);
+        Assert.Equal(start.AddHours(8), read.ChantierDebut);
+        var listed = Assert.Single((await sm.QuotationReportSearchAsync(null, start, start, null, null, null)).Items, r => r.Id == id);
+        Assert.Equal((TimeSpan.FromHours(8), TimeSpan.FromHours(17.5)), (listed.ChantierDebut, listed.ChantierFin));
         await sm.QuotationReportsDeleteAsync(new[] { id });
         Assert.DoesNotContain((await sm.QuotationReportSearchAsync(null, start, start, null, null, null)).Items, r => r.Id == id);
     }
