@@ -11,6 +11,9 @@ public static partial class StandInServer
         // Les heures d'un rapport d'activité : des dates à l'enregistrement, des durées depuis minuit (TimeSpan) dans la liste
         private static readonly string[] ReportTimes = { "DepotDepart", "ChantierDebut", "ChantierPause", "ChantierReprise", "ChantierFin", "DepotRetour" };
 
+        // Les dates d'un devis qui le placent dans les plannings
+        private static readonly string[] EventDates = { "PreparationDate", "MontageDebut", "MontageFin", "ManifestationDebut", "ManifestationFin", "DemontageDebut", "DemontageFin" };
+
         // La réponse des routes de planning et de simulation, null pour les autres
         private JsonObject AnswerPlanning(string entity, string action, JsonObject request)
         {
@@ -29,6 +32,24 @@ public static partial class StandInServer
                     var filters = request.DeepClone().AsObject();
                     filters.Remove("PlanDate");
                     return Search(entity, Items(entity).Values.Where(p => planDate == null || DateOf(p["PlanDate"])?.Date == planDate.Value.Date), filters);
+                case ("evenement", "search"):
+                    return Planning(request);
+                case ("planarticle", "search"):
+                    var articlePlanning = Planning(request);
+                    articlePlanning["Nomenclatures"] = new JsonArray(Items("nomenclature").Values.Select(n => (JsonNode)View("nomenclature", n)).ToArray());
+                    articlePlanning["Kits"] = new JsonArray(Items("kit").Values.Select(k => (JsonNode)KitToList(k)).ToArray());
+                    return articlePlanning;
+                case ("planstaff", "search"):
+                    var staffPlanning = Planning(request);
+                    var profileIds = request["StaffProfileIds"] as JsonArray;
+                    var (start, end) = (DateOf(request["DateDebut"])!.Value.Date, DateOf(request["DateFin"])!.Value.Date);
+                    staffPlanning["Staffs"] = new JsonArray(Items("staff").Values
+                        .Where(s => profileIds is not { Count: > 0 } || profileIds.Any(p => JsonNode.DeepEquals(p, s["StaffProfile"]?["Id"])))
+                        .Select(s => (JsonNode)StaffToList(s["Id"])).ToArray());
+                    staffPlanning["StaffPlans"] = new JsonArray(Items("quotationstaffplan").Values
+                        .Where(p => DateOf(p["PlanDate"])?.Date is { } day && day >= start && day <= end)
+                        .Select(p => (JsonNode)View("quotationstaffplan", p)).ToArray());
+                    return staffPlanning;
                 default:
                     return null;
             }
@@ -74,6 +95,85 @@ public static partial class StandInServer
             return new JsonObject { ["SavedItemId"] = savedId };
         }
 
+        // Un planning : les devis aux états demandés (aucun état coché : tous, comme les plannings s'ouvrent)
+        // dont les dates de préparation, montage, manifestation ou démontage croisent la période
+        private JsonObject Planning(JsonObject request)
+        {
+            var (start, end) = (DateOf(request["DateDebut"])!.Value.Date, DateOf(request["DateFin"])!.Value.Date);
+            var states = request["States"] as JsonArray;
+            var evenements = Items("quotation").Values
+                .Where(q => states is not { Count: > 0 } || states.Any(s => JsonNode.DeepEquals(s, q["State"])))
+                .Where(q => EventDates.Select(d => DateOf(q[d])?.Date).OfType<DateTime>().ToList() is { Count: > 0 } dates
+                            && dates.Min() <= end && dates.Max() >= start)
+                .Select(q => (JsonNode)Evenement(q)).ToArray();
+            return new JsonObject { ["Items"] = new JsonArray(evenements), ["TotalItemsCount"] = evenements.Length };
+        }
+
+        // Un devis du planning (EvenementBaseToList) : ses jours de préparation, montage et démontage, sa livraison et ses lignes
+        private JsonObject Evenement(JsonObject quotation)
+        {
+            JsonArray Days(string from, string to)
+            {
+                var (first, last) = (DateOf(quotation[from]) ?? DateOf(quotation[to]), DateOf(quotation[to]) ?? DateOf(quotation[from]));
+                var count = first == null ? 0 : Math.Max(0, (last!.Value.Date - first.Value.Date).Days) + 1;
+                return new JsonArray(Enumerable.Range(0, count).Select(d => (JsonNode)first!.Value.Date.AddDays(d)).ToArray());
+            }
+            var delivery = quotation["Address_Delivery"];
+            return new JsonObject
+            {
+                ["QuotationId"] = quotation["Id"]?.DeepClone(),
+                ["QuotationNumber"] = quotation["QuotationNumber"]?.DeepClone(),
+                ["State"] = quotation["State"]?.DeepClone(),
+                ["StateDate"] = quotation["StateDate"]?.DeepClone(),
+                ["QuotationTotalHT"] = quotation["TotalHT"]?.DeepClone(),
+                ["ManifestationTypeId"] = quotation["ManifestationTypeId"]?.DeepClone(),
+                ["ManifestationType_Intitule"] = ManifestationType(quotation)?["Intitule"]?.DeepClone(),
+                ["ManifestationDebut"] = quotation["ManifestationDebut"]?.DeepClone(),
+                ["ManifestationFin"] = quotation["ManifestationFin"]?.DeepClone(),
+                ["Preparations"] = Days("PreparationDate", "PreparationDate"),
+                ["Montages"] = Days("MontageDebut", "MontageFin"),
+                ["Demontages"] = Days("DemontageDebut", "DemontageFin"),
+                ["Entete_Delivery"] = quotation["Entete_Delivery"]?.DeepClone(),
+                ["AddressId_Delivery"] = delivery?["Id"]?.DeepClone(),
+                ["Delivery_ZipCode"] = delivery?["ZipCode"]?.DeepClone(),
+                ["Delivery_City"] = delivery?["City"]?.DeepClone(),
+                ["CustomerDelivery_Name"] = quotation["Customer_Delivery"]?["Name"]?.DeepClone(),
+                ["CustomerDelivery_CustomerCode"] = quotation["Customer_Delivery"]?["CustomerCode"]?.DeepClone(),
+                ["Details"] = new JsonArray((quotation["QuotationLines"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
+                    .Where(l => l["ArticleId"] != null || l["NomenclatureId"] != null || l["KitId"] != null)
+                    .Select(l => (JsonNode)EvenementDetail(quotation, l)).ToArray())
+            };
+        }
+
+        // Une ligne de devis au planning (EvenementDetailToList) avec son article, son kit et ses nomenclatures (prévue, de remplacement)
+        private JsonObject EvenementDetail(JsonObject quotation, JsonObject line)
+        {
+            var (kit, article) = (Stored("kit", line["KitId"]), Stored("article", line["ArticleId"]));
+            var detail = new JsonObject
+            {
+                ["QuotationId"] = quotation["Id"]?.DeepClone(),
+                ["Quantity"] = line["Quantity"]?.DeepClone(),
+                ["KitId"] = line["KitId"]?.DeepClone(),
+                ["Kit_Name"] = kit?["Name"]?.DeepClone(),
+                ["Kit_Color"] = kit?["Color"]?.DeepClone(),
+                ["KitUsagePercent"] = line["KitUsagePercent"]?.DeepClone(),
+                ["ArticleId"] = line["ArticleId"]?.DeepClone(),
+                ["Article_Name"] = article?["Name"]?.DeepClone()
+            };
+            if (line["Id"] is { } lineId)    // la ligne du devis, à qui l'affectation d'un kit s'adresse
+                detail["Id"] = lineId.DeepClone();
+            foreach (var prefix in new[] { "Nomenclature", "AlternateNomenclature" })
+            {
+                var (id, nomenclature) = (line[prefix + "Id"], Stored("nomenclature", line[prefix + "Id"]));
+                var kits = Items("kit").Values.Count(k => id != null && JsonNode.DeepEquals(k["Nomenclature"]?["Id"], id));
+                detail[prefix + "Id"] = id?.DeepClone();
+                detail[prefix + "_Name"] = nomenclature?["Name"]?.DeepClone();
+                detail[prefix + "_Color"] = nomenclature?["Color"]?.DeepClone();
+                detail[prefix + "TotalQty"] = kits > 0 ? (JsonNode)kits : null;    // le nombre de kits de la nomenclature
+            }
+            return detail;
+        }
+
         // Un devis tel que les listes le lisent (QuotationToList) : le devis enregistré avec son type de manifestation et sa livraison
         private JsonObject QuotationToList(JsonNode id)
         {
@@ -106,6 +206,15 @@ public static partial class StandInServer
             staff["StaffProfileId"] = profileId?.DeepClone();
             staff["StaffProfileName"] = (Stored("staffprofile", profileId)?["Name"] ?? stored["StaffProfile"]?["Name"])?.DeepClone();
             return staff;
+        }
+
+        // Un kit tel que les listes le lisent (KitToList) : avec sa nomenclature enregistrée
+        private JsonObject KitToList(JsonObject stored)
+        {
+            var kit = View("kit", stored);
+            if (Stored("nomenclature", stored["Nomenclature"]?["Id"]) is { } nomenclature)
+                kit["Nomenclature"] = View("nomenclature", nomenclature);
+            return kit;
         }
 
         private JsonObject Stored(string entity, JsonNode id)

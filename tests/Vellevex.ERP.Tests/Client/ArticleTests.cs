@@ -96,9 +96,38 @@ public class ArticleTests(StandInClient client)
     public async Task The_plannings_are_searched_over_a_period()
     {
         var sm = client.ServiceManager;
-        var states = new List<QuotationState> { QuotationState.Accepted };
-        Assert.NotNull(await sm.EvenementSearchAsync(new DateTime(2026, 6, 1), new DateTime(2026, 6, 30), states));
-        Assert.NotNull(await sm.PlanArticleSearchAsync(new DateTime(2026, 6, 1), new DateTime(2026, 6, 30), states));
-        Assert.NotNull(await sm.PlanStaffSearchAsync(new DateTime(2026, 6, 1), new DateTime(2026, 6, 30), states, new[] { 1 }));
+        var monday = DateTime.Today.AddDays(7 - ((int)DateTime.Today.DayOfWeek + 6) % 7);   // next week
+        var nomenclatureId = (await sm.NomenclatureSaveAsync(new BNomenclatureToEdit { Name = "Tente 5x5", Color = "#FF0000", IsActive = true })).SavedItemId!.Value;
+        var kitId = (await sm.KitSaveAsync(new BKitToEdit { Name = "Tente 5x5 n°1", IsActive = true, Nomenclature = new NomenclatureToList { Id = nomenclatureId }, ArticlesInKit = new() })).SavedItemId!.Value;
+        var profileId = (await sm.StaffProfileSaveAsync(new BStaffProfileToEdit { Name = "Monteur chapiteaux", IsActive = true })).SavedItemId!.Value;
+        var staffId = (await sm.StaffSaveAsync(new BStaffToEdit { FirstName = "Luc", LastName = "Perrin", StaffProfile = new StaffProfileToList { Id = profileId } })).SavedItemId!.Value;
+        async Task<int> QuotationAsync(QuotationState state, DateTime montage)
+        {
+            var quotation = new BQuotationToEdit { State = state, MontageDebut = montage, ManifestationDebut = montage.AddDays(1), ManifestationFin = montage.AddDays(2), DemontageDebut = montage.AddDays(3), QuotationLines = new() };
+            quotation.QuotationLines.Add(new BQuotationLineToEdit { Designation = "Tente", NomenclatureId = nomenclatureId, KitId = kitId, Quantity = 1 });
+            return (await sm.QuotationSaveAsync(quotation)).SavedItemId!.Value;
+        }
+        var accepted = await QuotationAsync(QuotationState.Accepted, monday);
+        var refused = await QuotationAsync(QuotationState.Refused, monday);
+        var later = await QuotationAsync(QuotationState.Accepted, monday.AddDays(14));
+        var plan = new BQuotationStaffPlanToEdit(monday, new QuotationToList { Id = accepted }) { IsMontage = true };
+        plan.Staffs.Add(new BStaffAffectationForQuotationToEdit(new StaffToList { Id = staffId }, isSelected: true, isManager: false, null));
+        await sm.QuotationStaffPlanSaveAsync(new BQuotationStaffPlansToEdit { Items = { plan } });
+
+        var (end, states) = (monday.AddDays(7).AddTicks(-1), new List<QuotationState> { QuotationState.Accepted });
+        var general = (await sm.EvenementSearchAsync(monday, end, states)).Items;
+        Assert.DoesNotContain(general, e => e.Id == refused || e.Id == later);
+        var evenement = Assert.Single(general, e => e.Id == accepted);
+        Assert.Equal((monday, monday.AddDays(3)), (evenement.EvenementStartDate!.Value, evenement.EvenementEndDate!.Value));
+        Assert.Equal(("Tente 5x5", "#FF0000"), (Assert.Single(evenement.Details).Nomenclature_Name, evenement.Details[0].Color));
+
+        var articles = await sm.PlanArticleSearchAsync(monday, end, states);
+        var kit = new BPlanArticle(monday, end, articles.Nomenclatures, articles.Kits, articles.Items.ToList()).Nomenclatures.Single(n => n.NomenclatureId == nomenclatureId).Kits.Single();
+        Assert.Equal((kitId, accepted), (kit.KitId, Assert.Single(kit.KitDays).Evenement.Id));
+
+        var staffPlan = await sm.PlanStaffSearchAsync(monday, end, states, new[] { profileId });
+        Assert.Contains(staffPlan.Items, e => e.Id == accepted);
+        Assert.Equal(staffId, Assert.Single(staffPlan.Staffs).Id);
+        Assert.Contains(staffPlan.StaffPlans, p => p.Staff?.Id == staffId && p.QuotationId == accepted && p.PlanDate == monday);
     }
 }
