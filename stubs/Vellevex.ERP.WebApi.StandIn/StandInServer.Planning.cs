@@ -50,6 +50,14 @@ public static partial class StandInServer
                         .Where(p => DateOf(p["PlanDate"])?.Date is { } day && day >= start && day <= end)
                         .Select(p => (JsonNode)View("quotationstaffplan", p)).ToArray());
                     return staffPlanning;
+                case ("staffprofilecost", "forsimulation"):
+                    return new JsonObject { ["Items"] = Latest(entity, request["CostDate"], "StaffProfileId", request["StaffProfileIds"] as JsonArray) };
+                case ("fuelcost", "forsimulation"):
+                    return new JsonObject { ["Items"] = Latest(entity, request["CostDate"], "FuelType", request["FuelTypes"] as JsonArray) };
+                case ("lunchcost" or "marginrate" or "kilometerrate", "forsimulation"):
+                    return new JsonObject { ["Result"] = Latest(entity, request["SimulationDate"], null, null).FirstOrDefault()?.DeepClone() };
+                case ("nomenclature", "getarticles"):
+                    return new JsonObject { ["Items"] = Stored(entity, request["NomenclatureId"])?["ArticlesInNomenclature"]?.DeepClone() ?? new JsonArray() };
                 default:
                     return null;
             }
@@ -172,6 +180,17 @@ public static partial class StandInServer
                 detail[prefix + "TotalQty"] = kits > 0 ? (JsonNode)kits : null;    // le nombre de kits de la nomenclature
             }
             return detail;
+        }
+
+        // Les valeurs en vigueur à la date : la dernière enregistrée dont la date de début la précède ou l'égale,
+        // une par valeur de la clé demandée (profil, carburant)
+        private JsonArray Latest(string entity, JsonNode date, string key, JsonArray keys)
+        {
+            var day = DateOf(date)?.Date;
+            return new JsonArray(Items(entity).Values
+                .Where(i => DateOf(i["StartDate"])?.Date <= day && (key == null || keys == null || keys.Any(k => JsonNode.DeepEquals(k, i[key]))))
+                .GroupBy(i => key == null ? "" : i[key]?.ToJsonString())
+                .Select(g => (JsonNode)View(entity, g.MaxBy(i => DateOf(i["StartDate"])))).ToArray());
         }
 
         // Un devis tel que les listes le lisent (QuotationToList) : le devis enregistré avec son type de manifestation et sa livraison

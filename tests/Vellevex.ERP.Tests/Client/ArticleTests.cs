@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Enum;
 using Vellevex.ERP.UI.Shared.Model;
@@ -44,7 +45,9 @@ public class ArticleTests(StandInClient client)
     public async Task A_nomenclature_is_saved_found_read_and_its_simulation_saved_and_loaded()
     {
         var sm = client.ServiceManager;
-        var id = (await sm.NomenclatureSaveAsync(new BNomenclatureToEdit { Name = "Stand 3x3", BasePrice = 600 })).SavedItemId!.Value;
+        var articles = new ObservableCollection<BArticleInNomenclatureToEdit> { new() { Article = new ArticleInNomenclatureToList { Id = 5, Name = "Bâche 3x3" }, Quantity = 2 } };
+        var id = (await sm.NomenclatureSaveAsync(new BNomenclatureToEdit { Name = "Stand 3x3", BasePrice = 600, ArticlesInNomenclature = articles })).SavedItemId!.Value;
+        Assert.Equal(2, Assert.Single(await sm.NomenclatureGetArticlesAsync(id)).Quantity);   // "Choisir" a nomenclature in the kit editor
         Assert.Contains((await sm.NomenclatureSearchAsync("stand", null, null, false, null, null, null)).Items, n => n.Id == id);
         var nomenclature = await sm.NomenclatureReadAsync(id);
         Assert.Equal(600, nomenclature.BasePrice);
@@ -59,6 +62,33 @@ public class ArticleTests(StandInClient client)
         Assert.Equal(id, loaded.NomenclatureId);
         Assert.Equal(40, loaded.SimulationDistance);
         Assert.True((await sm.NomenclatureDeleteAsync(id)).IsDeleted);
+    }
+
+    [Fact]
+    public async Task A_nomenclature_simulation_gets_the_costs_and_rates_in_force_on_its_date()
+    {
+        var sm = client.ServiceManager;
+        var profileId = (await sm.StaffProfileSaveAsync(new BStaffProfileToEdit { Name = "Électricien", IsActive = true })).SavedItemId!.Value;
+        foreach (var (start, cost) in new[] { (new DateTime(2024, 1, 1), 30m), (new DateTime(2024, 5, 1), 40m), (new DateTime(2024, 9, 1), 50m) })
+        {
+            await sm.StaffProfileCostSaveAsync(new BStaffProfileCostToEdit { StaffProfileId = profileId, HourCost = cost, StartDate = start });
+            await sm.FuelCostSaveAsync(new BFuelCostToEdit { FuelType = FuelType.Super, UnitCost = cost / 20, StartDate = start });
+            await sm.LunchCostSaveAsync(new BLunchCostToEdit { Cost = cost / 2, StartDate = start });
+            await sm.MarginRateSaveAsync(new BMarginRateToEdit { Rate = cost / 100, StartDate = start });
+            await sm.KilometerRateSaveAsync(new BKilometerRateToEdit { Rate = cost / 50, StartDate = start });
+        }
+        await sm.FuelCostSaveAsync(new BFuelCostToEdit { FuelType = FuelType.Diesel, UnitCost = 1.5m, StartDate = new DateTime(2024, 3, 1) });
+        var vehicles = new List<VehicleToList> { new() { Id = 1, FuelType = FuelType.Super }, new() { Id = 2, FuelType = FuelType.Diesel } };
+        var simulation = new BNomenclatureToSimulate(new BNomenclatureToEdit { Name = "Podium" }, new List<StaffProfileToList> { new() { Id = profileId } }, vehicles) { SimulationDate = new DateTime(2024, 6, 15) };
+        var date = simulation.SimulationDate!.Value;
+
+        var hourCost = Assert.Single(await sm.StaffProfileCostsForSimulationAsync(date, simulation.StaffProfilesInNomenclature!.Select(p => p.StaffProfile!.Id).ToList()));
+        Assert.Equal((profileId, 40m, new DateTime(2024, 5, 1)), (hourCost.StaffProfileId!.Value, hourCost.HourCost!.Value, hourCost.StartDate!.Value));
+        var fuelCosts = await sm.FuelCostsForSimulationAsync(date, simulation.VehiclesInNomenclature!.Select(v => v.Vehicle!.FuelType).ToList());
+        Assert.Equal(new[] { (FuelType.Diesel, 1.5m), (FuelType.Super, 2m) }, fuelCosts.Select(f => (f.FuelType, f.UnitCost!.Value)).Order());
+        Assert.Equal(20m, (await sm.LunchCostForSimulationAsync(date))!.Cost);
+        Assert.Equal(0.4m, (await sm.MarginRateForSimulationAsync(date))!.Rate);
+        Assert.Equal(0.8m, (await sm.KilometerRateForSimulationAsync(date))!.Rate);
     }
 
     [Fact]
