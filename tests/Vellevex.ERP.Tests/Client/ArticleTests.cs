@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using Vellevex.ERP.Model.DTO;
 using Vellevex.ERP.Model.Enum;
 using Vellevex.ERP.UI.Shared.Model;
@@ -44,7 +45,9 @@ public class ArticleTests(StandInClient client)
     public async Task A_nomenclature_is_saved_found_read_and_its_simulation_saved_and_loaded()
     {
         var sm = client.ServiceManager;
-        var id = (await sm.NomenclatureSaveAsync(new BNomenclatureToEdit { Name = "Stand 3x3", BasePrice = 600 })).SavedItemId!.Value;
+        var articles = new ObservableCollection<BArticleInNomenclatureToEdit> { new() { Article = new ArticleInNomenclatureToList { Id = 5, Name = "Bâche 3x3" }, Quantity = 2 } };
+        var id = (await sm.NomenclatureSaveAsync(new BNomenclatureToEdit { Name = "Stand 3x3", BasePrice = 600, ArticlesInNomenclature = articles })).SavedItemId!.Value;
+        Assert.Equal(2, Assert.Single(await sm.NomenclatureGetArticlesAsync(id)).Quantity);   // "Choisir" a nomenclature in the kit editor
         Assert.Contains((await sm.NomenclatureSearchAsync("stand", null, null, false, null, null, null)).Items, n => n.Id == id);
         var nomenclature = await sm.NomenclatureReadAsync(id);
         Assert.Equal(600, nomenclature.BasePrice);
@@ -59,6 +62,33 @@ public class ArticleTests(StandInClient client)
         Assert.Equal(id, loaded.NomenclatureId);
         Assert.Equal(40, loaded.SimulationDistance);
         Assert.True((await sm.NomenclatureDeleteAsync(id)).IsDeleted);
+    }
+
+    [Fact]
+    public async Task A_nomenclature_simulation_gets_the_costs_and_rates_in_force_on_its_date()
+    {
+        var sm = client.ServiceManager;
+        var profileId = (await sm.StaffProfileSaveAsync(new BStaffProfileToEdit { Name = "Électricien", IsActive = true })).SavedItemId!.Value;
+        foreach (var (start, cost) in new[] { (new DateTime(2024, 1, 1), 30m), (new DateTime(2024, 5, 1), 40m), (new DateTime(2024, 9, 1), 50m) })
+        {
+            await sm.StaffProfileCostSaveAsync(new BStaffProfileCostToEdit { StaffProfileId = profileId, HourCost = cost, StartDate = start });
+            await sm.FuelCostSaveAsync(new BFuelCostToEdit { FuelType = FuelType.Super, UnitCost = cost / 20, StartDate = start });
+            await sm.LunchCostSaveAsync(new BLunchCostToEdit { Cost = cost / 2, StartDate = start });
+            await sm.MarginRateSaveAsync(new BMarginRateToEdit { Rate = cost / 100, StartDate = start });
+            await sm.KilometerRateSaveAsync(new BKilometerRateToEdit { Rate = cost / 50, StartDate = start });
+        }
+        await sm.FuelCostSaveAsync(new BFuelCostToEdit { FuelType = FuelType.Diesel, UnitCost = 1.5m, StartDate = new DateTime(2024, 3, 1) });
+        var vehicles = new List<VehicleToList> { new() { Id = 1, FuelType = FuelType.Super }, new() { Id = 2, FuelType = FuelType.Diesel } };
+        var simulation = new BNomenclatureToSimulate(new BNomenclatureToEdit { Name = "Podium" }, new List<StaffProfileToList> { new() { Id = profileId } }, vehicles) { SimulationDate = new DateTime(2024, 6, 15) };
+        var date = simulation.SimulationDate!.Value;
+
+        var hourCost = Assert.Single(await sm.StaffProfileCostsForSimulationAsync(date, simulation.StaffProfilesInNomenclature!.Select(p => p.StaffProfile!.Id).ToList()));
+        Assert.Equal((profileId, 40m, new DateTime(2024, 5, 1)), (hourCost.StaffProfileId!.Value, hourCost.HourCost!.Value, hourCost.StartDate!.Value));
+        var fuelCosts = await sm.FuelCostsForSimulationAsync(date, simulation.VehiclesInNomenclature!.Select(v => v.Vehicle!.FuelType).ToList());
+        Assert.Equal(new[] { (FuelType.Diesel, 1.5m), (FuelType.Super, 2m) }, fuelCosts.Select(f => (f.FuelType, f.UnitCost!.Value)).Order());
+        Assert.Equal(20m, (await sm.LunchCostForSimulationAsync(date))!.Cost);
+        Assert.Equal(0.4m, (await sm.MarginRateForSimulationAsync(date))!.Rate);
+        Assert.Equal(0.8m, (await sm.KilometerRateForSimulationAsync(date))!.Rate);
     }
 
     [Fact]
@@ -96,9 +126,38 @@ public class ArticleTests(StandInClient client)
     public async Task The_plannings_are_searched_over_a_period()
     {
         var sm = client.ServiceManager;
-        var states = new List<QuotationState> { QuotationState.Accepted };
-        Assert.NotNull(await sm.EvenementSearchAsync(new DateTime(2026, 6, 1), new DateTime(2026, 6, 30), states));
-        Assert.NotNull(await sm.PlanArticleSearchAsync(new DateTime(2026, 6, 1), new DateTime(2026, 6, 30), states));
-        Assert.NotNull(await sm.PlanStaffSearchAsync(new DateTime(2026, 6, 1), new DateTime(2026, 6, 30), states, new[] { 1 }));
+        var monday = DateTime.Today.AddDays(7 - ((int)DateTime.Today.DayOfWeek + 6) % 7);   // next week
+        var nomenclatureId = (await sm.NomenclatureSaveAsync(new BNomenclatureToEdit { Name = "Tente 5x5", Color = "#FF0000", IsActive = true })).SavedItemId!.Value;
+        var kitId = (await sm.KitSaveAsync(new BKitToEdit { Name = "Tente 5x5 n°1", IsActive = true, Nomenclature = new NomenclatureToList { Id = nomenclatureId }, ArticlesInKit = new() })).SavedItemId!.Value;
+        var profileId = (await sm.StaffProfileSaveAsync(new BStaffProfileToEdit { Name = "Monteur chapiteaux", IsActive = true })).SavedItemId!.Value;
+        var staffId = (await sm.StaffSaveAsync(new BStaffToEdit { FirstName = "Luc", LastName = "Perrin", StaffProfile = new StaffProfileToList { Id = profileId } })).SavedItemId!.Value;
+        async Task<int> QuotationAsync(QuotationState state, DateTime montage)
+        {
+            var quotation = new BQuotationToEdit { State = state, MontageDebut = montage, ManifestationDebut = montage.AddDays(1), ManifestationFin = montage.AddDays(2), DemontageDebut = montage.AddDays(3), QuotationLines = new() };
+            quotation.QuotationLines.Add(new BQuotationLineToEdit { Designation = "Tente", NomenclatureId = nomenclatureId, KitId = kitId, Quantity = 1 });
+            return (await sm.QuotationSaveAsync(quotation)).SavedItemId!.Value;
+        }
+        var accepted = await QuotationAsync(QuotationState.Accepted, monday);
+        var refused = await QuotationAsync(QuotationState.Refused, monday);
+        var later = await QuotationAsync(QuotationState.Accepted, monday.AddDays(14));
+        var plan = new BQuotationStaffPlanToEdit(monday, new QuotationToList { Id = accepted }) { IsMontage = true };
+        plan.Staffs.Add(new BStaffAffectationForQuotationToEdit(new StaffToList { Id = staffId }, isSelected: true, isManager: false, null));
+        await sm.QuotationStaffPlanSaveAsync(new BQuotationStaffPlansToEdit { Items = { plan } });
+
+        var (end, states) = (monday.AddDays(7).AddTicks(-1), new List<QuotationState> { QuotationState.Accepted });
+        var general = (await sm.EvenementSearchAsync(monday, end, states)).Items;
+        Assert.DoesNotContain(general, e => e.Id == refused || e.Id == later);
+        var evenement = Assert.Single(general, e => e.Id == accepted);
+        Assert.Equal((monday, monday.AddDays(3)), (evenement.EvenementStartDate!.Value, evenement.EvenementEndDate!.Value));
+        Assert.Equal(("Tente 5x5", "#FF0000"), (Assert.Single(evenement.Details).Nomenclature_Name, evenement.Details[0].Color));
+
+        var articles = await sm.PlanArticleSearchAsync(monday, end, states);
+        var kit = new BPlanArticle(monday, end, articles.Nomenclatures, articles.Kits, articles.Items.ToList()).Nomenclatures.Single(n => n.NomenclatureId == nomenclatureId).Kits.Single();
+        Assert.Equal((kitId, accepted), (kit.KitId, Assert.Single(kit.KitDays).Evenement.Id));
+
+        var staffPlan = await sm.PlanStaffSearchAsync(monday, end, states, new[] { profileId });
+        Assert.Contains(staffPlan.Items, e => e.Id == accepted);
+        Assert.Equal(staffId, Assert.Single(staffPlan.Staffs).Id);
+        Assert.Contains(staffPlan.StaffPlans, p => p.Staff?.Id == staffId && p.QuotationId == accepted && p.PlanDate == monday);
     }
 }
