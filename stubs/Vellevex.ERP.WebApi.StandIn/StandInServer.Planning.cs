@@ -63,7 +63,7 @@ public static partial class StandInServer
             }
         }
 
-        // L'élément de planning tel que le client le lit : une affectation et un rapport avec leur devis et leur personnel
+        // L'élément tel que le client le lit : un personnel avec son profil, une affectation et un rapport avec leur devis et leur personnel
         private JsonObject PlanningView(string entity, JsonObject item)
         {
             switch (entity)
@@ -71,6 +71,10 @@ public static partial class StandInServer
                 case "quotationstaffplan" when item != null:
                     item["Quotation"] = QuotationToList(item["QuotationId"]);
                     item["Staff"] = StaffToList(item["StaffId"]);    // StaffId -1 : aucun personnel
+                    break;
+                case "staff" when item != null:    // un personnel tel que les listes le lisent (StaffToList) : avec l'id et le nom de son profil
+                    item["StaffProfileId"] = item["StaffProfile"]?["Id"]?.DeepClone();
+                    item["StaffProfileName"] = (Stored("staffprofile", item["StaffProfile"]?["Id"])?["Name"] ?? item["StaffProfile"]?["Name"])?.DeepClone();
                     break;
                 case "quotationreport" when item != null:
                     if (QuotationToList(item["Quotation"]?["Id"]) is { } quotation)
@@ -215,17 +219,7 @@ public static partial class StandInServer
             }
             : null;
 
-        // Un personnel tel que les listes le lisent (StaffToList) : avec l'id et le nom de son profil
-        private JsonObject StaffToList(JsonNode id)
-        {
-            if (Stored("staff", id) is not { } stored)
-                return null;
-            var staff = View("staff", stored);
-            var profileId = stored["StaffProfile"]?["Id"];
-            staff["StaffProfileId"] = profileId?.DeepClone();
-            staff["StaffProfileName"] = (Stored("staffprofile", profileId)?["Name"] ?? stored["StaffProfile"]?["Name"])?.DeepClone();
-            return staff;
-        }
+        private JsonObject StaffToList(JsonNode id) => Stored("staff", id) is { } stored ? View("staff", stored) : null;
 
         // Un kit tel que les listes le lisent (KitToList) : avec sa nomenclature enregistrée
         private JsonObject KitToList(JsonObject stored)
