@@ -87,10 +87,6 @@ public static partial class StandInServer
         private JsonObject Generate(string entity, JsonObject document)
         {
             GiveLinesIds(document);
-            var pdf = Pdf($"{entity} {document["QuotationNumber"] ?? document["InvoiceNumber"] ?? document["Id"]}");
-            var fileId = _nextId++;
-            Files[fileId] = Convert.FromBase64String(pdf);
-            document[entity == "invoicedunning" ? "AppFileId" : "OriginalAppFileId"] = fileId;
             document["SendingDate"] ??= DateTime.Today;
             var number = "";
             if (entity == "quotation")
@@ -106,6 +102,10 @@ public static partial class StandInServer
                 if ((int)document["State"] == (int)InvoiceState.Projet)
                     (document["State"], document["StateDate"]) = ((int)InvoiceState.Envoye, DateTime.Today);
             }
+            var pdf = Pdf($"{entity} {(number != "" ? number : document["Id"])}");
+            var fileId = _nextId++;
+            Files[fileId] = Convert.FromBase64String(pdf);
+            document[entity == "invoicedunning" ? "AppFileId" : "OriginalAppFileId"] = fileId;
             var savedId = Save(Items(entity), document);
             return new JsonObject
             {
