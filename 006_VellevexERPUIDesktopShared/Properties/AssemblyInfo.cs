@@ -1,4 +1,4 @@
 using System.Windows;
 
-// Default styles of the lookless controls (ClickableControl, GroupboxHeader) are in Themes/Generic.xaml.
+// Default styles of the lookless controls (ClickableControl, ColorPickerPopup, GroupboxHeader) are in Themes/Generic.xaml.
 [assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]

@@ -1,7 +1,6 @@
 // Stand-in for the HandyControl package ("HandyControls" flavour, not served here): only the members the Vellevex files call.
 
 using System.Windows;
-using System.Windows.Media;
 
 namespace HandyControl.Themes;
 
@@ -13,10 +12,12 @@ public enum ApplicationTheme
 
 /// <summary>
 /// Theme of the application: merged into the application's resources, it becomes <see cref="Current"/>.
-/// The dark theme gives windows and inputs a dark background and light text, through the system colour keys.
+/// The dark theme merges Themes/Dark.xaml (dark faces under light text); the light theme removes it.
 /// </summary>
 public class ThemeResources : ResourceDictionary
 {
+    private static readonly Uri DarkSource = new("pack://application:,,,/HandyControl;component/Themes/Dark.xaml");
+
     private ApplicationTheme requestedTheme;
 
     public ThemeResources()
@@ -32,18 +33,11 @@ public class ThemeResources : ResourceDictionary
         set
         {
             requestedTheme = value;
-            if (value == ApplicationTheme.Dark)
-            {
-                this[SystemColors.WindowBrushKey] = new SolidColorBrush(Color.FromRgb(0x2D, 0x2D, 0x30));
-                this[SystemColors.WindowTextBrushKey] = Brushes.White;
-                this[SystemColors.ControlTextBrushKey] = Brushes.White;
-            }
-            else
-            {
-                Remove(SystemColors.WindowBrushKey);
-                Remove(SystemColors.WindowTextBrushKey);
-                Remove(SystemColors.ControlTextBrushKey);
-            }
+            var dark = MergedDictionaries.FirstOrDefault(d => d.Source == DarkSource);
+            if (value == ApplicationTheme.Dark && dark == null)
+                MergedDictionaries.Add(new ResourceDictionary { Source = DarkSource });
+            else if (value == ApplicationTheme.Light && dark != null)
+                MergedDictionaries.Remove(dark);
         }
     }
 }

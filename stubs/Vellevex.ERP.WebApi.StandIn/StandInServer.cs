@@ -371,7 +371,7 @@ public static partial class StandInServer
             return (from ?? DateTime.MinValue).Date <= (end ?? DateTime.MaxValue).Date && (to ?? DateTime.MaxValue).Date >= (start ?? DateTime.MinValue).Date;
         }
 
-        // L'élément tel que le client le lit : un client avec ses adresses et ses contacts, un utilisateur sans son mot de passe
+        // L'élément tel que le client le lit : un client avec ses adresses et ses contacts, un devis ou une facture avec ses clients, un utilisateur sans son mot de passe
         private JsonObject View(string entity, JsonObject stored)
         {
             var item = PlanningView(entity, stored?.DeepClone().AsObject());
@@ -381,8 +381,16 @@ public static partial class StandInServer
                     item["Addresses"] = OfCustomer("addre", item["Id"]);    // address/… : l'entité "addre" (s final ôté)
                     item["Contacts"] = OfCustomer("contact", item["Id"]);
                     break;
-                case "invoice" when item != null:
-                    InvoiceView(item);
+                case "quotation" or "invoice" when item != null:
+                    foreach (var role in new[] { "Contractor", "Billing" })  // les colonnes client des listes (CustomerId_Contractor, Customer_Billing_Name…)
+                        if (item[$"Customer_{role}"] is JsonObject customer)
+                        {
+                            item[$"CustomerId_{role}"] = customer["Id"]?.DeepClone();
+                            foreach (var field in new[] { "Name", "LegalStatus", "CustomerCode" })
+                                item[$"Customer_{role}_{field}"] = customer[field]?.DeepClone();
+                        }
+                    if (entity == "invoice")
+                        InvoiceView(item);
                     break;
                 case "user" when item != null:
                     item["IsCurrentPasswordFilled"] = item.Remove("Password", out var password) && password != null;

@@ -14,12 +14,13 @@ public class DocumentTests(StandInClient client)
         var sm = client.ServiceManager;
         var articleId = (await sm.ArticleSaveAsync(new BArticleToEdit { Code = "CHAP-1020", Name = "Chapiteau 10x20", UnitPrice = 850m, IsActive = true })).SavedItemId!.Value;
         var picked = Assert.Single((await sm.DocumentLineItemsSearchAsync("chap-1020", null, null, false, null, null)).Items);
-        var quotation = new BQuotationToEdit { QuotationObject = "Mariage Durand", QuotationLines = new() };
+        var quotation = new BQuotationToEdit { QuotationObject = "Mariage Durand", Customer_Contractor = new CustomerToList { Id = 42, Name = "Durand" }, QuotationLines = new() };
         quotation.QuotationLines.Add(new BQuotationLineToEdit { SelectedDocumentLineItem = picked, Quantity = 2, IsIncludedInTotal = true });
         Assert.Equal((articleId, "Chapiteau 10x20"), (quotation.QuotationLines[0].ArticleId!.Value, quotation.QuotationLines[0].Designation));
         var id = (await sm.QuotationSaveAsync(quotation)).SavedItemId!.Value;
 
-        Assert.Contains((await sm.QuotationSearchAsync("durand")).Items, q => q.Id == id);
+        var row = Assert.Single((await sm.QuotationSearchAsync("durand")).Items, q => q.Id == id);
+        Assert.Equal((42, "Durand"), (row.CustomerId_Contractor, row.Customer_Contractor_Name));
         var read = await sm.QuotationGetForEditAsync(id);
         var lineId = Assert.Single(read.QuotationLines).Id!.Value;
         await sm.QuotationLineSetKitAsync(lineId, null, 77, null);

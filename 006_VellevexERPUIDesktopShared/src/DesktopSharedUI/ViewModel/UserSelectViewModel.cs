@@ -35,21 +35,6 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             await RefreshCommand.ExecuteAsync(null);
         }
 
-        protected override Task AddAsync()
-        {
-            throw new NotImplementedException();
-        }
-
-        protected override Task DeleteAsync(UserToList obj)
-        {
-            throw new NotImplementedException();
-        }
-
-        protected override Task EditAsync(UserToList obj)
-        {
-            throw new NotImplementedException();
-        }
-
         protected override async Task<object> RefreshCoreAsync()
         {
             return await Task.FromResult((object)null);

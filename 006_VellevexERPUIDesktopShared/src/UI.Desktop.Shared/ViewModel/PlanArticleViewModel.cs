@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using System.Windows.Media;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -85,18 +84,158 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             }
         }
 
-        public bool IsWeekDisplayMode { get => BaseFiltersModel.IsWeekDisplayMode; set => SetDisplayMode(() => BaseFiltersModel.IsWeekDisplayMode = value); }
-        public bool IsWorkWeekDisplayMode { get => BaseFiltersModel.IsWorkWeekDisplayMode; set => SetDisplayMode(() => BaseFiltersModel.IsWorkWeekDisplayMode = value); }
-        public bool IsMonthDisplayMode { get => BaseFiltersModel.IsMonthDisplayMode; set => SetDisplayMode(() => BaseFiltersModel.IsMonthDisplayMode = value); }
-        public bool IsDayDisplayMode { get => BaseFiltersModel.IsDayDisplayMode; set => SetDisplayMode(() => BaseFiltersModel.IsDayDisplayMode = value); }
+        public bool IsWeekDisplayMode
+        {
+            get => BaseFiltersModel.IsWeekDisplayMode;
+            set
+            {
+                BaseFiltersModel.IsWeekDisplayMode = value;
+                OnPropertyChanged(nameof(IsWeekDisplayMode));
+                OnPropertyChanged(nameof(SelectedDate));
+                OnPropertyChanged(nameof(SelectedDateDisplay));
+            }
+        }
 
-        public bool IsStateComposing { get => BaseFiltersModel.IsStateComposing; set => SetStateFilter(BaseFiltersModel.IsStateComposing, value, v => BaseFiltersModel.IsStateComposing = v); }
-        public bool IsStateSent { get => BaseFiltersModel.IsStateSent; set => SetStateFilter(BaseFiltersModel.IsStateSent, value, v => BaseFiltersModel.IsStateSent = v); }
-        public bool IsStateAccepted { get => BaseFiltersModel.IsStateAccepted; set => SetStateFilter(BaseFiltersModel.IsStateAccepted, value, v => BaseFiltersModel.IsStateAccepted = v); }
-        public bool IsStateInvoiced { get => BaseFiltersModel.IsStateInvoiced; set => SetStateFilter(BaseFiltersModel.IsStateInvoiced, value, v => BaseFiltersModel.IsStateInvoiced = v); }
-        public bool IsStateTerminated { get => BaseFiltersModel.IsStateTerminated; set => SetStateFilter(BaseFiltersModel.IsStateTerminated, value, v => BaseFiltersModel.IsStateTerminated = v); }
-        public bool IsStateRefused { get => BaseFiltersModel.IsStateRefused; set => SetStateFilter(BaseFiltersModel.IsStateRefused, value, v => BaseFiltersModel.IsStateRefused = v); }
-        public bool IsStateCancelled { get => BaseFiltersModel.IsStateCancelled; set => SetStateFilter(BaseFiltersModel.IsStateCancelled, value, v => BaseFiltersModel.IsStateCancelled = v); }
+        public bool IsWorkWeekDisplayMode
+        {
+            get => BaseFiltersModel.IsWorkWeekDisplayMode;
+            set
+            {
+                BaseFiltersModel.IsWorkWeekDisplayMode = value;
+                OnPropertyChanged(nameof(IsWorkWeekDisplayMode));
+                OnPropertyChanged(nameof(SelectedDate));
+                OnPropertyChanged(nameof(SelectedDateDisplay));
+            }
+        }
+
+        public bool IsMonthDisplayMode
+        {
+            get => BaseFiltersModel.IsMonthDisplayMode;
+            set
+            {
+                BaseFiltersModel.IsMonthDisplayMode = value;
+                OnPropertyChanged(nameof(IsMonthDisplayMode));
+                OnPropertyChanged(nameof(SelectedDate));
+                OnPropertyChanged(nameof(SelectedDateDisplay));
+            }
+        }
+
+        public bool IsDayDisplayMode
+        {
+            get => BaseFiltersModel.IsDayDisplayMode;
+            set
+            {
+                BaseFiltersModel.IsDayDisplayMode = value;
+                OnPropertyChanged(nameof(IsDayDisplayMode));
+                OnPropertyChanged(nameof(SelectedDate));
+                OnPropertyChanged(nameof(SelectedDateDisplay));
+            }
+        }
+
+        public bool IsStateComposing
+        {
+            get => BaseFiltersModel.IsStateComposing;
+            set
+            {
+                var needSearch = BaseFiltersModel.IsStateComposing != value;
+
+                BaseFiltersModel.IsStateComposing = value;
+                OnPropertyChanged(nameof(IsStateComposing));
+
+                if (needSearch)
+                    OnFilterChanged();
+            }
+        }
+
+        public bool IsStateSent
+        {
+            get => BaseFiltersModel.IsStateSent;
+            set
+            {
+                var needSearch = BaseFiltersModel.IsStateSent != value;
+
+                BaseFiltersModel.IsStateSent = value;
+                OnPropertyChanged(nameof(IsStateSent));
+
+                if (needSearch)
+                    OnFilterChanged();
+            }
+        }
+
+        public bool IsStateAccepted
+        {
+            get => BaseFiltersModel.IsStateAccepted;
+            set
+            {
+                var needSearch = BaseFiltersModel.IsStateAccepted != value;
+
+                BaseFiltersModel.IsStateAccepted = value;
+                OnPropertyChanged(nameof(IsStateAccepted));
+
+                if (needSearch)
+                    OnFilterChanged();
+            }
+        }
+
+        public bool IsStateInvoiced
+        {
+            get => BaseFiltersModel.IsStateInvoiced;
+            set
+            {
+                var needSearch = BaseFiltersModel.IsStateInvoiced != value;
+
+                BaseFiltersModel.IsStateInvoiced = value;
+                OnPropertyChanged(nameof(IsStateInvoiced));
+
+                if (needSearch)
+                    OnFilterChanged();
+            }
+        }
+
+        public bool IsStateTerminated
+        {
+            get => BaseFiltersModel.IsStateTerminated;
+            set
+            {
+                var needSearch = BaseFiltersModel.IsStateTerminated != value;
+
+                BaseFiltersModel.IsStateTerminated = value;
+                OnPropertyChanged(nameof(IsStateTerminated));
+
+                if (needSearch)
+                    OnFilterChanged();
+            }
+        }
+
+        public bool IsStateRefused
+        {
+            get => BaseFiltersModel.IsStateRefused;
+            set
+            {
+                var needSearch = BaseFiltersModel.IsStateRefused != value;
+
+                BaseFiltersModel.IsStateRefused = value;
+                OnPropertyChanged(nameof(IsStateRefused));
+
+                if (needSearch)
+                    OnFilterChanged();
+            }
+        }
+
+        public bool IsStateCancelled
+        {
+            get => BaseFiltersModel.IsStateCancelled;
+            set
+            {
+                var needSearch = BaseFiltersModel.IsStateCancelled != value;
+
+                BaseFiltersModel.IsStateCancelled = value;
+                OnPropertyChanged(nameof(IsStateCancelled));
+
+                if (needSearch)
+                    OnFilterChanged();
+            }
+        }
         #endregion
 
         #region Method
@@ -111,42 +250,28 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             SelectedDate.GetPeriod(IsMonthDisplayMode, IsWeekDisplayMode, IsWorkWeekDisplayMode, IsDayDisplayMode, out startDate, out endDate);
         }
 
-        /// <summary>
-        /// Mode d'affichage : la période et son libellé suivent
-        /// </summary>
-        private void SetDisplayMode(Action setter, [CallerMemberName] string? propertyName = null)
-        {
-            setter();
-            OnPropertyChanged(propertyName);
-            OnPropertyChanged(nameof(SelectedDate));
-            OnPropertyChanged(nameof(SelectedDateDisplay));
-        }
-
-        /// <summary>
-        /// Filtre d'état : nouvelle recherche s'il change
-        /// </summary>
-        private void SetStateFilter(bool currentValue, bool value, Action<bool> setter, [CallerMemberName] string? propertyName = null)
-        {
-            setter(value);
-            OnPropertyChanged(propertyName);
-
-            if (currentValue != value)
-                OnFilterChanged();
-        }
-
         protected override async Task<object?> RefreshCoreAsync()
         {
             return await Task.FromResult(Task.CompletedTask);
         }
 
         [RelayCommand]
-        private void ChangeDisplayMode() => SearchCommand.Execute(null);
+        private void ChangeDisplayMode()
+        {
+            SearchCommand.Execute(null);
+        }
 
         [RelayCommand]
-        private void PreviousPeriod() => ChangePeriod(-1);
+        private void PreviousPeriod()
+        {
+            this.ChangePeriod(-1);
+        }
 
         [RelayCommand]
-        private void NextPeriod() => ChangePeriod(1);
+        private void NextPeriod()
+        {
+            this.ChangePeriod(1);
+        }
 
         public override IReadOnlyList<SortMemberValue> SortMembers => Array.Empty<SortMemberValue>();
 
@@ -155,21 +280,44 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         /// </summary>
         internal void ChangePeriod(int step)
         {
-            if (SelectedDate.HasValue)
+            if (!SelectedDate.HasValue)
+                return;
+
+            if (IsMonthDisplayMode)
             {
-                if (IsMonthDisplayMode) SelectedDate = SelectedDate.Value.AddMonths(step);
-                else if (IsWeekDisplayMode || IsWorkWeekDisplayMode) SelectedDate = SelectedDate.Value.AddDays(step * 7);
-                else if (IsDayDisplayMode) SelectedDate = SelectedDate.Value.AddDays(step);
+                SelectedDate = SelectedDate.Value.AddMonths(step);
+            }
+            else if (IsWeekDisplayMode || IsWorkWeekDisplayMode)
+            {
+                SelectedDate = SelectedDate.Value.AddDays(step * 7);
+            }
+            else if (IsDayDisplayMode)
+            {
+                SelectedDate = SelectedDate.Value.AddDays(step);
             }
         }
         #endregion
 
         #region Commands
         // Le planning ne s'ajoute, ne s'édite ni ne se supprime : les kits s'affectent par les commandes ci-dessous
-        protected override Task AddAsync() => Task.CompletedTask;
-        protected override Task EditAsync(EvenementArticleToList obj) => Task.CompletedTask;
-        protected override Task DeleteAsync(EvenementArticleToList obj) => Task.CompletedTask;
-        protected override void OnSelectionChanged() { }
+        protected override Task AddAsync()
+        {
+            return Task.CompletedTask;
+        }
+
+        protected override Task EditAsync(EvenementArticleToList obj)
+        {
+            return Task.CompletedTask;
+        }
+
+        protected override Task DeleteAsync(EvenementArticleToList obj)
+        {
+            return Task.CompletedTask;
+        }
+
+        protected override void OnSelectionChanged()
+        {
+        }
         #endregion
 
         #region Services
@@ -183,13 +331,27 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             if (startDate.HasValue && endDate.HasValue)
             {
                 List<QuotationState> states = new List<QuotationState>();
-                if (IsStateComposing) states.Add(QuotationState.Composing);
-                if (IsStateSent) states.Add(QuotationState.Sent);
-                if (IsStateAccepted) states.Add(QuotationState.Accepted);
-                if (IsStateInvoiced) states.Add(QuotationState.Invoiced);
-                if (IsStateTerminated) states.Add(QuotationState.Terminated);
-                if (IsStateRefused) states.Add(QuotationState.Refused);
-                if (IsStateCancelled) states.Add(QuotationState.Cancelled);
+
+                if (IsStateComposing)
+                    states.Add(QuotationState.Composing);
+
+                if (IsStateSent)
+                    states.Add(QuotationState.Sent);
+
+                if (IsStateAccepted)
+                    states.Add(QuotationState.Accepted);
+
+                if (IsStateInvoiced)
+                    states.Add(QuotationState.Invoiced);
+
+                if (IsStateTerminated)
+                    states.Add(QuotationState.Terminated);
+
+                if (IsStateRefused)
+                    states.Add(QuotationState.Refused);
+
+                if (IsStateCancelled)
+                    states.Add(QuotationState.Cancelled);
 
                 // Recupérer les devis, nomenclatures et kits
                 response = await _serviceManager.PlanArticleSearchAsync(startDate.Value, endDate.Value, states);

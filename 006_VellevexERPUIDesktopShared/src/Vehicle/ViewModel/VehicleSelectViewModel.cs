@@ -33,18 +33,6 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             return await Task.FromResult<object>(null);
         }
         public IEnumerable<int> AlreadySelectedVehicles { get; set; }
-        protected override Task AddAsync()
-        {
-            throw new System.NotImplementedException();
-        }
-        protected override Task DeleteAsync(VehicleToList obj)
-        {
-            throw new System.NotImplementedException();
-        }
-        protected override Task EditAsync(VehicleToList obj)
-        {
-            throw new System.NotImplementedException();
-        }
         public override async Task<BaseSearchResponse<VehicleToList>> SearchCoreAsync()
         {
             var result = await _serviceManager.VehicleSearchAsync(Filter, true, null, GetPaginationRequest());

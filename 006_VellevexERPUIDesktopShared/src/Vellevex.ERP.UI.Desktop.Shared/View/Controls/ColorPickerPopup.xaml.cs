@@ -88,6 +88,11 @@ namespace Vellevex.ERP.UI.Desktop.Shared.View.Controls
             set { SetValue(SelectedHexColorProperty, value); }
         }
 
+        static ColorPickerPopup()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(ColorPickerPopup), new FrameworkPropertyMetadata(typeof(ColorPickerPopup)));
+        }
+
         public Button? PART_ButtonOpen { get; private set; }
         public HandyControl.Controls.ColorPicker? PART_ColorPicker { get; private set; }
 
