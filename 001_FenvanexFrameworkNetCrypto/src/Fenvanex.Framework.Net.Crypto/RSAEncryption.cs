@@ -119,7 +119,7 @@ namespace Fenvanex.Framework.Net.Crypto
         public static string Decrypt(string xmlPublicPrivateKey, byte[] encryptedData)
         {
             byte[] decryptedBytes = Fct_Decrypt(encryptedData, xmlPublicPrivateKey);
-            return Encoding.UTF8.GetString(decryptedBytes);
+            return (decryptedBytes == null ? null : Encoding.UTF8.GetString(decryptedBytes));
         }
     }
 }
