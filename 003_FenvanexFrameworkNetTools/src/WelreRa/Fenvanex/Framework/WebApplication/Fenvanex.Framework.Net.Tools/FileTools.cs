@@ -353,7 +353,7 @@ namespace Fenvanex.Framework.Net.Tools
                 foreach (var directory in directories)
                 {
                     // Remove the directory and all of its contents
-                    DeleteFolderAndAllContent(directory.FullName, false, null, nbRetry);
+                    DeleteFolderAndAllContent(directory.FullName, false, min, nbRetry);
                     var isDeleted = false;
                     if (min == null || directory.LastAccessTime.Add(min.Value) < DateTime.Now)
                         while (!isDeleted && retry <= nbRetry)
