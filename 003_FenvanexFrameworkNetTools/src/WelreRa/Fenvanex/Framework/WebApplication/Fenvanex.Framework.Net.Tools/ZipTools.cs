@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -16,7 +17,10 @@ namespace Fenvanex.Framework.Net.Tools
         public static void ExtractZipFile(string archiveFilenameIn, string outFolder)
         {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-            var fileBytes = File.ReadAllBytes(archiveFilenameIn);
+            var rawEncoding = Encoding.GetEncoding(28591);
+            byte[] fileBytes;
+            using (var probe = ZipFile.Open(archiveFilenameIn, ZipArchiveMode.Read, rawEncoding))
+                fileBytes = probe.Entries.SelectMany(e => rawEncoding.GetBytes(e.FullName)).ToArray();
 
             Encoding encoding;
             if (MatchesEncoding(Encoding.UTF8.CodePage, fileBytes)) encoding = Encoding.UTF8;
@@ -28,7 +32,11 @@ namespace Fenvanex.Framework.Net.Tools
             {
                 foreach (var entry in archive.Entries.ToList())
                 {
-                    var destinationPath = Path.Combine(outFolder, ReplaceInvalidChars(entry.FullName));
+                    var destinationPath = Path.GetFullPath(Path.Combine(outFolder, ReplaceInvalidChars(entry.FullName)));
+                    var rootPath = Path.GetFullPath(outFolder).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                    if (!destinationPath.StartsWith(rootPath, StringComparison.Ordinal)) continue;
+
+                    if (string.IsNullOrEmpty(entry.Name)) { Directory.CreateDirectory(destinationPath); continue; }
 
                     Directory.CreateDirectory(Path.GetDirectoryName(destinationPath));
                     entry.ExtractToFile(destinationPath, true);
