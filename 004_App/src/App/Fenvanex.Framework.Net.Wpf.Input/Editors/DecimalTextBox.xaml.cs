@@ -354,6 +354,7 @@ public class DecimalTextBox : TextBox
         // if our value has changed, update underlying property and resend event
         if (_valueChanged)
         {
+            _valueChanged = false;
             try
             {
                 decimal? inputValue = default;
@@ -453,9 +454,9 @@ public class DecimalTextBox : TextBox
             // specific char before treatement
             if ((e.Text[0] == ',') || (e.Text[0] == '.')) // Decimal
             {
-                if (Text.Contains(','))
+                if (Text.Contains(currentSeparator))
                 {
-                    SelectionStart = Text.IndexOf(',') + 1;
+                    SelectionStart = Text.IndexOf(currentSeparator, StringComparison.Ordinal) + 1;
                     e.Handled = true;
                 }
                 else if (Text.Contains('.'))
