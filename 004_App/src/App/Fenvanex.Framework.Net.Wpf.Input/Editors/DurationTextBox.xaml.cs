@@ -126,10 +126,11 @@ public class DurationTextBox : TextBox
         {
             try
             {
-                Value = InputValueTest();
+                TimeSpan? newValue = InputValueTest();
 
-                if (Value != null)
+                if (newValue != null)
                 {
+                    Value = newValue;
                     DisplayValue();
                 }
                 else // bad format into Duration Textbox
@@ -388,9 +389,11 @@ public class DurationTextBox : TextBox
                 //extract the current values halves     
                 if (sepIndex != -1)
                     strHeureRef = Text[..sepIndex];
+                else
+                    strHeureRef = Text;
                 try
                 {
-                    strMinutesRef = Text[(sepIndex + 1)..];
+                    strMinutesRef = sepIndex != -1 ? Text[(sepIndex + 1)..] : "";
                 }
                 catch
                 {
