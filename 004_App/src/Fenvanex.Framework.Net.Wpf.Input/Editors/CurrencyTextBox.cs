@@ -473,8 +473,8 @@ namespace Fenvanex.Framework.Net.Wpf.Input.Editors
                 {
                     decimal? buf = null;
                     if (Text.Length > 0)
-                        buf = decimal.Parse(Text.Replace(" ", "").Replace(CurrencySymbolToUse, ""),
-                        CultureToUse);
+                        buf = decimal.Parse(Text.Replace(" ", "").Replace(CurrencySymbolToUse.Length > 0 ? CurrencySymbolToUse : " ", ""),
+                        NumberStyles.Currency, CultureToUse);
 
                     var cursorIndex = this.CursorPositionExcludingSpaces();
 
@@ -492,7 +492,7 @@ namespace Fenvanex.Framework.Net.Wpf.Input.Editors
                     }
 
                     SelectionStart = this.NewCursorPositionExcludingSpaces(cursorIndex, CurrencySymbolToUse);
-                    Value = decimal.Parse(Text.Replace(" ", "").Replace(CurrencySymbolToUse, ""), CultureToUse);
+                    Value = decimal.Parse(Text.Replace(" ", "").Replace(CurrencySymbolToUse.Length > 0 ? CurrencySymbolToUse : " ", ""), NumberStyles.Currency, CultureToUse);
 
                     _inputValue = Text;
                 }
@@ -608,9 +608,9 @@ namespace Fenvanex.Framework.Net.Wpf.Input.Editors
                 var separator = CultureToUse.NumberFormat.NumberDecimalSeparator;
                 if (e.Text[0] == ',' || e.Text[0] == '.')
                 {
-                    if (Text.Contains(','))
+                    if (Text.Contains(separator))
                     {
-                        SelectionStart = Text.IndexOf(',') + 1;
+                        SelectionStart = Text.IndexOf(separator, StringComparison.Ordinal) + 1;
                         e.Handled = true;
                     }
                     else if (Text.Contains('.'))
