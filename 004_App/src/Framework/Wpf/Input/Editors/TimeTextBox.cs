@@ -160,6 +160,11 @@ public class TimeTextBox : TextBox
             c2 = i2;
         }
 
+        if (c1 is < 0 or > 23 || c2 is < 0 or > 59)
+        {
+            return null;
+        }
+
         return c1.HasValue && c2.HasValue ? new DateTime(2000, 1, 1, c1.Value, c2.Value, 0)
             : c1.HasValue ? new DateTime(2000, 1, 1, c1.Value, 0, 0)
             : c2.HasValue ? new DateTime(2000, 1, 1, 0, c2.Value, 0) : null;
@@ -234,7 +239,7 @@ public class TimeTextBox : TextBox
                 switch (SelectionStart)
                 {
                     case 0:
-                        Text = string.Concat("_", Text.AsSpan(1, Text.Length - 1));
+                        Text = string.Concat("_", Text.AsSpan(Math.Min(1, Text.Length)));
                         SelectionStart = 1;
                         break;
 
