@@ -188,7 +188,7 @@ namespace Vellevex.ERP.Model.DTO
 									}
 									else if (line.IsOptional && line.IsOptionalSelected)
 									{
-										levelOptionsOff.Add(line.LineLevel.Value);
+										levelOptionsOn.Add(line.LineLevel.Value);
 										line.IsIncludedInTotal = true;
 									}
 									else
