@@ -3,7 +3,14 @@ using Vellevex.ERP.Model.Enum;
 namespace Vellevex.ERP.Model.DTO;
 
 public class PaymentModeToList : ObjectWithId {
-	public new int? Id { get; set; }
+	private int? _id;
+	public new int? Id {
+		get => _id;
+		set {
+			_id = value;
+			base.Id = value ?? 0;
+		}
+	}
 	public string Designation { get; set; }
 	public string ShortName { get; set; }
 	/// <summary>
