@@ -267,7 +267,7 @@ public class InvoiceToPrint
         LineEndInfo? cut;
         if (line != null)
         {
-            cut = lineEndInfos.FirstOrDefault(o => o.LineLevel == line.LineLevel);
+            cut = lineEndInfos.Where(o => o.LineLevel == line.LineLevel || o.LineLevel > line.LineLevel).OrderByDescending(o => o.LineLevel).FirstOrDefault();
         }
         else
         {
@@ -280,7 +280,7 @@ public class InvoiceToPrint
             {
                 //on retrouve la derniere ligne d'article HT
                 int index = line != null ? invoiceLines.IndexOf(line) : invoiceLines.Count;
-                var lineSource = invoiceLines.Take(index).OrderByDescending(o => o.LineIndex).Where(o => o.LineLevel ==(line != null ? line.LineLevel : cut.LineLevel)).FirstOrDefault();
+                var lineSource = invoiceLines.Take(index).OrderByDescending(o => o.LineIndex).Where(o => o.LineLevel == cut.LineLevel).FirstOrDefault();
                 if (lineSource != null)
                 {
                     int start = invoiceLines.IndexOf(lineSource);
@@ -307,6 +307,11 @@ public class InvoiceToPrint
             }
 
             lineEndInfos.Remove(cut);
+
+            if (line != null)
+            {
+                ProcessLineEndInfo(lineEndInfos, invoiceLines, line);
+            }
         }
     }
 
