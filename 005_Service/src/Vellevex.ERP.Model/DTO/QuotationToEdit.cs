@@ -65,7 +65,7 @@ public class QuotationToEdit
         if (!MontageDebut.HasValue)
             return true;
         
-        DateTime? maxManifestatioDate = new[] { ManifestationDebut, ManifestationFin, MontageDebut }.Max();
+        DateTime? maxManifestatioDate = new[] { ManifestationDebut, ManifestationFin }.Max();
         if (!maxManifestatioDate.HasValue)
             return true;
 
@@ -82,7 +82,7 @@ public class QuotationToEdit
             return true;
         }
 
-        if (DemontageFin.Value.Date >= new[] { ManifestationDebut, ManifestationFin, MontageDebut }.Max()) 
+        if (DemontageFin.Value.Date >= new[] { ManifestationDebut, ManifestationFin, MontageDebut }.Max()!.Value.Date) 
             return true;
 
         return false;
