@@ -124,7 +124,7 @@ namespace Vellevex.ERP.Model.DTO
             if (!string.IsNullOrWhiteSpace(Entete_Delivery))
             {
                 string address = HttpUtility.UrlEncode(this.Entete_Delivery.Replace(Environment.NewLine, " "));
-                deliverySearch += address;
+                deliverySearch += "0,0?q=" + address;
             }
             return deliverySearch;
         }
