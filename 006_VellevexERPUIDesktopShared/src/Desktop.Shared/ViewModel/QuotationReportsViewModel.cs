@@ -156,7 +156,7 @@ public partial class QuotationReportsViewModel
     /// </summary>
     /// <param name="obj">Élément pour lequel il faut savoir si sa suppression est possible ou pas</param>
     protected override bool CanDelete(QuotationReportToList obj) 
-        => SelectedItem is not null;
+        => SelectedItem is not null || SelectedItems?.Count > 0;
 
     /// <summary>
     /// Méthode chargée de la suppression d'un élément de la liste
