@@ -247,7 +247,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
         /// </summary>
         public bool CloseOnSuccessfulSave { get; set; } = true;
 
-        private string _baseViewModelKey = string.Empty;
+        private string? _baseViewModelKey;
 
         [ObservableProperty]
         private ObservableCollection<BArticleAppFileToEdit> appFiles = new();
