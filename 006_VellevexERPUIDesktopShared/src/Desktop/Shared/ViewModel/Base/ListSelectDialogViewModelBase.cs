@@ -169,7 +169,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
                 return;
             }
 
-            if (!forAll)
+            if (!forAll && characters != null)
             {
                 Letters = new List<string>(characters);
             }
