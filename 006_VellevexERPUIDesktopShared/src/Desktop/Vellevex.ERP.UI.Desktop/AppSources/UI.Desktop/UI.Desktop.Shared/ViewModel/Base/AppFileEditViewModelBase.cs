@@ -140,21 +140,28 @@ public abstract partial class AppFileEditViewModelBase<TAppFileToEdit> : FormVie
                 var newFilesName = new List<string>() { newFileName };
                 if (newFileDirectory != null && AppSettings.TempDirectory != null)
                 {
-                    var compressionResult = await _serviceManager.CompressElementsAsync(
-                        newFileDirectory,
-                        newFilesName,
-                        AppSettings.TempDirectory,
-                        default,
-                        null);
+                    try
+                    {
+                        var compressionResult = await _serviceManager.CompressElementsAsync(
+                            newFileDirectory,
+                            newFilesName,
+                            AppSettings.TempDirectory,
+                            default,
+                            null);
 
-                    NewFileUpload_CancelationToken = new CancellationToken();
-                    NewFileUpload_Progress = new Progress<ProgressMessageBase>();
-                    NewFileUpload_Progress.ProgressChanged += NewFileUpload_Progress_ProgressChanged;
+                        NewFileUpload_CancelationToken = new CancellationToken();
+                        NewFileUpload_Progress = new Progress<ProgressMessageBase>();
+                        NewFileUpload_Progress.ProgressChanged += NewFileUpload_Progress_ProgressChanged;
 
-                    NewFileUpload = await _serviceManager.AppFileUploadAsync(compressionResult,
-                        NewFileUpload_CancelationToken,
-                        0,
-                        NewFileUpload_Progress);
+                        NewFileUpload = await _serviceManager.AppFileUploadAsync(compressionResult,
+                            NewFileUpload_CancelationToken,
+                            0,
+                            NewFileUpload_Progress);
+                    }
+                    catch (Exception exc)
+                    {
+                        _logger.Error(exc);
+                    }
 
                     Application.Current?.Dispatcher?.Invoke((Action)(() =>
                     {
