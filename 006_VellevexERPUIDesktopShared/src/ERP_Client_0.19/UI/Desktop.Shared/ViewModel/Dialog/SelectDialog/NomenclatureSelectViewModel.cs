@@ -98,7 +98,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         public override async Task<BaseSearchResponse<NomenclatureToList>> SearchCoreAsync()
         {
             //Mettons dans une variable, si la correspondance avec les filtres est correct
-            var datesOk = AvailabilityDatesAreCorrect();
+            var datesOk = Availability_Check && AvailabilityDatesAreCorrect();
 
             var response = await _serviceManager.NomenclatureSearchAsync(Filter, null, null, datesOk, (datesOk ? Availability_DateBegin : null), (datesOk ? Availability_DateEnd : null), GetPaginationRequest());
 
