@@ -68,9 +68,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         }
         protected override async Task EditAsync(StaffProfileCostToList obj)
         {
-            if (SelectedItem is not null)
+            var item = obj ?? SelectedItem;
+            if (item is not null)
             {
-                var viewModel = new StaffProfileCostEditViewModel(SelectedItem.Id);
+                var viewModel = new StaffProfileCostEditViewModel(item.Id);
                 await this.ShowAsWindowAsync<StaffProfileCostEditView>(viewModel);
             }
         }
