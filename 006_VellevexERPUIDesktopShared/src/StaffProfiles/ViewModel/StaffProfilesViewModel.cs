@@ -38,9 +38,9 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         }
         protected override async Task EditAsync(StaffProfileToList obj)
         {
-            if (SelectedItem != null)
+            if ((obj ?? SelectedItem) != null)
             {
-                var viewModel = new StaffProfileEditViewModel(SelectedItem.Id);
+                var viewModel = new StaffProfileEditViewModel((obj ?? SelectedItem).Id);
                 await this.ShowAsWindowAsync<StaffProfileEditView>(viewModel);
             }
         }
