@@ -42,9 +42,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         }
         protected override async Task EditAsync(StaffToList obj)
         {
-            if (SelectedItem is not null)
+            var item = obj ?? SelectedItem;
+            if (item is not null)
             {
-                var viewModel = new StaffEditViewModel(SelectedItem.Id);
+                var viewModel = new StaffEditViewModel(item.Id);
                 await this.ShowAsWindowAsync<StaffEditView>(viewModel);
             }
         }
