@@ -206,6 +206,14 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
                                 eventDetail.Kits = AllKits?.Where(o => o.Nomenclature != null && o.Nomenclature.Id == eventDetail.AlternateNomenclatureId).ToList();
                             }
+
+                            if (eventDetail.Kits != null)
+                            {
+                                List<KitToList> kits = new List<KitToList>(eventDetail.Kits);
+                                kits.Insert(0, new KitToList() { Id = -1, Name = "Non affecté" });
+                                eventDetail.Kits = kits;
+                                eventDetail.SelectedKit = kits[0];
+                            }
                         }
                     }
                 }
