@@ -40,8 +40,8 @@ namespace Vellevex.ERP.UI.Desktop.Shared.View.Controls
             }
         }
 
-        public static readonly DependencyProperty TitlePlacementTypeProperty = DependencyProperty.Register(
-            nameof(TitlePlacementType), typeof(TitlePlacementType), typeof(ColorPickerPopup), new PropertyMetadata(TitlePlacementType.Top, (sender, args) =>
+        public static readonly DependencyProperty TitlePlacementProperty = DependencyProperty.Register(
+            nameof(TitlePlacement), typeof(TitlePlacementType), typeof(ColorPickerPopup), new PropertyMetadata(TitlePlacementType.Top, (sender, args) =>
             {
                 if (sender != null)
                 {
@@ -52,8 +52,8 @@ namespace Vellevex.ERP.UI.Desktop.Shared.View.Controls
             }));
         public TitlePlacementType TitlePlacement
         {
-            get { return (TitlePlacementType)GetValue(TitlePlacementTypeProperty); }
-            set { SetValue(TitlePlacementTypeProperty, value); }
+            get { return (TitlePlacementType)GetValue(TitlePlacementProperty); }
+            set { SetValue(TitlePlacementProperty, value); }
         }
 
         public static readonly DependencyProperty IsDropDownOpenProperty = DependencyProperty.Register(
