@@ -85,6 +85,8 @@ namespace Vellevex.ERP.UI.Desktop.Shared.View.Controls
             {
                 rowDefinition.Height = (GridLength)e.NewValue;
             }
+
+            SetStarRows(grid);
         }
 
         #endregion
@@ -199,6 +201,8 @@ namespace Vellevex.ERP.UI.Desktop.Shared.View.Controls
             {
                 columnDefinition.Width = (GridLength)e.NewValue;
             }
+
+            SetStarColumns(grid);
         }
 
         #endregion
