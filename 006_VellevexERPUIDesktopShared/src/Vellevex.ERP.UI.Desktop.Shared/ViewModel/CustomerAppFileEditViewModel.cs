@@ -173,12 +173,19 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
                 if (directoryToSend != null && AppSettings.TempDirectory != null)
                 {
-                    var compressedFileResult = await _serviceManager.CompressElementsAsync(directoryToSend, filNamesToUpload, AppSettings.TempDirectory);
+                    try
+                    {
+                        var compressedFileResult = await _serviceManager.CompressElementsAsync(directoryToSend, filNamesToUpload, AppSettings.TempDirectory);
 
-                    this.NewFileUpload_CancelationToken = new();
-                    this.NewFileUpload_Progress = new Progress<ProgressMessageBase>();
-                    this.NewFileUpload_Progress.ProgressChanged += NewFileUpload_Progress_ProgressChanged;
-                    this.NewFileUpload = await this._serviceManager.AppFileUploadAsync(compressedFileResult, NewFileUpload_CancelationToken, 0, NewFileUpload_Progress);
+                        this.NewFileUpload_CancelationToken = new();
+                        this.NewFileUpload_Progress = new Progress<ProgressMessageBase>();
+                        this.NewFileUpload_Progress.ProgressChanged += NewFileUpload_Progress_ProgressChanged;
+                        this.NewFileUpload = await this._serviceManager.AppFileUploadAsync(compressedFileResult, NewFileUpload_CancelationToken, 0, NewFileUpload_Progress);
+                    }
+                    catch (Exception exc)
+                    {
+                        _logger.Error(exc);
+                    }
                     System.Windows.Application.Current?.Dispatcher?.Invoke(() =>
                     {
                         this.SaveCommand?.NotifyCanExecuteChanged();
