@@ -692,7 +692,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                         {
                             minimalIndex = ItemToEdit.InvoiceLines.IndexOf(ancestorLine);
                         }
-                        var nextLine = ItemToEdit.InvoiceLines.Skip(indexOfLine + 1).Take((minimalIndex > 0 ? minimalIndex : ItemToEdit.InvoiceLines.Count) - indexOfLine + 1).FirstOrDefault(o => o.LineLevel == SelectedLine.LineLevel);
+                        var nextLine = ItemToEdit.InvoiceLines.Skip(indexOfLine + 1).Take((minimalIndex > 0 ? minimalIndex : ItemToEdit.InvoiceLines.Count) - indexOfLine - 1).FirstOrDefault(o => o.LineLevel == SelectedLine.LineLevel);
                         if (nextLine != null)
                         {
                             return true;
@@ -707,9 +707,9 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             if (SelectedLine != null && ItemToEdit != null && ItemToEdit.InvoiceLines != null && CanMoveDownInvoiceLineWithLevel())
             {
                 var minimalIndex = ItemToEdit.InvoiceLines.IndexOf(SelectedLine);
-                var minimalLine = ItemToEdit.InvoiceLines.Skip(minimalIndex + 1).FirstOrDefault(o => o.LineLevel == SelectedLine.LineLevel);
+                var minimalLine = ItemToEdit.InvoiceLines.Skip(minimalIndex + 1).FirstOrDefault(o => o.LineLevel <= SelectedLine.LineLevel);
                 var indexToMoveAt = minimalLine != null ? ItemToEdit.InvoiceLines.IndexOf(minimalLine) : minimalIndex;
-                var maximalLine = ItemToEdit.InvoiceLines.Skip(indexToMoveAt + 1).FirstOrDefault(o => o.LineLevel == SelectedLine.LineLevel);
+                var maximalLine = ItemToEdit.InvoiceLines.Skip(indexToMoveAt + 1).FirstOrDefault(o => o.LineLevel <= SelectedLine.LineLevel);
                 var maximalIndex = maximalLine != null ? ItemToEdit.InvoiceLines.IndexOf(maximalLine) : ItemToEdit.InvoiceLines.Count;
                 var offsetIndex = 0;
                 for (var indexToMove = indexToMoveAt - 1; indexToMove >= minimalIndex; indexToMove--)
