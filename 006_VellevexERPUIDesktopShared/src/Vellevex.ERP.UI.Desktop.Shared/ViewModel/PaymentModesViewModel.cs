@@ -54,9 +54,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(PaymentModeToList? obj)
         {
-            if (SelectedItem != null)
+            if (obj == null) obj = SelectedItem;
+            if (obj != null)
             {
-                var editViewModel = new PaymentModeEditViewModel(SelectedItem.Id);
+                var editViewModel = new PaymentModeEditViewModel(obj.Id);
                 await this.ShowAsWindowAsync<PaymentModeEditView>(editViewModel);
             }
         }
