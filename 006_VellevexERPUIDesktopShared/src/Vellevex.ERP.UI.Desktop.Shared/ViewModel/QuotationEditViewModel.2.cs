@@ -215,11 +215,13 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 		[RelayCommand(CanExecute = nameof(CanSelectDocumentLineItem))]
 		private async Task SelectDocumentLineItemAsync(BQuotationLineToEdit? line)
 		{
-			if (SelectedLine != null)
+			var quotationLine = line ?? SelectedLine;
+
+			if (quotationLine != null)
 			{
-				if (CanOpenNomenclatureSimulation())
+				if (quotationLine.NomenclatureSimulationId != null || quotationLine.NomenclatureId != null)
 				{
-					OpenNomenclatureSimulationCommand.Execute(null);
+					await OpenNomenclatureSimulationCoreAsync(quotationLine);
 
 					return;
 				}
@@ -230,19 +232,19 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 				{
 					if (selectedItems is List<object> selectedItemsList && selectedItemsList.Count == 1 && selectedItemsList[0] is DocumentLineItemToList documentLineItem)
 					{
-						await SetLineItemAsync(documentLineItem);
+						await SetLineItemAsync(quotationLine, documentLineItem);
 					}
 				}
 			}
 		}
 
-		private async Task SetLineItemAsync(DocumentLineItemToList lineItem)
+		private async Task SetLineItemAsync(BQuotationLineToEdit line, DocumentLineItemToList lineItem)
 		{
-			if (SelectedLine != null && lineItem != SelectedLine.SelectedDocumentLineItem)
+			if (lineItem != line.SelectedDocumentLineItem)
 			{
-				SelectedLine.SetDocumentLineItem(lineItem);
+				line.SetDocumentLineItem(lineItem);
 
-				await OpenNomenclatureSimulationAsync();
+				await OpenNomenclatureSimulationCoreAsync(line);
 			}
 		}
 
