@@ -24,301 +24,304 @@ public partial class QuotationEditViewModel
 		}
 
 		_isSelectingAddress = true;
-
-
-		AddressToList selectedAddress = null;
-
-		AddressesSearchResponse adressesResult = await _serviceManager.AddressesSearchAsync(customerId: selectedCustomer.Id);
-		if (adressesResult is not null && adressesResult.Items is not null
-			&& adressesResult.Items.Any())
+		try
 		{
-			if (adressesResult.Items.Count() == 1)
+			AddressToList selectedAddress = null;
+
+			AddressesSearchResponse adressesResult = await _serviceManager.AddressesSearchAsync(customerId: selectedCustomer.Id);
+			if (adressesResult is not null && adressesResult.Items is not null
+				&& adressesResult.Items.Any())
 			{
-				selectedAddress = adressesResult.Items.First();
-			}
-			else
-			{
-				if (selectCustomersType == SelectCustomersType.Contractor)
+				if (adressesResult.Items.Count() == 1)
 				{
-					if (adressesResult.Items.Count(o => o.IsCustomerDefault) == 1)
-					{
-						selectedAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
-					}
+					selectedAddress = adressesResult.Items.First();
 				}
-				if (selectCustomersType == SelectCustomersType.Billing)
+				else
 				{
-					if (adressesResult.Items.Count(o => o.IsCustomerBilling) == 1)
+					if (selectCustomersType == SelectCustomersType.Contractor)
 					{
-						selectedAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerBilling);
-					}
-				}
-				if (selectCustomersType == SelectCustomersType.Delivery)
-				{
-					if (adressesResult.Items.Count(o => o.IsCustomerDelivery) == 1)
-					{
-						selectedAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDelivery);
-					}
-				}
-				if (selectedAddress is null)
-				{
-					var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
-					if (retAddresses is not null)
-					{
-						var addresses = retAddresses as List<Object>;
-						if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
+						if (adressesResult.Items.Count(o => o.IsCustomerDefault) == 1)
 						{
-							selectedAddress = addresses[0] as AddressToList;
+							selectedAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
+						}
+					}
+					if (selectCustomersType == SelectCustomersType.Billing)
+					{
+						if (adressesResult.Items.Count(o => o.IsCustomerBilling) == 1)
+						{
+							selectedAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerBilling);
+						}
+					}
+					if (selectCustomersType == SelectCustomersType.Delivery)
+					{
+						if (adressesResult.Items.Count(o => o.IsCustomerDelivery) == 1)
+						{
+							selectedAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDelivery);
+						}
+					}
+					if (selectedAddress is null)
+					{
+						var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
+						if (retAddresses is not null)
+						{
+							var addresses = retAddresses as List<Object>;
+							if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
+							{
+								selectedAddress = addresses[0] as AddressToList;
+							}
 						}
 					}
 				}
 			}
-		}
 
-		switch (selectCustomersType)
+			switch (selectCustomersType)
+			{
+				case SelectCustomersType.Contractor:
+
+					bool contractorChanged = (selectedCustomer.Id != (ItemToEdit.Customer_Contractor?.Id ?? -1))
+					|| (selectedAddress?.Id != (ItemToEdit.Address_Contractor?.Id ?? -1));
+
+					ItemToEdit.Customer_Contractor = selectedCustomer;
+					ItemToEdit.Address_Contractor = selectedAddress;
+
+					if (contractorChanged)
+					{
+						ItemToEdit.Entete_Contractor = null;
+
+	                    ItemToEdit.SetCustomerInfos(forContractor:true);
+					}
+
+					if (ItemToEdit.Customer_Billing is null
+							&& ItemToEdit.Address_Billing is null)
+					{
+						ItemToEdit.Customer_Billing = selectedCustomer;
+						AddressToList billingAddress = null;
+						if (adressesResult is not null && adressesResult.Items is not null)
+						{
+							if (adressesResult.Items.Count() == 1)
+							{
+								billingAddress = adressesResult.Items.First();
+							}
+							else if (adressesResult.Items.Count(o => o.IsCustomerBilling) == 1)
+							{
+								billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerBilling);
+							}
+							else
+							{
+								var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
+								if (retAddresses is not null)
+								{
+									var addresses = retAddresses as List<Object>;
+									if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
+									{
+										billingAddress = addresses[0] as AddressToList;
+									}
+								}
+							}
+						}
+
+						ItemToEdit.Address_Billing = billingAddress;
+	                    ItemToEdit.SetCustomerInfos(forBilling: true);
+					}
+					if (ItemToEdit.Customer_Delivery is null
+							&& ItemToEdit.Address_Delivery is null)
+					{
+						ItemToEdit.Customer_Delivery = selectedCustomer;
+						AddressToList billingAddress = null;
+						if (adressesResult is not null && adressesResult.Items is not null)
+						{
+							if (adressesResult.Items.Count() == 1)
+							{
+								billingAddress = adressesResult.Items.First();
+							}
+							else if (adressesResult.Items.Count(o => o.IsCustomerDelivery) == 1)
+							{
+								billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDelivery);
+							}
+							else
+							{
+								var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
+								if (retAddresses is not null)
+								{
+									var addresses = retAddresses as List<Object>;
+									if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
+									{
+										billingAddress = addresses[0] as AddressToList;
+									}
+								}
+							}
+						}
+
+						ItemToEdit.Address_Delivery = billingAddress;
+	                    ItemToEdit.SetCustomerInfos(forDelivery: true);
+					}
+					break;
+				case SelectCustomersType.Billing:
+					bool billingChanged = (selectedCustomer.Id != (ItemToEdit.Customer_Billing?.Id ?? -1))
+					|| (selectedAddress?.Id != (ItemToEdit.Address_Billing?.Id ?? -1));
+
+					ItemToEdit.Customer_Billing = selectedCustomer;
+					ItemToEdit.Address_Billing = selectedAddress;
+
+					if (billingChanged)
+					{
+						ItemToEdit.Entete_Billing = null;
+
+	                    ItemToEdit.SetCustomerInfos(forBilling: true);
+	                }
+
+					if (ItemToEdit.Customer_Contractor is null
+							&& ItemToEdit.Address_Contractor is null)
+					{
+						ItemToEdit.Customer_Contractor = selectedCustomer;
+						AddressToList billingAddress = null;
+						if (adressesResult is not null && adressesResult.Items is not null)
+						{
+							if (adressesResult.Items.Count() == 1)
+							{
+								billingAddress = adressesResult.Items.First();
+							}
+							else if (adressesResult.Items.Count(o => o.IsCustomerDefault) == 1)
+							{
+								billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
+							}
+							else
+							{
+								var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
+								if (retAddresses is not null)
+								{
+									var addresses = retAddresses as List<Object>;
+									if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
+									{
+										billingAddress = addresses[0] as AddressToList;
+									}
+								}
+							}
+						}
+
+						ItemToEdit.Address_Contractor = billingAddress;
+	                    ItemToEdit.SetCustomerInfos(forContractor: true);
+	                }
+					if (ItemToEdit.Customer_Delivery is null
+							&& ItemToEdit.Address_Delivery is null)
+					{
+						ItemToEdit.Customer_Delivery = selectedCustomer;
+						AddressToList billingAddress = null;
+						if (adressesResult is not null && adressesResult.Items is not null)
+						{
+							if (adressesResult.Items.Count() == 1)
+							{
+								billingAddress = adressesResult.Items.First();
+							}
+							else if (adressesResult.Items.Count(o => o.IsCustomerDelivery) == 1)
+							{
+								billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDelivery);
+							}
+							else
+							{
+								var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
+								if (retAddresses is not null)
+								{
+									var addresses = retAddresses as List<Object>;
+									if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
+									{
+										billingAddress = addresses[0] as AddressToList;
+									}
+								}
+							}
+						}
+
+						ItemToEdit.Address_Delivery = billingAddress;
+	                    ItemToEdit.SetCustomerInfos(forDelivery: true);
+					}
+					break;
+				case SelectCustomersType.Delivery:
+					bool deliveryChanged = (selectedCustomer.Id != (ItemToEdit.Customer_Delivery?.Id ?? -1))
+					|| (selectedAddress?.Id != (ItemToEdit.Address_Delivery?.Id ?? -1));
+
+					ItemToEdit.Customer_Delivery = selectedCustomer;
+					ItemToEdit.Address_Delivery = selectedAddress;
+
+					if (deliveryChanged)
+					{
+						ItemToEdit.Entete_Delivery = null;
+	                    ItemToEdit.SetCustomerInfos(forDelivery: true);
+	                }
+
+					if (ItemToEdit.Customer_Contractor is null
+							&& ItemToEdit.Address_Contractor is null)
+					{
+						ItemToEdit.Customer_Contractor = selectedCustomer;
+						AddressToList billingAddress = null;
+						if (adressesResult is not null && adressesResult.Items is not null)
+						{
+							if (adressesResult.Items.Count() == 1)
+							{
+								billingAddress = adressesResult.Items.First();
+							}
+							else if (adressesResult.Items.Count(o => o.IsCustomerDefault) == 1)
+							{
+								billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
+							}
+							else
+							{
+								var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
+								if (retAddresses is not null)
+								{
+									var addresses = retAddresses as List<Object>;
+									if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
+									{
+										billingAddress = addresses[0] as AddressToList;
+									}
+								}
+							}
+						}
+
+						ItemToEdit.Address_Contractor = billingAddress;
+	                    ItemToEdit.SetCustomerInfos(forContractor: true);
+	                }
+					if (ItemToEdit.Customer_Billing is null
+							&& ItemToEdit.Address_Billing is null)
+					{
+						ItemToEdit.Customer_Billing = selectedCustomer;
+						AddressToList billingAddress = null;
+						if (adressesResult is not null && adressesResult.Items is not null)
+						{
+							if (adressesResult.Items.Count() == 1)
+							{
+								billingAddress = adressesResult.Items.First();
+							}
+							else if (adressesResult.Items.Count(o => o.IsCustomerBilling) == 1)
+							{
+								billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerBilling);
+							}
+							else
+							{
+								var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
+								if (retAddresses is not null)
+								{
+									var addresses = retAddresses as List<Object>;
+									if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
+									{
+										billingAddress = addresses[0] as AddressToList;
+									}
+								}
+							}
+						}
+
+						ItemToEdit.Address_Billing = billingAddress;
+	                    ItemToEdit.SetCustomerInfos(forBilling: true);
+	                }
+					break;
+				default:
+					break;
+			}
+			RefreshCustomersCommands();
+		}
+		finally
 		{
-			case SelectCustomersType.Contractor:
-
-				bool contractorChanged = (selectedCustomer.Id != (ItemToEdit.Customer_Contractor?.Id ?? -1))
-				|| (selectedAddress?.Id != (ItemToEdit.Address_Contractor?.Id ?? -1));
-
-				ItemToEdit.Customer_Contractor = selectedCustomer;
-				ItemToEdit.Address_Contractor = selectedAddress;
-
-				if (contractorChanged)
-				{
-					ItemToEdit.Entete_Contractor = null;
-
-                    ItemToEdit.SetCustomerInfos(forContractor:true);
-				}
-
-				if (ItemToEdit.Customer_Billing is null
-						&& ItemToEdit.Address_Billing is null)
-				{
-					ItemToEdit.Customer_Billing = selectedCustomer;
-					AddressToList billingAddress = null;
-					if (adressesResult is not null && adressesResult.Items is not null)
-					{
-						if (adressesResult.Items.Count() == 1)
-						{
-							billingAddress = adressesResult.Items.First();
-						}
-						else if (adressesResult.Items.Count(o => o.IsCustomerBilling) == 1)
-						{
-							billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerBilling);
-						}
-						else
-						{
-							var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
-							if (retAddresses is not null)
-							{
-								var addresses = retAddresses as List<Object>;
-								if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
-								{
-									billingAddress = addresses[0] as AddressToList;
-								}
-							}
-						}
-					}
-
-					ItemToEdit.Address_Billing = billingAddress;
-                    ItemToEdit.SetCustomerInfos(forBilling: true);
-				}
-				if (ItemToEdit.Customer_Delivery is null
-						&& ItemToEdit.Address_Delivery is null)
-				{
-					ItemToEdit.Customer_Delivery = selectedCustomer;
-					AddressToList billingAddress = null;
-					if (adressesResult is not null && adressesResult.Items is not null)
-					{
-						if (adressesResult.Items.Count() == 1)
-						{
-							billingAddress = adressesResult.Items.First();
-						}
-						else if (adressesResult.Items.Count(o => o.IsCustomerDelivery) == 1)
-						{
-							billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDelivery);
-						}
-						else
-						{
-							var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
-							if (retAddresses is not null)
-							{
-								var addresses = retAddresses as List<Object>;
-								if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
-								{
-									billingAddress = addresses[0] as AddressToList;
-								}
-							}
-						}
-					}
-
-					ItemToEdit.Address_Delivery = billingAddress;
-                    ItemToEdit.SetCustomerInfos(forDelivery: true);
-				}
-				break;
-			case SelectCustomersType.Billing:
-				bool billingChanged = (selectedCustomer.Id != (ItemToEdit.Customer_Billing?.Id ?? -1))
-				|| (selectedAddress?.Id != (ItemToEdit.Address_Billing?.Id ?? -1));
-
-				ItemToEdit.Customer_Billing = selectedCustomer;
-				ItemToEdit.Address_Billing = selectedAddress;
-
-				if (billingChanged)
-				{
-					ItemToEdit.Entete_Billing = null;
-
-                    ItemToEdit.SetCustomerInfos(forBilling: true);
-                }
-
-				if (ItemToEdit.Customer_Contractor is null
-						&& ItemToEdit.Address_Contractor is null)
-				{
-					ItemToEdit.Customer_Contractor = selectedCustomer;
-					AddressToList billingAddress = null;
-					if (adressesResult is not null && adressesResult.Items is not null)
-					{
-						if (adressesResult.Items.Count() == 1)
-						{
-							billingAddress = adressesResult.Items.First();
-						}
-						else if (adressesResult.Items.Count(o => o.IsCustomerDefault) == 1)
-						{
-							billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
-						}
-						else
-						{
-							var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
-							if (retAddresses is not null)
-							{
-								var addresses = retAddresses as List<Object>;
-								if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
-								{
-									billingAddress = addresses[0] as AddressToList;
-								}
-							}
-						}
-					}
-
-					ItemToEdit.Address_Contractor = billingAddress;
-                    ItemToEdit.SetCustomerInfos(forContractor: true);
-                }
-				if (ItemToEdit.Customer_Delivery is null
-						&& ItemToEdit.Address_Delivery is null)
-				{
-					ItemToEdit.Customer_Delivery = selectedCustomer;
-					AddressToList billingAddress = null;
-					if (adressesResult is not null && adressesResult.Items is not null)
-					{
-						if (adressesResult.Items.Count() == 1)
-						{
-							billingAddress = adressesResult.Items.First();
-						}
-						else if (adressesResult.Items.Count(o => o.IsCustomerDelivery) == 1)
-						{
-							billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDelivery);
-						}
-						else
-						{
-							var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
-							if (retAddresses is not null)
-							{
-								var addresses = retAddresses as List<Object>;
-								if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
-								{
-									billingAddress = addresses[0] as AddressToList;
-								}
-							}
-						}
-					}
-
-					ItemToEdit.Address_Delivery = billingAddress;
-                    ItemToEdit.SetCustomerInfos(forDelivery: true);
-				}
-				break;
-			case SelectCustomersType.Delivery:
-				bool deliveryChanged = (selectedCustomer.Id != (ItemToEdit.Customer_Delivery?.Id ?? -1))
-				|| (selectedAddress?.Id != (ItemToEdit.Address_Delivery?.Id ?? -1));
-
-				ItemToEdit.Customer_Delivery = selectedCustomer;
-				ItemToEdit.Address_Delivery = selectedAddress;
-
-				if (deliveryChanged)
-				{
-					ItemToEdit.Entete_Delivery = null;
-                    ItemToEdit.SetCustomerInfos(forDelivery: true);
-                }
-
-				if (ItemToEdit.Customer_Contractor is null
-						&& ItemToEdit.Address_Contractor is null)
-				{
-					ItemToEdit.Customer_Contractor = selectedCustomer;
-					AddressToList billingAddress = null;
-					if (adressesResult is not null && adressesResult.Items is not null)
-					{
-						if (adressesResult.Items.Count() == 1)
-						{
-							billingAddress = adressesResult.Items.First();
-						}
-						else if (adressesResult.Items.Count(o => o.IsCustomerDefault) == 1)
-						{
-							billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
-						}
-						else
-						{
-							var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
-							if (retAddresses is not null)
-							{
-								var addresses = retAddresses as List<Object>;
-								if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
-								{
-									billingAddress = addresses[0] as AddressToList;
-								}
-							}
-						}
-					}
-
-					ItemToEdit.Address_Contractor = billingAddress;
-                    ItemToEdit.SetCustomerInfos(forContractor: true);
-                }
-				if (ItemToEdit.Customer_Billing is null
-						&& ItemToEdit.Address_Billing is null)
-				{
-					ItemToEdit.Customer_Billing = selectedCustomer;
-					AddressToList billingAddress = null;
-					if (adressesResult is not null && adressesResult.Items is not null)
-					{
-						if (adressesResult.Items.Count() == 1)
-						{
-							billingAddress = adressesResult.Items.First();
-						}
-						else if (adressesResult.Items.Count(o => o.IsCustomerBilling) == 1)
-						{
-							billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerBilling);
-						}
-						else
-						{
-							var retAddresses = await ShowAsDialogAsync<Vellevex.ERP.UI.Desktop.Shared.View.AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
-							if (retAddresses is not null)
-							{
-								var addresses = retAddresses as List<Object>;
-								if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
-								{
-									billingAddress = addresses[0] as AddressToList;
-								}
-							}
-						}
-					}
-
-					ItemToEdit.Address_Billing = billingAddress;
-                    ItemToEdit.SetCustomerInfos(forBilling: true);
-                }
-				break;
-			default:
-				break;
+			_isSelectingAddress = false;
 		}
-		RefreshCustomersCommands();
-
-		_isSelectingAddress = false;
 	}
 
 	private bool CanSelectCustomerContractor()
