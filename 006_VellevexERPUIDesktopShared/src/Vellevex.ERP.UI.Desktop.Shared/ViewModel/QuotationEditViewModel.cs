@@ -379,7 +379,7 @@ public partial class QuotationEditViewModel : FormViewModelBase<BQuotationToEdit
                 var lineAfterLevel = ItemToEdit.QuotationLines.Skip(indexInList + 1).FirstOrDefault(o => o.LineLevel == SelectedLine.LineLevel-1);
                 var movedWithLevelTindexEnd = lineAfterLevel != null ? ItemToEdit.QuotationLines.IndexOf(lineAfterLevel) : ItemToEdit.QuotationLines.Count;
 
-                if (ItemToEdit.QuotationLines.Skip(indexInList + 1).Take(movedWithLevelTindexEnd-indexInList+1).FirstOrDefault(o => o.LineLevel == SelectedLine.LineLevel) != null)
+                if (ItemToEdit.QuotationLines.Skip(indexInList + 1).Take(movedWithLevelTindexEnd-indexInList-1).FirstOrDefault(o => o.LineLevel == SelectedLine.LineLevel) != null)
                 {
                     return true;
                 }
@@ -395,7 +395,7 @@ public partial class QuotationEditViewModel : FormViewModelBase<BQuotationToEdit
             var indexInList = ItemToEdit.QuotationLines.IndexOf(SelectedLine);
             var lineAfterWithLevel = ItemToEdit.QuotationLines.Skip(indexInList + 1).FirstOrDefault(o => o.LineLevel == SelectedLine.LineLevel);
             var movedWithLevelIndexFirst = lineAfterWithLevel != null ? ItemToEdit.QuotationLines.IndexOf(lineAfterWithLevel) : indexInList;
-            var lineAfterLevel = ItemToEdit.QuotationLines.Skip(movedWithLevelIndexFirst + 1).FirstOrDefault(o => o.LineLevel == SelectedLine.LineLevel);
+            var lineAfterLevel = ItemToEdit.QuotationLines.Skip(movedWithLevelIndexFirst + 1).FirstOrDefault(o => o.LineLevel <= SelectedLine.LineLevel);
             var movedWithLevelIndexEnd = lineAfterLevel != null ? ItemToEdit.QuotationLines.IndexOf(lineAfterLevel) : ItemToEdit.QuotationLines.Count;
 
             var movedWithLevelDecal = 0;
