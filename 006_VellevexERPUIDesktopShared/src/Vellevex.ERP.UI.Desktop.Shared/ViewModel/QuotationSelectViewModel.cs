@@ -38,7 +38,7 @@ internal partial class QuotationSelectViewModel : ListSelectDialogViewModelBase<
         new("State", "État"),
         new("ManifestationDebut", "Début de l'évènement"),
         new("TotalHT", "Total HT"),
-        new("TotalHT", "Total TTC")
+        new("TotalTTC", "Total TTC")
     ];
 
     public bool ShowSelectedKit { get; }
