@@ -72,9 +72,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(CustomerToList? obj)
         {
-            if (SelectedItem != null)
+            obj = obj ?? SelectedItem;
+            if (obj != null)
             {
-                await OpenCustomerCommand.ExecuteAsync(SelectedItem.Id);
+                await OpenCustomerCommand.ExecuteAsync(obj.Id);
             }
         }
 
