@@ -207,43 +207,40 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                         break;
                 }
 
-                if (addMode)
+                var vm = new ArticleSelectViewModel(null, itemDefaultStoreId, itemDefaultKitId, addMode, displayKit);
+                var result = await ShowAsDialogAsync<ArticleSelectView>(vm);
+                if (result != null)
                 {
-                    var vm = new ArticleSelectViewModel(null, itemDefaultStoreId, itemDefaultKitId, addMode, displayKit);
-                    var result = await ShowAsDialogAsync<ArticleSelectView>(vm);
-                    if (result != null)
+                    if (result is List<object>)
                     {
-                        if (result is List<object>)
+                        foreach (var article in (result as List<object>))
                         {
-                            foreach (var article in (result as List<object>))
+                            if (article is Model.DTO.ArticleSearchToList item)
                             {
-                                if (article is Model.DTO.ArticleSearchToList item)
+                                if (ItemToEdit.MovementsArticles == null)
+                                    ItemToEdit.MovementsArticles = [];
+                                if (ItemToEdit.MovementsArticles?.FirstOrDefault(o => o.ArticleId == item.Id && o.KitId == vm.SelectedKit?.Id) is BMovementArticleToEdit existingItem)
                                 {
-                                    if (ItemToEdit.MovementsArticles == null)
-                                        ItemToEdit.MovementsArticles = [];
-                                    if (ItemToEdit.MovementsArticles?.FirstOrDefault(o => o.ArticleId == item.Id && o.KitId == vm.SelectedKit?.Id) is BMovementArticleToEdit existingItem)
+                                    var qty = existingItem.Quantity ?? 0;
+                                    existingItem.Quantity = sumupStockToExistingRow ? ++qty : 1;
+                                }
+                                else
+                                {
+                                    existingItem = new BMovementArticleToEdit
                                     {
-                                        var qty = existingItem.Quantity ?? 0;
-                                        existingItem.Quantity = sumupStockToExistingRow ? ++qty : 1;
-                                    }
-                                    else
-                                    {
-                                        existingItem = new BMovementArticleToEdit
-                                        {
-                                            ArticleId = item.Id,
-                                            ArticleIsActive = item.IsActive,
-                                            ArticleCode = item.Code,
-                                            ArticleName = item.Name,
-                                            ArticleUnitType = item.UnitType,
-                                            KitId = vm.SelectedKit?.Id,
-                                            KitName = vm.SelectedKit?.Name,
-                                            KitDesignation = vm.SelectedKit?.Designation,
-                                            KitColor = vm.SelectedKit?.Color,
-                                            KitIsActive = vm.SelectedKit?.IsActive ?? false,
-                                            MaxQuantity = addMode == false ? null : vm.SelectedKit != null ? item.KitCurrentQuantity : item.StoreCurrentQuantity
-                                        };
-                                        ItemToEdit.MovementsArticles.Add(existingItem);
-                                    }
+                                        ArticleId = item.Id,
+                                        ArticleIsActive = item.IsActive,
+                                        ArticleCode = item.Code,
+                                        ArticleName = item.Name,
+                                        ArticleUnitType = item.UnitType,
+                                        KitId = vm.SelectedKit?.Id,
+                                        KitName = vm.SelectedKit?.Name,
+                                        KitDesignation = vm.SelectedKit?.Designation,
+                                        KitColor = vm.SelectedKit?.Color,
+                                        KitIsActive = vm.SelectedKit?.IsActive ?? false,
+                                        MaxQuantity = addMode == false ? null : vm.SelectedKit != null ? item.KitCurrentQuantity : item.StoreCurrentQuantity
+                                    };
+                                    ItemToEdit.MovementsArticles.Add(existingItem);
                                 }
                             }
                         }
