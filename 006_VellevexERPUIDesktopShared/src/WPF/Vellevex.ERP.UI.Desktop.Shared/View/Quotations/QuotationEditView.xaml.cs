@@ -41,6 +41,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.View
                                 (dataGrid.CurrentColumn == dataGrid.Columns.Last()))
                             {
                                 dataGrid.CommitEdit();
+                                dataGrid.LoadingRow -= DataGrid_LoadingRow;
                                 dataGrid.LoadingRow += DataGrid_LoadingRow;
                                 viewModel.AddQuotationLineCommand.Execute(null);
                                 e.Handled = true;
@@ -112,6 +113,11 @@ namespace Vellevex.ERP.UI.Desktop.Shared.View
 
         private void DataGrid_LoadingRow(object sender, DataGridRowEventArgs e)
         {
+            if (sender is DataGrid dataGrid)
+            {
+                dataGrid.LoadingRow -= DataGrid_LoadingRow;
+            }
+
             e.Row.Loaded += Row_Loaded;
         }
 
