@@ -113,10 +113,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                     if (invoice != null)
                     {
                         var invoiceResult=await _serviceManager.InvoicePrintPreviewAsync(invoice,true);
-                        if (result != null)
+                        if (invoiceResult != null && invoiceResult.ReportData != null)
                         {
                             string reportFileName = CreateInvoicepPdfFileName(invoice);
-                            string reportPath = CommonFileTools.CreateByteArrayAsPdfFile(reportFileName, result.OriginalReportData, false, false, true);
+                            string reportPath = CommonFileTools.CreateByteArrayAsPdfFile(reportFileName, invoiceResult.ReportData, false, false, true);
                             List<string> fileAttachments = new();
                             fileAttachments.Add(reportPath);
                             List<MailHelper.EmailInfo> emails = await SelectEmailAddressesAsync();
