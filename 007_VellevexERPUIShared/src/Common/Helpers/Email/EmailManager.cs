@@ -40,7 +40,7 @@ public class EmailManager
         {
             Recipients.ForEach(r => email.Recipients.AddTo(r));
             email.Subject = Subject;
-            email.BodyText = string.Empty;
+            email.BodyText = Body;
             AttachedFiles?.ForEach(a => email.Attachments.Add(a));
 
             var outputDir = System.IO.Path.GetTempPath() + ".msg";
