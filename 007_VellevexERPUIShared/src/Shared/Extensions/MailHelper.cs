@@ -54,7 +54,7 @@ public static class MailHelper
 		var newMailDirectory = Path.Combine(mailDirectory, newMailDirectoryName.ToString()) ?? "";
 		Directory.CreateDirectory(newMailDirectory);
 
-		var dummyMail = new MailMessage()
+		using var dummyMail = new MailMessage()
 		{
 			From = new MailAddress("dummy@nope.none"),
 			Subject = subject,
