@@ -123,7 +123,7 @@ namespace Vellevex.ERP.UI.Shared.Model
                                             AlternateNomenclatureColor = evenementDetail.AlternateNomenclature_Color,
                                             Evenement = evenement
                                         };
-                                        var day = Days.FirstOrDefault(o => o.DatePlan == evenement.EvenementStartDate);
+                                        var day = Days.FirstOrDefault(o => o.DatePlan.Date == evenement.EvenementStartDate?.Date);
                                         if (day is not null)
                                         {
                                             kitDay.DayIndex = Days.IndexOf(day);
@@ -137,7 +137,7 @@ namespace Vellevex.ERP.UI.Shared.Model
                                             if (nomenExpected is not null)
                                             {
                                                 var evenementDays = nomenExpected.NomenclatureDays.Where(o => o.Date.HasValue &&
-                                                                                                          o.Date.Value.Date >= evenement.EvenementStartDate &&
+                                                                                                          o.Date.Value.Date >= evenement.EvenementStartDate.Value.Date &&
                                                                                                           o.Date.Value.Date <= evenement.EvenementEndDate);
                                                 foreach (var evenementDay in evenementDays)
                                                 {
