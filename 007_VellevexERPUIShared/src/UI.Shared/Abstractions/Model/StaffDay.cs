@@ -27,7 +27,7 @@ namespace Vellevex.ERP.UI.Shared.Model
         }
         public int? MontagesCount
         {
-            get { return Plans?.DistinctBy(o => o.QuotationId)?.Count(o => o.IsMontage); }
+            get { return Plans?.Where(o => o.IsMontage).DistinctBy(o => o.QuotationId).Count(); }
         }
         public bool HasDemontages
         {
@@ -35,7 +35,7 @@ namespace Vellevex.ERP.UI.Shared.Model
         }
         public int? DemontagesCount
         {
-            get { return Plans?.DistinctBy(o => o.QuotationId)?.Count(o => o.IsDemontage); }
+            get { return Plans?.Where(o => o.IsDemontage).DistinctBy(o => o.QuotationId).Count(); }
         }
         public bool HasPreparations
         {
@@ -43,7 +43,7 @@ namespace Vellevex.ERP.UI.Shared.Model
         }
         public int? PreparationsCount
         {
-            get { return Plans?.DistinctBy(o => o.QuotationId)?.Count(o => o.IsPreparation); }
+            get { return Plans?.Where(o => o.IsPreparation).DistinctBy(o => o.QuotationId).Count(); }
         }
 
         public BPlanStaff_StaffDay(DateTime datePlan, StaffToList staff, int staffIndex, int weekIndex, int weekNumber, bool isWeekEnd, int dayIndex, List<QuotationStaffPlanToList> plans = null) : base(datePlan, weekIndex, weekNumber, isWeekEnd, dayIndex)
