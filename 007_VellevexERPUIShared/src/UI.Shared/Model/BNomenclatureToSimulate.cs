@@ -1006,6 +1006,7 @@ namespace Vellevex.ERP.UI.Shared.Model
             {
                 Id = NomenclatureSimulationId,
                 NomenclatureId = NomenclatureId,
+                AlternateNomenclatureId = this.AlternateNomenclatureId,
                 NomenclatureIsActive = this.IsActive,
                 NomenclatureName = this.Name,
                 NomenclatureColor = this.Color,
