@@ -583,7 +583,7 @@ namespace Vellevex.ERP.UI.Shared.Model
                         IsDiscount = true,
                         Designation = "soit une remise de :",
                         StringFormat = "P",
-                        Amount = calculs.TotalHTRemises is not null && calculs.TotalHTApresRemises > 0 ? Math.Round(calculs.TotalHTRemises.Value / calculs.TotalHTApresRemises.Value, 5) : null,
+                        Amount = calculs.TotalHTRemises is not null && calculs.TotalHTAvantRemises > 0 ? Math.Round(calculs.TotalHTRemises.Value / calculs.TotalHTAvantRemises.Value, 5) : null,
                         IsItalic = true
                     });
                 }
