@@ -55,7 +55,7 @@ public class DocumentsTests
         var invoice = Invoice();
 
         Assert.Equal(new decimal?[] { 290, 29, 319 }, new[] { invoice.TotalHT, invoice.TotalVAT, invoice.TotalTTC });
-        Assert.Equal(new decimal?[] { 300, 10, 0.03448m }, invoice.TotalLines_Discount.Select(o => o.Amount));
+        Assert.Equal(new decimal?[] { 300, 10, 0.03333m }, invoice.TotalLines_Discount.Select(o => o.Amount));
         Assert.Equal(new decimal?[] { 11, 18 }, invoice.TotalLines_VAT.Select(o => o.Amount));
 
         invoice.InvoiceLines[1].Quantity = 2;

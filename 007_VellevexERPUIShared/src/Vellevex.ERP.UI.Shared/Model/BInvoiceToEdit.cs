@@ -434,8 +434,8 @@ namespace Vellevex.ERP.UI.Shared.Model
                         IsDiscount = true,
                         Designation = "soit une remise de :",
                         StringFormat = "P",
-                        Amount = calculs.TotalHTRemises is not null && calculs.TotalHTApresRemises > 0 && calculs.TotalHTApresRemises is not null
-                            ? Math.Round((decimal)calculs.TotalHTRemises / (decimal)calculs.TotalHTApresRemises, 5)
+                        Amount = calculs.TotalHTRemises is not null && calculs.TotalHTAvantRemises > 0 && calculs.TotalHTAvantRemises is not null
+                            ? Math.Round((decimal)calculs.TotalHTRemises / (decimal)calculs.TotalHTAvantRemises, 5)
                             : null,
                         IsItalic = true,
                     });
