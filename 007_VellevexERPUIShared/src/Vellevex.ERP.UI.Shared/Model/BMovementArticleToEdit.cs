@@ -119,6 +119,7 @@ public class BMovementArticleToEdit : ObservableObject
 
         if (kit != null)
         {
+            this.KitId = kit.Id;
             this.KitName = kit.Name;
             this.KitDesignation = kit.Designation;
             this.KitColor = kit.Color;
