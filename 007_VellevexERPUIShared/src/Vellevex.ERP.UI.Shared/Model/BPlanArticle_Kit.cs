@@ -90,7 +90,7 @@ public class BPlanArticle_Kit : ObjectBase
             var maxValue = temp.Max(o => o.DateFin);
             for (var dateVal = new DateTime(minValue.Year, minValue.Month, minValue.Day); dateVal <= maxValue; dateVal = dateVal.AddDays(1))
             {
-                var conflictsPerDay = temp.Count(o => dateVal >= o.DateDebut && dateVal <= o.DateFin);
+                var conflictsPerDay = temp.Count(o => dateVal >= o.DateDebut.Date && dateVal <= o.DateFin);
                 daysWithConflict.Add(new Tuple<DateTime, int>(dateVal, conflictsPerDay));
             }
             foreach (var currentEvent in temp)
@@ -133,8 +133,8 @@ public class BPlanArticle_Kit : ObjectBase
                     {
                         kd.HasOverlap = true;
                     }
-                    var correspondingKitDays = KitDays.Where(o => (o.Evenement?.Id ?? -1) == currentEvent.QuotationId && currentEvent.KitId == KitId).ToList();
-                    var correspondingDays = daysWithConflict.Where(o => o.Item1 >= currentEvent.DateDebut && o.Item1 <= currentEvent.DateFin).ToList();
+                    var correspondingKitDays = KitDays.Where(o => (o.Evenement?.Id ?? -1) == currentEvent.QuotationId && currentEvent.KitId == o.KitId).ToList();
+                    var correspondingDays = daysWithConflict.Where(o => o.Item1 >= currentEvent.DateDebut.Date && o.Item1 <= currentEvent.DateFin).ToList();
                     var dayWithoutConflictCount = maxValeur - (correspondingDays.Count > 0 ? correspondingDays.Max(o => o.Item2) : 0);
                     foreach (var kitDay in correspondingKitDays)
                     {
