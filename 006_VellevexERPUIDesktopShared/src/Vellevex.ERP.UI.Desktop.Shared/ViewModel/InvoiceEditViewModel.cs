@@ -354,12 +354,13 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         [RelayCommand(CanExecute = nameof(CanSelectDocumentLineItem))]
         private async Task SelectDocumentLineItemAsync(BInvoiceLineToEdit line)
         {
-            if (SelectedLine != null)
+            line ??= SelectedLine;
+            if (line != null)
             {
                 var result = await ViewModelBase.ShowAsDialogAsync<DocumentLineItemSelectView>(new DocumentLineItemSelectViewModel(true, true, false));
                 if (result != null && result is List<object> dtoList && dtoList.Count == 1 && dtoList[0] is DocumentLineItemToList lineItem)
                 {
-                    SetLineItem(lineItem);
+                    SetLineItem(line, lineItem);
                 }
             }
         }
@@ -867,7 +868,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         {
             return ItemToEdit != null
                 && !ItemToEdit.IsNotEditable
-                && SelectedLine != null;
+                && (line ?? SelectedLine) != null;
         }
 
         [RelayCommand]
@@ -1705,11 +1706,11 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         #endregion
         #region Documents lines items
 
-        private void SetLineItem(DocumentLineItemToList lineItem)
+        private void SetLineItem(BInvoiceLineToEdit line, DocumentLineItemToList lineItem)
         {
-            if (SelectedLine != null && lineItem != SelectedLine.SelectedDocumentLineItem)
+            if (lineItem != line.SelectedDocumentLineItem)
             {
-                SelectedLine.SetDocumentLineItem(lineItem);
+                line.SetDocumentLineItem(lineItem);
             }
         }
 
