@@ -100,7 +100,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         public override async Task<BaseSearchResponse<KitToList>> SearchCoreAsync()
         {
             var nomenclatureIds = Nomenclatures?.Where(o => o.IsSelected)?.Select(o => o.Id)?.ToArray();
-            var availabilityCheck = AvailabilityDatesAreCorrect();
+            var availabilityCheck = Availability_Check && AvailabilityDatesAreCorrect();
             var response = await _serviceManager.KitSearchAsync(Filter, null, null, nomenclatureIds, availabilityCheck ? true : false, availabilityCheck ? Availability_DateBegin : null, availabilityCheck ? Availability_DateEnd : null, GetPaginationRequest());
             if(response != null && response.Items != null && AlreadySelectedItems != null && AlreadySelectedItems.Any())
                 response.Items = response.Items.Where(o => !AlreadySelectedItems.Any(id => id == o.Id));
