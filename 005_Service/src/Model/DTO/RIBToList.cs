@@ -1,7 +1,14 @@
 namespace Vellevex.ERP.Model.DTO;
 
 public class RIBToList : ObjectWithId {
-	public new int? Id { get; set; }
+	private int? _id;
+	public new int? Id {
+		get => _id;
+		set {
+			_id = value;
+			base.Id = value ?? 0;
+		}
+	}
 	public string Name { get; set; }
 	public string Banque { get; set; }
 	public string Code { get; set; }

@@ -7,7 +7,16 @@ public class VATRateToList : ObjectWithId
 {
     private readonly string? designation;
 
-    public new int? Id { get; set; }
+    private int? _id;
+    public new int? Id
+    {
+        get => _id;
+        set
+        {
+            _id = value;
+            base.Id = value ?? 0;
+        }
+    }
 
     /// <summary>
     /// Taux de TVA
