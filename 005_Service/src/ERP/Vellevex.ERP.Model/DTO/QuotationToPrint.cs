@@ -325,7 +325,7 @@ namespace Vellevex.ERP.Model.DTO
 
 			if (line != null)
 			{
-				lineEndInfo = lineEndInfos.FirstOrDefault(o => o.LineLevel == line.LineLevel);
+				lineEndInfo = lineEndInfos.Where(o => o.LineLevel == line.LineLevel || o.LineLevel > line.LineLevel).OrderByDescending(o => o.LineLevel).FirstOrDefault();
 			}
 			else
 			{
@@ -337,7 +337,7 @@ namespace Vellevex.ERP.Model.DTO
 				if (lineEndInfo.HasSubTotal == true)
 				{
 					int lineEndPosition = line != null ? quotationLines.IndexOf(line) : quotationLines.Count;
-					short? level = line != null ? line.LineLevel : lineEndInfo.LineLevel;
+					short? level = lineEndInfo.LineLevel;
 
 					QuotationLineToEdit? previousSubtotalLine = quotationLines.Take(lineEndPosition).OrderByDescending(o => o.LineIndex).Where(o => o.LineLevel == level).FirstOrDefault();
 
@@ -368,6 +368,11 @@ namespace Vellevex.ERP.Model.DTO
 				}
 
 				lineEndInfos.Remove(lineEndInfo);
+
+				if (line != null)
+				{
+					ProcessLineEndInfo(lineEndInfos, quotationLines, line);
+				}
 			}
 		}
 
