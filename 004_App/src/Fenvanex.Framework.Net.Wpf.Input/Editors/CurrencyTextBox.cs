@@ -469,6 +469,7 @@ namespace Fenvanex.Framework.Net.Wpf.Input.Editors
         {
             if (_valueChanged)
             {
+                _valueChanged = false;
                 try
                 {
                     decimal? buf = null;

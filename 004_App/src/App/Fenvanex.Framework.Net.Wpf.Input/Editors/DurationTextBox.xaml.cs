@@ -149,6 +149,7 @@ public class DurationTextBox : TextBox
                 Text = _inputValue;
             }
 
+            _valueChanged = false;
             return true;
         }
 

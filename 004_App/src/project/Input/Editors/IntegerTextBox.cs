@@ -158,6 +158,7 @@ public class IntegerTextBox : TextBox
     {
         if (_valueChanged)
         {
+            _valueChanged = false;
             try
             {
                 int? validValue = null;
