@@ -144,9 +144,10 @@ public partial class QuotationReportsViewModel
     /// <param name="obj">Élément à éditer</param>
     protected override async Task EditAsync(QuotationReportToList obj)
     {
-        if (SelectedItem is not null)
+        obj ??= SelectedItem;
+        if (obj is not null)
         {
-            var viewModelModal = new QuotationReportEditViewModel(SelectedItem.Id);
+            var viewModelModal = new QuotationReportEditViewModel(obj.Id);
             await ShowAsWindowAsync<QuotationReportEditView>(viewModelModal);
         }
     }

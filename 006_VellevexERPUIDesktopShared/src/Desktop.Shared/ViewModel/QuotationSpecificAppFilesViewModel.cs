@@ -99,9 +99,10 @@ public partial class QuotationSpecificAppFilesViewModel
     /// <param name="obj">Élément à éditer</param>
     protected override async Task EditAsync(QuotationSpecificAppFileToList obj)
     {
-        if (SelectedItem is not null && SelectedItem.QuotationId.HasValue)
+        obj ??= SelectedItem;
+        if (obj is not null && obj.QuotationId.HasValue)
         {
-            var viewModelDialog = new QuotationSpecificAppFileEditViewModel(SelectedItem.QuotationId.Value, SelectedItem.Id);
+            var viewModelDialog = new QuotationSpecificAppFileEditViewModel(obj.QuotationId.Value, obj.Id);
             var result = await ShowAsWindowDialogAsync<AppFileEditView, UI.Shared.Model.BQuotationSpecificAppFileToEdit>(viewModelDialog);
 
             if(result != null)

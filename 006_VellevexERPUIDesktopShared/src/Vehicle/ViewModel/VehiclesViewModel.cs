@@ -73,9 +73,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         }
         protected override async Task EditAsync(VehicleToList obj)
         {
-            if (SelectedItem is not null)
+            obj ??= SelectedItem;
+            if (obj is not null)
             {
-                var viewModel = new VehicleEditViewModel(SelectedItem.Id);
+                var viewModel = new VehicleEditViewModel(obj.Id);
                 await this.ShowAsWindowAsync<VehicleEditView>(viewModel);
             }
         }

@@ -63,9 +63,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(FuelCostToList obj)
         {
-            if (SelectedItem != null)
+            obj ??= SelectedItem;
+            if (obj != null)
             {
-                var viewModel = new FuelCostEditViewModel(SelectedItem.Id);
+                var viewModel = new FuelCostEditViewModel(obj.Id);
                 await ShowAsWindowAsync<FuelCostEditView>(viewModel);
             }
         }

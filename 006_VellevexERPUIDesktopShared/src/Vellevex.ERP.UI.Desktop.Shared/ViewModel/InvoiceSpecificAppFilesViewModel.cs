@@ -61,11 +61,12 @@ public partial class InvoiceSpecificAppFilesViewModel : ListViewModelBase<Invoic
 
     protected override async Task EditAsync(InvoiceSpecificAppFileToList obj)
     {
-        if (SelectedItem != null)
+        obj ??= SelectedItem;
+        if (obj != null)
         {
-            if (SelectedItem.InvoiceId.HasValue)
+            if (obj.InvoiceId.HasValue)
             {
-                if (await ShowAsWindowDialogAsync<AppFileEditView, BInvoiceSpecificAppFileToEdit>(new InvoiceSpecificAppFileEditViewModel(SelectedItem.InvoiceId.Value, SelectedItem.Id)) != null)
+                if (await ShowAsWindowDialogAsync<AppFileEditView, BInvoiceSpecificAppFileToEdit>(new InvoiceSpecificAppFileEditViewModel(obj.InvoiceId.Value, obj.Id)) != null)
                 {
                     RefreshCommand.Execute(null);
                 }

@@ -42,9 +42,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         }
         protected override async Task EditAsync(KitToList obj)
         {
-            if (SelectedItem != null)
+            obj ??= SelectedItem;
+            if (obj != null)
             {
-                var viewModel = new ViewModel.KitEditViewModel(SelectedItem.Id);
+                var viewModel = new ViewModel.KitEditViewModel(obj.Id);
                 await ShowAsWindowAsync<KitEditView>(viewModel);
                 await SearchCommand.ExecuteAsync(null);
             }

@@ -64,9 +64,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(LunchCostToList obj)
         {
-            if (SelectedItem != null)
+            obj ??= SelectedItem;
+            if (obj != null)
             {
-                var viewModel = new LunchCostEditViewModel(SelectedItem.Id);
+                var viewModel = new LunchCostEditViewModel(obj.Id);
                 await ShowAsWindowAsync<LunchCostEditView>(viewModel);
                 await SearchCommand.ExecuteAsync(null);
             }

@@ -118,16 +118,17 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(MovementToList obj)
         {
-            if (this.SelectedItem != null)
+            obj ??= SelectedItem;
+            if (obj != null)
             {
-                if (this.SelectedItem.MovementKits != null && this.SelectedItem.MovementKits.Any())
+                if (obj.MovementKits != null && obj.MovementKits.Any())
                 {
 
                     MovementKitEditViewModel viewModel = new MovementKitEditViewModel
                     {
                         ItemToEdit = new BMovementToEdit
                         {
-                            Id = this.SelectedItem.Id,
+                            Id = obj.Id,
                         }
                     };
                     await this.ShowAsWindowAsync<MovementKitEditView>(viewModel, null, null);
@@ -138,7 +139,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                     {
                         ItemToEdit = new BMovementToEdit
                         {
-                            Id = this.SelectedItem.Id,
+                            Id = obj.Id,
                         }
                     };
                     await this.ShowAsWindowAsync<MovementEditView>(viewModel, null, null);

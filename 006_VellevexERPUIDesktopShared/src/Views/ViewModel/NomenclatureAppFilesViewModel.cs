@@ -72,11 +72,12 @@ internal partial class NomenclatureAppFilesViewModel : ListViewModelBase<Nomencl
 
     protected override async Task EditAsync(NomenclatureAppFileToList? obj)
     {
-        if (SelectedItem != null)
+        obj ??= SelectedItem;
+        if (obj != null)
         {
-            if (SelectedItem.NomenclatureId != null)
+            if (obj.NomenclatureId != null)
             {
-                var editVM = new NomenclatureAppFileEditViewModel((SelectedItem.NomenclatureId!).Value, SelectedItem.Id);
+                var editVM = new NomenclatureAppFileEditViewModel((obj.NomenclatureId!).Value, obj.Id);
 
                 var result = await ShowAsWindowDialogAsync<AppFileEditView, BNomenclatureAppFileToEdit>(editVM);
                 if (result != null)

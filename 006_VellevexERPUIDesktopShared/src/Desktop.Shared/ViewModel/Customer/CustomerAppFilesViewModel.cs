@@ -49,10 +49,11 @@ internal partial class CustomerAppFilesViewModel(int customerId) : ListViewModel
 
     protected override async Task EditAsync(CustomerAppFileToList obj)
     {
-        if (this.SelectedItem is not null)
-            if (this.SelectedItem.CustomerId.HasValue)
+        obj ??= SelectedItem;
+        if (obj is not null)
+            if (obj.CustomerId.HasValue)
             {
-                var vm = new CustomerAppFileEditViewModel(this.SelectedItem.CustomerId.Value, this.SelectedItem.Id);
+                var vm = new CustomerAppFileEditViewModel(obj.CustomerId.Value, obj.Id);
                 var result = await ShowAsWindowDialogAsync<AppFileEditView, BCustomerAppFileToEdit>(vm);
                 if (result is not null)
                     RefreshCommand.Execute(null);

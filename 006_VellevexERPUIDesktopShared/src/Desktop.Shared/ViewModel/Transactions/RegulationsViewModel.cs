@@ -111,9 +111,10 @@ public class RegulationsViewModel : ListViewModelBase<RegulationToList, Regulati
 
     protected override async Task EditAsync(RegulationToList obj)
     {
-        if (SelectedItem is not null)
+        obj ??= SelectedItem;
+        if (obj is not null)
         {
-            var vm = new RegulationEditViewModel(SelectedItem.Id);
+            var vm = new RegulationEditViewModel(obj.Id);
             await ShowAsWindowAsync<RegulationEditView>(vm);
         }
     }

@@ -64,9 +64,10 @@ public class RIBsViewModel : ListViewModelBase<RIBToList>
 
     protected override async Task EditAsync(RIBToList? obj)
     {
-        if (SelectedItem != null)
+        obj ??= SelectedItem;
+        if (obj != null)
         {
-            RIBEditViewModel vm = new(SelectedItem.Id);
+            RIBEditViewModel vm = new(obj.Id);
             await ShowAsWindowAsync<RIBEditView>(vm);
         }
     }

@@ -52,9 +52,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(UserToList obj)
         {
-            if (SelectedItem is not null)
+            obj ??= SelectedItem;
+            if (obj is not null)
             {
-                UserEditViewModel viewmodel = new UserEditViewModel(SelectedItem.Id);
+                UserEditViewModel viewmodel = new UserEditViewModel(obj.Id);
                 await this.ShowAsWindowAsync<UserEditView>(viewmodel);
             }
         }

@@ -63,9 +63,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(ArticleCategoryToList? obj)
         {
-            if(base.SelectedItem != null)
+            obj ??= SelectedItem;
+            if(obj != null)
             {
-                var viewModel = new ArticleCategoryEditViewModel(base.SelectedItem.Id);
+                var viewModel = new ArticleCategoryEditViewModel(obj.Id);
                 // shared behaviors will take care of the rest.
                 await this.ShowAsWindowAsync<ArticleCategoryEditView>(viewModel);
             }

@@ -64,11 +64,12 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(CustomerCategoryToList? obj)
         {
+            obj ??= SelectedItem;
 
-            if (base.SelectedItem != null)
+            if (obj != null)
             {
                 var viewModel = new CustomerCategoryEditViewModel(
-                    CustomerCategoryId: base.SelectedItem.Id);
+                    CustomerCategoryId: obj.Id);
 
                 await this.ShowAsWindowAsync<CustomerCategoryEditView>(viewModel);
             }

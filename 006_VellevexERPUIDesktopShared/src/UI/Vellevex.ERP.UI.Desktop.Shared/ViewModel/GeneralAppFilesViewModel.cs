@@ -69,9 +69,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(GeneralAppFileToList? obj)
         {
-            if (SelectedItem != null)
+            obj ??= SelectedItem;
+            if (obj != null)
             {
-                var viewModel = new GeneralAppFileEditViewModel(SelectedItem.Id);
+                var viewModel = new GeneralAppFileEditViewModel(obj.Id);
                 var result = await this.ShowAsWindowDialogAsync<GeneralAppFileEditView, BGeneralAppFileToEdit>(viewModel);
                 if (result != null)
                 {

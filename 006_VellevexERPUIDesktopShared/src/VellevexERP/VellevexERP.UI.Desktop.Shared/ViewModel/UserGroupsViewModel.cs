@@ -55,9 +55,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(UserGroupToList obj)
         {
-            if (SelectedItem != null)
+            obj ??= SelectedItem;
+            if (obj != null)
             {
-                var vm = new UserGroupEditViewModel(SelectedItem.Id);
+                var vm = new UserGroupEditViewModel(obj.Id);
 
                 await ShowAsWindowAsync<UserGroupEditView>(vm);
 

@@ -54,8 +54,9 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(ArticleSearchToList? obj)
         {
-            if (SelectedItem is null) return;
-            var viewModel = new ArticleEditViewModel(SelectedItem.Id);
+            obj ??= SelectedItem;
+            if (obj is null) return;
+            var viewModel = new ArticleEditViewModel(obj.Id);
             await this.ShowAsWindowAsync<ArticleEditView>(viewModel);
         }
 

@@ -79,9 +79,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(KilometerRateToList? obj)
         {
-            if (SelectedItem != null)
+            obj ??= SelectedItem;
+            if (obj != null)
             {
-                var viewModel = new KilometerRateEditViewModel(SelectedItem.Id);
+                var viewModel = new KilometerRateEditViewModel(obj.Id);
                 await this.ShowAsWindowAsync<KilometerRateEditView>(viewModel, null, null);
             }
         }

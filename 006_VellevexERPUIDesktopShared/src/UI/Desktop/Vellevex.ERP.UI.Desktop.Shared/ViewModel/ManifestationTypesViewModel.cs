@@ -48,9 +48,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(ManifestationTypeToList? obj)
         {
-            if (SelectedItem != null)
+            obj ??= SelectedItem;
+            if (obj != null)
             {
-                var viewModel = new ManifestationTypeEditViewModel(SelectedItem.Id);
+                var viewModel = new ManifestationTypeEditViewModel(obj.Id);
                 await this.ShowAsWindowAsync<ManifestationTypeEditView>(viewModel, null, null);
             }
         }

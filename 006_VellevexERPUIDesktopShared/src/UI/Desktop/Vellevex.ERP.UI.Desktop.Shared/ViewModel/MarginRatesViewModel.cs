@@ -78,9 +78,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task EditAsync(MarginRateToList? obj)
         {
-            if (SelectedItem != null)
+            obj ??= SelectedItem;
+            if (obj != null)
             {
-                var viewModel = new MarginRateEditViewModel(SelectedItem.Id);
+                var viewModel = new MarginRateEditViewModel(obj.Id);
                 await this.ShowAsWindowAsync<MarginRateEditView>(viewModel, null, null);
             }
         }
