@@ -17,11 +17,31 @@ public class ToolsTests
         var zip = Path.Combine(_dir, "archive.zip");
 
         ZipTools.CompressFiles(Path.Combine(_dir, "src"), new[] { "devis é.txt", Path.Combine("sous", "facture.txt"), "absent.txt", "" }, zip);
-        Assert.Equal(2, ZipFile.OpenRead(zip).Entries.Count);
+        using (var archive = ZipFile.Open(zip, ZipArchiveMode.Update))
+        {
+            Assert.Equal(2, archive.Entries.Count);
+            archive.CreateEntry("vide/");
+        }
 
         ZipTools.ExtractZipFile(zip, Path.Combine(_dir, "out"));
         Assert.Equal("devis", File.ReadAllText(Path.Combine(_dir, "out", "devis é.txt")));
         Assert.Equal("facture", File.ReadAllText(Path.Combine(_dir, "out", "sous", "facture.txt")));
+        Assert.True(Directory.Exists(Path.Combine(_dir, "out", "vide")));
+    }
+
+    [Fact]
+    public void DeletePath_with_an_age_limit_keeps_the_recent_files_of_subfolders()
+    {
+        Directory.CreateDirectory(Path.Combine(_dir, "temp", "sous"));
+        var old = Path.Combine(_dir, "temp", "sous", "ancien.txt");
+        var recent = Path.Combine(_dir, "temp", "sous", "récent.txt");
+        File.WriteAllText(old, "a");
+        File.WriteAllText(recent, "b");
+        File.SetLastWriteTime(old, DateTime.Now.AddDays(-2));
+
+        FileTools.DeletePath(Path.Combine(_dir, "temp"), false, TimeSpan.FromDays(1));
+        Assert.False(File.Exists(old));
+        Assert.True(File.Exists(recent));
     }
 
     [Fact]

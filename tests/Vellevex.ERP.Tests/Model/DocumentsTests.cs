@@ -65,6 +65,38 @@ public class DocumentsTests
     }
 
     [Fact]
+    public void Quotation_print_closes_a_nested_subtotal_first_and_counts_the_lines_of_a_selected_nested_option()
+    {
+        short i = 0;
+        QuotationLineToEdit Line(short level, string name, double? ht = null, bool selected = false)
+            => new() { LineIndex = i++, LineLevel = level, Designation = name, Quantity = ht == null ? null : 1, UnitPriceForced = (decimal?)ht, TotalHT = (decimal?)ht, VATRate = new VATRateToList { Rate = 0.2m }, HasSubTotal = ht == null, IsOptional = selected, IsOptionalSelected = selected };
+
+        var quotation = new QuotationToEdit
+        {
+            QuotationLines = [Line(0, "Section A"), Line(1, "Sous-section"), Line(2, "Art 1", 100), Line(0, "Section B"), Line(1, "Option", 10, true), Line(2, "Option choisie", 20, true), Line(3, "Détail", 5)]
+        };
+
+        var print = new QuotationToPrint(quotation, null, null, DocumentPrintType.Preview, null, Fr);
+
+        Assert.Equal(["Section A", "Sous-section", "Art 1", "Sous-total HT Sous-section", "Sous-total HT Section A", "Section B", "Option", "Option choisie", "Détail", "Sous-total HT Section B"], print.QuotationLines.Select(o => o.Designation));
+        Assert.Equal([100m, 100m, 35m], print.QuotationLines.Where(o => o.IsSubTotal).Select(o => o.TotalHT));
+        Assert.True(print.QuotationLines.Single(o => o.Designation == "Détail").IsIncludedInTotal);
+    }
+
+    [Fact]
+    public void Invoice_print_closes_a_nested_subtotal_before_the_shallower_line_that_ends_it()
+    {
+        InvoiceLineToEdit Line(short index, short level, string name, decimal? ht = null)
+            => new() { LineIndex = index, LineLevel = level, Designation = name, Quantity = ht == null ? null : 1, UnitPrice = ht, TotalHT = ht, VATRate = new VATRateToList { Rate = 0.2m }, HasSubTotal = ht == null };
+        var invoice = new InvoiceToEdit { InvoiceLines = [Line(0, 0, "Section A"), Line(1, 1, "Sous-section"), Line(2, 2, "Art 1", 100), Line(3, 0, "Section B"), Line(4, 1, "Art 2", 50)] };
+
+        var print = new InvoiceToPrint(invoice, null, DocumentPrintType.Final, null, null, new List<RegulationToList>(), Fr);
+
+        Assert.Equal(["Section A", "Sous-section", "Art 1", "Sous-total HT Sous-section", "Sous-total HT Section A", "Section B", "Art 2", "Sous-total HT Section B"], print.InvoiceLines.Select(o => o.Designation));
+        Assert.Equal([100m, 100m, 50m], print.InvoiceLines.Where(o => o.IsSubTotal).Select(o => o.TotalHT));
+    }
+
+    [Fact]
     public void Invoice_print_shows_deposits_payments_and_what_is_left_to_pay()
     {
         var invoice = new InvoiceToEdit

@@ -45,11 +45,13 @@ public class PlanTests
     public void Staff_plan_puts_each_affectation_on_its_staff_and_day()
     {
         var staffs = new List<StaffToList> { new() { Id = 1 }, new() { Id = 2 } };
+        // the same quotation prepared then set up that day by the same staff
+        var preparation = new QuotationStaffPlanToList { Staff = staffs[0], PlanDate = Monday.AddDays(1), Quotation = new QuotationToList { Id = 1 }, IsPreparation = true };
         var affectation = new QuotationStaffPlanToList { Staff = staffs[0], PlanDate = Monday.AddDays(1), Quotation = new QuotationToList { Id = 1 }, IsMontage = true };
         var evenement = Event<EvenementToList>(1, 2, 3);
         evenement.Montages = new() { Monday.AddDays(1) };
 
-        var plan = new BPlanStaff(Monday, Monday.AddDays(6), staffs, new() { affectation }, new() { evenement });
+        var plan = new BPlanStaff(Monday, Monday.AddDays(6), staffs, new() { preparation, affectation }, new() { evenement });
 
         Assert.Equal(14, plan.DaysForStaff.Count);
         var day = plan.DaysForStaff.Where(d => d.DatePlan == Monday.AddDays(1)).ToList();

@@ -8,7 +8,7 @@ public class SimulationTests
 {
     private static NomenclatureSimulationToEdit Saved() => new()
     {
-        Id = 42, NomenclatureId = 7, SimulationDuration = 2, SimulationDistance = 100,
+        Id = 42, NomenclatureId = 7, AlternateNomenclatureId = 8, SimulationDuration = 2, SimulationDistance = 100,
         Surface = 10, DepreciationPerSurfacePerDay = 1, MaintenanceCostPerSurface = 2,
         BasePrice = 600, PonderationKmVellevex = 1.5m, LunchPrimePrice = 15, MarginRate = 0.25m,
         StaffProfiles = new()
@@ -53,6 +53,7 @@ public class SimulationTests
         Assert.Equal(new int?[] { 1, 2 }, toSave.StaffProfiles.Select(o => o.Id));
         Assert.Equal(800m, toSave.GlobalVellevexCost);
         Assert.Equal(530m, toSave.GlobalCost);
+        Assert.Equal(8, toSave.AlternateNomenclatureId);
     }
 
     [Fact]
