@@ -2,7 +2,7 @@ using System.Diagnostics;
 using System.IO;
 using Fenvanex.Framework.Net.Tools;
 
-// Namespace as its callers import it (quotation, invoice, dunning, article, kit and print-setting view models of 006).
+// Namespace as its callers import it (quotation, invoice, dunning, article, kit and print-setting view models of Vellevex.ERP.UI.Desktop.Shared).
 namespace Vellevex.ERP.Model.Tools;
 
 /// <summary>
