@@ -402,9 +402,9 @@ namespace Fenvanex.Framework.Net.Tools
         {
             if (File.Exists(source) && Directory.Exists(destination))
             {
-                var uii = System.IO.Path.GetFileNameWithoutExtension(source);
+                var fileNameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(source);
                 var ext = System.IO.Path.GetExtension(source);
-                return MoveFileTo(source, destination, uii, ext, nbRetry);
+                return MoveFileTo(source, destination, fileNameWithoutExtension, ext, nbRetry);
             }
             return null;
         }
