@@ -621,9 +621,9 @@ namespace Fenvanex.Framework.Net.Wpf.Input.Editors
                     }
                     else if (e.Text[0] != separator[0])
                     {
-                        var tmpVal = SelectionStart;
-                        Text = Text.Insert(tmpVal, separator);
-                        SelectionStart = tmpVal + 1;
+                        var cursorPos = SelectionStart;
+                        Text = Text.Insert(cursorPos, separator);
+                        SelectionStart = cursorPos + 1;
                         e.Handled = true;
                     }
                 }
