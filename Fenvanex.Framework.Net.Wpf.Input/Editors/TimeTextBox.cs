@@ -109,9 +109,9 @@ public class TimeTextBox : TextBox
     {
         if (_valueChanged)
         {
-            var n = InputValueTest(); // Input time (hh:mm)
+            var inputTime = InputValueTest(); // Input time (hh:mm)
 
-            if (n.HasValue)
+            if (inputTime.HasValue)
             {
                 if (Value.HasValue == false)
                 {
@@ -121,7 +121,7 @@ public class TimeTextBox : TextBox
 
                 Value = new DateTime(Value.Value.Year,
                     Value.Value.Month, Value.Value.Day,
-                    n.Value.Hour, n.Value.Minute, 0);
+                    inputTime.Value.Hour, inputTime.Value.Minute, 0);
 
                 DisplayValue();
             }
@@ -136,38 +136,38 @@ public class TimeTextBox : TextBox
 
     private DateTime? InputValueTest()
     {
-        var d = Text.IndexOf(':');
-        var s2 = "";
-        string s1;
-        if (d == -1)
+        var separatorIndex = Text.IndexOf(':');
+        var minutesText = "";
+        string hoursText;
+        if (separatorIndex == -1)
         {
-            s1 = Text;
+            hoursText = Text;
         }
         else
         {
-            s1 = Text[..d];
-            s2 = Text[(d + 1)..];
+            hoursText = Text[..separatorIndex];
+            minutesText = Text[(separatorIndex + 1)..];
         }
 
-        int? c1 = null, c2 = null;
-        if (int.TryParse(s1.Replace("_", ""), out var i1))
+        int? hours = null, minutes = null;
+        if (int.TryParse(hoursText.Replace("_", ""), out var parsedHours))
         {
-            c1 = i1;
+            hours = parsedHours;
         }
 
-        if (int.TryParse(s2.Replace("_", ""), out var i2))
+        if (int.TryParse(minutesText.Replace("_", ""), out var parsedMinutes))
         {
-            c2 = i2;
+            minutes = parsedMinutes;
         }
 
-        if (c1 is < 0 or > 23 || c2 is < 0 or > 59)
+        if (hours is < 0 or > 23 || minutes is < 0 or > 59)
         {
             return null;
         }
 
-        return c1.HasValue && c2.HasValue ? new DateTime(2000, 1, 1, c1.Value, c2.Value, 0)
-            : c1.HasValue ? new DateTime(2000, 1, 1, c1.Value, 0, 0)
-            : c2.HasValue ? new DateTime(2000, 1, 1, 0, c2.Value, 0) : null;
+        return hours.HasValue && minutes.HasValue ? new DateTime(2000, 1, 1, hours.Value, minutes.Value, 0)
+            : hours.HasValue ? new DateTime(2000, 1, 1, hours.Value, 0, 0)
+            : minutes.HasValue ? new DateTime(2000, 1, 1, 0, minutes.Value, 0) : null;
     }
 
     #endregion /Items for Validation
@@ -176,12 +176,12 @@ public class TimeTextBox : TextBox
     {
         if (Value.HasValue)
         {
-            var i1 = SelectionStart;
-            var i2 = SelectionLength;
+            var selectionStart = SelectionStart;
+            var selectionLength = SelectionLength;
             Text = Value.Value.Hour.ToString("D2") + ":" +
                    Value.Value.Minute.ToString("D2");
-            SelectionStart = i1;
-            SelectionLength = i2;
+            SelectionStart = selectionStart;
+            SelectionLength = selectionLength;
         }
         else
         {
@@ -439,7 +439,7 @@ public class TimeTextBox : TextBox
                         break;
                 }
 
-                if (int.TryParse(s2Hour.Replace("_", ""), out var iHhres) && iHhres > 23)
+                if (int.TryParse(s2Hour.Replace("_", ""), out var hours) && hours > 23)
                 {
                     s2Hour = "23";
                 }
@@ -518,21 +518,21 @@ public class TimeTextBox : TextBox
                         break;
                 }
 
-                if (int.TryParse(s2Min.Replace("_", ""), out var iHres) && iHres >= 60)
+                if (int.TryParse(s2Min.Replace("_", ""), out var minutes) && minutes >= 60)
                 {
-                    var iReste = iHres - 60;
+                    var iReste = minutes - 60;
                     s2Min = iReste.ToString("D2");
 
-                    if (int.TryParse(s2Hour.Replace("_", ""), out var iMres))
+                    if (int.TryParse(s2Hour.Replace("_", ""), out var hours))
                     {
-                        iMres += 1;
-                        if (iMres > 23)
+                        hours += 1;
+                        if (hours > 23)
                         {
-                            iMres = 23;
+                            hours = 23;
                             s2Min = "59";
                         }
 
-                        s2Hour = iMres.ToString("D2");
+                        s2Hour = hours.ToString("D2");
                     }
                     else
                     {
