@@ -7,7 +7,7 @@ namespace Vellevex.ERP.Model.Extensions
 {
     public static class DateTimeExtensions
     {
-        private static readonly TextInfo currentTextInfo = new CultureInfo("fr-FR", false).TextInfo;
+        private static readonly TextInfo frenchTextInfo = new CultureInfo("fr-FR", false).TextInfo;
 
         public static IReadOnlyList<Tuple<string, int>> MonthsList
         {
@@ -15,7 +15,7 @@ namespace Vellevex.ERP.Model.Extensions
             {
                 return DateTimeFormatInfo.CurrentInfo.MonthNames
                     .Where(o => !string.IsNullOrEmpty(o))
-                    .Select((item, index) => new Tuple<string, int>(currentTextInfo.ToTitleCase(item), index + 1)).ToList();
+                    .Select((item, index) => new Tuple<string, int>(frenchTextInfo.ToTitleCase(item), index + 1)).ToList();
             }
         }
 
@@ -308,10 +308,10 @@ namespace Vellevex.ERP.Model.Extensions
 
                     var lastDayMonth = firstDayMonth.AddMonths(1).AddDays(-1);
 
-                    var lastSunday = GetStartOfWeek(lastDayMonth);
-                    var lastMonday = lastSunday.AddDays(DaysInWeek);
+                    var lastWeekStart = GetStartOfWeek(lastDayMonth);
+                    var nextWeekStart = lastWeekStart.AddDays(DaysInWeek);
 
-                    endDate = lastMonday.AddTicks(-1);
+                    endDate = nextWeekStart.AddTicks(-1);
 
                     break;
             }
