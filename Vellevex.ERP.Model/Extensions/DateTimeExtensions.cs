@@ -68,7 +68,7 @@ namespace Vellevex.ERP.Model.Extensions
 
         public static DateTime AddWeeks(this DateTime dt, int weeksToAdd)
         {
-            var daysToAdd = weeksToAdd * 7 + 1;
+            var daysToAdd = weeksToAdd * DaysInWeek + 1;
 
             var dtToReturn = dt.AddDays(daysToAdd);
 
@@ -111,7 +111,7 @@ namespace Vellevex.ERP.Model.Extensions
 
         private static DateTime StartOfWeek(DateTime dt, DayOfWeek startOfWeek)
         {
-            var diff = (7 + (dt.DayOfWeek - startOfWeek)) % 7;
+            var diff = (DaysInWeek + (dt.DayOfWeek - startOfWeek)) % DaysInWeek;
 
             return dt.AddDays(-1 * diff).Date;
         }
@@ -232,9 +232,9 @@ namespace Vellevex.ERP.Model.Extensions
 
         private static DateTime GetStartOfWeek(DateTime date)
         {
-            var diff = (int)date.DayOfWeek - 1 + 7;
+            var diff = (int)date.DayOfWeek - 1 + DaysInWeek;
 
-            diff %= 7;
+            diff %= DaysInWeek;
 
             return date.Date.AddDays(-diff);
         }
@@ -296,7 +296,7 @@ namespace Vellevex.ERP.Model.Extensions
                 case PeriodType.Week:
 
                     startDate = GetStartOfWeek(referenceDate.Value);
-                    endDate = startDate.Value.AddDays(7).AddTicks(-1);
+                    endDate = startDate.Value.AddDays(DaysInWeek).AddTicks(-1);
 
                     break;
 
