@@ -166,14 +166,12 @@ namespace Vellevex.ERP.Model.Extensions
 			//sanitize 
 			if (plainText.HasContent())
 			{
-				var sanitizedHtmlNote = plainText.Replace("\\", "\\\\").Replace("{", "\\{").Replace("}", "\\}");
+				var escapedText = plainText.Replace("\\", "\\\\").Replace("{", "\\{").Replace("}", "\\}");
 
-				var result = @"{\rtf1\ansi\ansicpg1252\uc1\htmautsp\deff2{\fonttbl{\f0\fcharset0 Times New Roman;}{\f2\fcharset0 Segoe UI;}}{\colortbl\red0\green0\blue0;\red255\green255\blue255;}\loch\hich\dbch\pard\plain\ltrpar\itap0{\lang1033\fs12\f2\cf0 \cf0\ql{\f2 {\lang1036\ltrch "
-									+ sanitizedHtmlNote +
+				return @"{\rtf1\ansi\ansicpg1252\uc1\htmautsp\deff2{\fonttbl{\f0\fcharset0 Times New Roman;}{\f2\fcharset0 Segoe UI;}}{\colortbl\red0\green0\blue0;\red255\green255\blue255;}\loch\hich\dbch\pard\plain\ltrpar\itap0{\lang1033\fs12\f2\cf0 \cf0\ql{\f2 {\lang1036\ltrch "
+									+ escapedText +
 								@"}\li0\ri0\sa0\sb0\fi0\qc\par}" +
 							  "\r\n} \r\n}";
-
-				return result;
 			}
 
 			return plainText;
