@@ -343,9 +343,9 @@ namespace Vellevex.ERP.Model.DTO
 
 					if (previousSubtotalLine != null)
 					{
-						int previousSubtotal = quotationLines.IndexOf(previousSubtotalLine);
+						int previousSubtotalIndex = quotationLines.IndexOf(previousSubtotalLine);
 
-						List<QuotationLineToEdit> linesForSubtotal = quotationLines.Skip(previousSubtotal).Take(lineEndPosition - previousSubtotal).ToList();
+						List<QuotationLineToEdit> linesForSubtotal = quotationLines.Skip(previousSubtotalIndex).Take(lineEndPosition - previousSubtotalIndex).ToList();
 
 						decimal? subtotal = linesForSubtotal.Where(o => linesForSubtotal.IndexOf(o) == 0 || (o.TotalHT != null && (o.IsOptional == false || (o.IsOptional == true && o.IsOptionalSelected == true)))).Sum(o => o.TotalHT);
 
