@@ -3,15 +3,15 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Fenvanex.Framework.Net.Wpf.Input.Extensions;
-using AppTextBox = System.Windows.Controls.TextBox;
 
 namespace Fenvanex.Framework.Net.Wpf.Input.Editors
 {
-    public class CurrencyTextBox : AppTextBox
+    public class CurrencyTextBox : TextBox
     {
         #region Public properties
         #region Value dependency property
