@@ -16,7 +16,7 @@ namespace Vellevex.ERP.Model.DTO
 
 		public void Set(string value)
 		{
-			if (value == null) value = "0".PadRight((int)AllBits.Length, '0');
+			if (value == null) value = "0".PadRight(AllBits.Length, '0');
 
 			for (int i = 1; i < value.Length; i++)
 			{
@@ -49,8 +49,7 @@ namespace Vellevex.ERP.Model.DTO
 
 			for (int i = 0; i < AllBits.Count; i++)
 			{
-				char newBit = AllBits[i] ? '1' : '0';
-				newValue.Append(newBit);
+				newValue.Append(AllBits[i] ? '1' : '0');
 			}
 
 			return newValue.ToString();
