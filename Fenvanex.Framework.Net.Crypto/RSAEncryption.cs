@@ -69,8 +69,7 @@ namespace Fenvanex.Framework.Net.Crypto
                     using (RSACryptoServiceProvider LocalRSA = new RSACryptoServiceProvider())
                     {
                         LocalRSA.FromXmlString(XmlPublicKey);
-                        byte[] encryptedData = LocalRSA.Encrypt(dataToEncrypt, false);
-                        return encryptedData;
+                        return LocalRSA.Encrypt(dataToEncrypt, false);
                     }
                 }
                 catch (CryptographicException e)
@@ -92,8 +91,7 @@ namespace Fenvanex.Framework.Net.Crypto
                     using (RSACryptoServiceProvider LocalRSA = new RSACryptoServiceProvider())
                     {
                         LocalRSA.FromXmlString(XmlPublicPrivateKey);
-                        byte[] decryptedData = LocalRSA.Decrypt(dataToDecrypt, false);
-                        return decryptedData;
+                        return LocalRSA.Decrypt(dataToDecrypt, false);
                     }
                 }
                 catch (CryptographicException e)
@@ -111,9 +109,8 @@ namespace Fenvanex.Framework.Net.Crypto
                 return null;
 
             byte[] bytesToBeEncrypted = Encoding.UTF8.GetBytes(data);
-            byte[] encryptedBytes = Fct_Encrypt(bytesToBeEncrypted, xmlPublicKey);
 
-            return encryptedBytes;
+            return Fct_Encrypt(bytesToBeEncrypted, xmlPublicKey);
         }
 
         public static string Decrypt(string xmlPublicPrivateKey, byte[] encryptedData)
