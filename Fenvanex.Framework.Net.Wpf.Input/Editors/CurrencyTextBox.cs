@@ -548,9 +548,7 @@ namespace Fenvanex.Framework.Net.Wpf.Input.Editors
 
                 var finalDecimals = string.Format(CultureToUse, decimalsFormat, Math.Abs(valueToFormat.Value));
 
-                var ret = string.Format(pattern, finalDecimals, CurrencySymbolToUse);
-
-                return ret;
+                return string.Format(pattern, finalDecimals, CurrencySymbolToUse);
             }
             else
             {
