@@ -38,7 +38,6 @@ namespace Vellevex.ERP.Model.DTO
         {
             var frCulture = CultureInfo.GetCultureInfo("fr-FR");
 
-            string separator = ";";
             string[] strings = new string[8];
 
             strings[0] = DatePiece?.ToString("dd/MM/yyyy") ?? "";
@@ -51,8 +50,7 @@ namespace Vellevex.ERP.Model.DTO
             strings[6] = Sens == ExportLineSens.Debit ? (Montant?.ToString("N2", frCulture) ?? string.Empty) : string.Empty;
             strings[7] = Sens == ExportLineSens.Credit ? (Montant?.ToString("N2", frCulture) ?? string.Empty) : string.Empty;
 
-            var result = string.Join(separator, strings);
-            return result;
+            return string.Join(separator, strings);
         }
 
         public enum ExportLineSens
