@@ -36,8 +36,7 @@ namespace Vellevex.ERP.Model.DTO
             {
                 if (MovementArticles != null)
                 {
-                    string detailed = string.Join(Environment.NewLine, MovementArticles.Select(o => o.SummaryDisplay));
-                    return detailed;
+                    return string.Join(Environment.NewLine, MovementArticles.Select(o => o.SummaryDisplay));
                 }
                 return null;
             }
@@ -65,8 +64,7 @@ namespace Vellevex.ERP.Model.DTO
             {
                 if (MovementKits != null)
                 {
-                    string detailed = string.Join(Environment.NewLine, MovementKits.Select(o => o.SummaryDisplay));
-                    return detailed;
+                    return string.Join(Environment.NewLine, MovementKits.Select(o => o.SummaryDisplay));
                 }
                 return null;
             }
