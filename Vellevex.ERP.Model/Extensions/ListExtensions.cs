@@ -148,8 +148,7 @@ namespace Vellevex.ERP.Model.Extensions
 									if (value != null)
 									{
 										var ts = (TimeSpan)value;
-										var formattedTime = ts.ToString(@"hh\:mm");
-										row[prop.Name] = formattedTime;
+										row[prop.Name] = ts.ToString(@"hh\:mm");
 									}
 									else
 									{
