@@ -102,7 +102,7 @@ public class QuotationToEdit
         const int UNIT_PRICE_HT = 4321;
         short lineIndex = 0;
 
-        var result = new QuotationToEdit
+        return new QuotationToEdit
         {
             RibId = 99,
             Customer_Contractor = new(),
@@ -131,8 +131,6 @@ public class QuotationToEdit
                 FAKE_CreateLine(lineIndex++, 1, "2.1", "Autre élément important nécessitant sous-total", MONTAGE_QTY, UNIT_PRICE_HT, HOURS_QTY, 0.2m, false, false, false)
             ]
         };
-
-        return result;
     }
 
     private static QuotationLineToEdit FAKE_CreateLine(
