@@ -204,10 +204,7 @@ public class NomenclatureSimulationMarginToList {
 
 	public decimal? MarginDifference {
 		get {
-			int percent = 100;
-			var difference = MarginCalcRate - MarginRateForSimulation;
-			decimal scalar = percent;
-			return difference * scalar;
+			return (MarginCalcRate - MarginRateForSimulation) * 100;
 		}
 	}
 
