@@ -26,9 +26,9 @@ namespace Vellevex.ERP.UI.Shared.Managers
             };
             return await _dataService.QuotationReportSearchAsync(request);
         }
-        public async Task<BQuotationReportToEdit> QuotationReportGetForEditAsync(int? staffId)
+        public async Task<BQuotationReportToEdit> QuotationReportGetForEditAsync(int? quotationReportId)
         {
-            var itemByIdResponse = await _dataService.QuotationReportGetForEditAsync(new QuotationReportGetForEditRequest() { Id = staffId });
+            var itemByIdResponse = await _dataService.QuotationReportGetForEditAsync(new QuotationReportGetForEditRequest() { Id = quotationReportId });
             if (itemByIdResponse != null)
                 return _mapper.Map<BQuotationReportToEdit>(itemByIdResponse.ItemToEdit);
             return null;
