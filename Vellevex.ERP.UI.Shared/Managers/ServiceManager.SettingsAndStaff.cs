@@ -93,9 +93,9 @@ namespace Vellevex.ERP.UI.Shared.Managers
         public async Task<KilometerRateSearchResponse> KilometerRateSearchAsync(DateTime? beginDate, DateTime? endDate)
             => await _dataService.KilometerRatesSearchAsync(new KilometerRateSearchRequest { BeginDate = beginDate, EndDate = endDate });
 
-        public async Task<BKilometerRateToEdit?> KilometerRateGetForEditAsync(int? marginRateId)
+        public async Task<BKilometerRateToEdit?> KilometerRateGetForEditAsync(int? kilometerRateId)
         {
-            var response = await _dataService.KilometerRateGetForEditAsync(new KilometerRateGetForEditRequest { Id = marginRateId });
+            var response = await _dataService.KilometerRateGetForEditAsync(new KilometerRateGetForEditRequest { Id = kilometerRateId });
 
             if (response != null)
                 return _mapper.Map<BKilometerRateToEdit>(response.ItemToEdit);
@@ -105,8 +105,8 @@ namespace Vellevex.ERP.UI.Shared.Managers
 
         public async Task<KilometerRateSaveResponse> KilometerRateSaveAsync(BKilometerRateToEdit itemToEdit)
         {
-            var marginRateToEdit = _mapper.Map<KilometerRateToEdit>(itemToEdit);
-            return await _dataService.KilometerRateSaveAsync(new KilometerRateSaveRequest { ItemToSave = marginRateToEdit });
+            var kilometerRateToEdit = _mapper.Map<KilometerRateToEdit>(itemToEdit);
+            return await _dataService.KilometerRateSaveAsync(new KilometerRateSaveRequest { ItemToSave = kilometerRateToEdit });
         }
 
         public async Task<KilometerRateDeleteResponse> KilometerRateDeleteAsync(int itemIdToDelete)
