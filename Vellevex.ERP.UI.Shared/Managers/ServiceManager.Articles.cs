@@ -39,9 +39,9 @@ namespace Vellevex.ERP.UI.Shared.Managers
         }
         public async Task<BArticleToEdit> ArticleGetForEditAsync(int? articleId)
         {
-            var previousResp = await _dataService.ArticleGetForEditAsync(new ArticleGetForEditRequest() { Id = articleId });
-            if (previousResp != null)
-                return _mapper.Map<BArticleToEdit>(previousResp.ItemToEdit);
+            var response = await _dataService.ArticleGetForEditAsync(new ArticleGetForEditRequest() { Id = articleId });
+            if (response != null)
+                return _mapper.Map<BArticleToEdit>(response.ItemToEdit);
             else
                 return null;
         }
@@ -81,9 +81,9 @@ namespace Vellevex.ERP.UI.Shared.Managers
         }
         public async Task<BNomenclatureToEdit> NomenclatureGetForEditAsync(int? nomenclatureId)
         {
-            var previousResp = await _dataService.NomenclatureGetForEditAsync(new NomenclatureGetForEditRequest() { Id = nomenclatureId });
-            if (previousResp != null)
-                return _mapper.Map<BNomenclatureToEdit>(previousResp.ItemToEdit);
+            var response = await _dataService.NomenclatureGetForEditAsync(new NomenclatureGetForEditRequest() { Id = nomenclatureId });
+            if (response != null)
+                return _mapper.Map<BNomenclatureToEdit>(response.ItemToEdit);
             else
                 return null;
         }
@@ -94,9 +94,9 @@ namespace Vellevex.ERP.UI.Shared.Managers
 
         public async Task<IEnumerable<BArticleInNomenclatureToEdit>> NomenclatureGetArticlesAsync(int? nomenclatureId)
         {
-            NomenclatureGetArticlesResponse previousResp = await _dataService.NomenclatureGetArticlesAsync(new NomenclatureGetArticlesRequest() { NomenclatureId = nomenclatureId });
-            if (previousResp != null)
-                return _mapper.Map<IEnumerable<BArticleInNomenclatureToEdit>>(previousResp.Items);
+            NomenclatureGetArticlesResponse response = await _dataService.NomenclatureGetArticlesAsync(new NomenclatureGetArticlesRequest() { NomenclatureId = nomenclatureId });
+            if (response != null)
+                return _mapper.Map<IEnumerable<BArticleInNomenclatureToEdit>>(response.Items);
             else
                 return null;
         }
@@ -107,9 +107,9 @@ namespace Vellevex.ERP.UI.Shared.Managers
 
         public async Task<IEnumerable<BStaffProfileInNomenclatureToEdit>> NomenclatureGetStaffProfilesAsync(int? nomenclatureId)
         {
-            NomenclatureGetStaffProfilesResponse previousResp = await _dataService.NomenclatureGetStaffProfilesAsync(new NomenclatureGetStaffProfilesRequest() { NomenclatureId = nomenclatureId });
-            if (previousResp != null)
-                return _mapper.Map<IEnumerable<BStaffProfileInNomenclatureToEdit>>(previousResp.Items);
+            NomenclatureGetStaffProfilesResponse response = await _dataService.NomenclatureGetStaffProfilesAsync(new NomenclatureGetStaffProfilesRequest() { NomenclatureId = nomenclatureId });
+            if (response != null)
+                return _mapper.Map<IEnumerable<BStaffProfileInNomenclatureToEdit>>(response.Items);
             else
                 return null;
         }
@@ -128,25 +128,25 @@ namespace Vellevex.ERP.UI.Shared.Managers
 
         public async Task<BNomenclatureToSimulate> NomenclatureSimulationGetForEditAsync(int? nomenclatureSimulationId)
         {
-            var previousResp = await _dataService.NomenclatureSimulationGetForEditAsync(new NomenclatureSimulationGetForEditRequest() { Id = nomenclatureSimulationId });
-            if (previousResp != null && previousResp.ItemToEdit != null)
+            var response = await _dataService.NomenclatureSimulationGetForEditAsync(new NomenclatureSimulationGetForEditRequest() { Id = nomenclatureSimulationId });
+            if (response != null && response.ItemToEdit != null)
             {
-                return new BNomenclatureToSimulate(previousResp.ItemToEdit);
+                return new BNomenclatureToSimulate(response.ItemToEdit);
             }
             return null;
         }
         public async Task<NomenclatureSimulationSaveResponse> NomenclatureSimulationSaveAsync(BNomenclatureToSimulate itemToEdit)
         {
             var itemToSave = itemToEdit.ToNomenclatureSimulation();
-            var previousResp = await _dataService.NomenclatureSimulationSaveAsync(new NomenclatureSimulationSaveRequest() { ItemToSave = itemToSave });
-            if (previousResp != null)
+            var response = await _dataService.NomenclatureSimulationSaveAsync(new NomenclatureSimulationSaveRequest() { ItemToSave = itemToSave });
+            if (response != null)
             {
-                if (previousResp.SavedItemId.HasValue)
+                if (response.SavedItemId.HasValue)
                 {
-                    itemToEdit.NomenclatureSimulationId = previousResp.SavedItemId;
+                    itemToEdit.NomenclatureSimulationId = response.SavedItemId;
                 }
             }
-            return previousResp;
+            return response;
         }
         public async Task<NomenclatureSimulationSaveKitUsageResponse> NomenclatureSimulationSaveKitUsageAsync(int nomenclatureSimulationId,decimal? kitUsagePercent)
         {
@@ -188,9 +188,9 @@ namespace Vellevex.ERP.UI.Shared.Managers
         }
         public async Task<BKitToEdit> KitGetForEditAsync(int? kitId)
         {
-            var previousResp = await _dataService.KitGetForEditAsync(new KitGetForEditRequest() { Id = kitId });
-            if (previousResp != null)
-                return _mapper.Map<BKitToEdit>(previousResp.ItemToEdit);
+            var response = await _dataService.KitGetForEditAsync(new KitGetForEditRequest() { Id = kitId });
+            if (response != null)
+                return _mapper.Map<BKitToEdit>(response.ItemToEdit);
             else
                 return null;
         }
@@ -224,9 +224,9 @@ namespace Vellevex.ERP.UI.Shared.Managers
         }
         public async Task<BMovementToEdit> MovementGetForEditAsync(int? movementId)
         {
-            var previousResp = await _dataService.MovementGetForEditAsync(new MovementGetForEditRequest() { Id = movementId });
-            if (previousResp != null)
-                return _mapper.Map<BMovementToEdit>(previousResp.ItemToEdit);
+            var response = await _dataService.MovementGetForEditAsync(new MovementGetForEditRequest() { Id = movementId });
+            if (response != null)
+                return _mapper.Map<BMovementToEdit>(response.ItemToEdit);
             else
                 return null;
         }
@@ -291,9 +291,9 @@ namespace Vellevex.ERP.UI.Shared.Managers
 
         public async Task<BReservationToEdit> ReservationGetForEditAsync(int? reservationId)
         {
-            var previousResp = await _dataService.ReservationGetForEditAsync(new ReservationGetForEditRequest() { Id = reservationId });
-            if (previousResp != null)
-                return _mapper.Map<BReservationToEdit>(previousResp.ItemToEdit);
+            var response = await _dataService.ReservationGetForEditAsync(new ReservationGetForEditRequest() { Id = reservationId });
+            if (response != null)
+                return _mapper.Map<BReservationToEdit>(response.ItemToEdit);
             else
                 return null;
         }
@@ -427,9 +427,9 @@ namespace Vellevex.ERP.UI.Shared.Managers
 
         public async Task<BArticleCategoryToEdit> ArticleCategoryGetForEditAsync(int? articleCategoryId)
         {
-            var previousResp = await _dataService.ArticleCategoryGetForEditAsync(new ArticleCategoryGetForEditRequest() { Id = articleCategoryId });
-            if (previousResp != null)
-                return _mapper.Map<BArticleCategoryToEdit>(previousResp.ItemToEdit);
+            var response = await _dataService.ArticleCategoryGetForEditAsync(new ArticleCategoryGetForEditRequest() { Id = articleCategoryId });
+            if (response != null)
+                return _mapper.Map<BArticleCategoryToEdit>(response.ItemToEdit);
             else
                 return null;
         }
