@@ -43,15 +43,15 @@ public partial class ServiceManager
 	}
 	public async Task<BInvoiceDunningToEdit?> InvoiceDunningGetForEditAsync(int invoiceId, int invoiceDunningSettingsId)
 	{
-		var searchResponse = await _dataService.InvoiceDunningGetForEditAsync(new InvoiceDunningGetForEditRequest
+		var response = await _dataService.InvoiceDunningGetForEditAsync(new InvoiceDunningGetForEditRequest
 		{
 			InvoiceId = invoiceId,
 			InvoiceDunningSettingsId = invoiceDunningSettingsId,
 		});
 
-		if (searchResponse != null)
+		if (response != null)
 		{
-			return _mapper.Map<BInvoiceDunningToEdit>(searchResponse.ItemToEdit);
+			return _mapper.Map<BInvoiceDunningToEdit>(response.ItemToEdit);
 		}
 
 		return null;
@@ -191,14 +191,14 @@ public partial class ServiceManager
 	}
 	public async Task<BPrintSettingToEdit> PrintSettingGetForEditAsync(DocumentType documentType)
 	{
-		var searchResponse = await _dataService.PrintSettingGetForEditAsync(new PrintSettingGetForEditRequest
+		var response = await _dataService.PrintSettingGetForEditAsync(new PrintSettingGetForEditRequest
 		{
 			DocumentType = documentType,
 		});
 
-		if (searchResponse != null)
+		if (response != null)
 		{
-			return _mapper.Map<BPrintSettingToEdit>(searchResponse.ItemToEdit);
+			return _mapper.Map<BPrintSettingToEdit>(response.ItemToEdit);
 		}
 
 		return null;
@@ -212,9 +212,9 @@ public partial class ServiceManager
 	{
 		var entity = _mapper.Map<PrintSettingToEdit>(printSetting);
 
-		var searchResponse = await _dataService.PrintSettingPreviewAsync(new PrintSettingPreviewRequest { PrintSetting = entity });
+		var response = await _dataService.PrintSettingPreviewAsync(new PrintSettingPreviewRequest { PrintSetting = entity });
 
-		return searchResponse?.ReportData;
+		return response?.ReportData;
 	}
 
 	public async Task AuthenticateAsync(string sid, string userName, string password)
@@ -268,11 +268,11 @@ public partial class ServiceManager
 	}
 	public async Task<BUserToEdit?> UserGetForEditAsync(int? userId)
 	{
-		var searchResponse = await _dataService.UserGetForEditAsync(new UserGetForEditRequest { Id = userId });
+		var response = await _dataService.UserGetForEditAsync(new UserGetForEditRequest { Id = userId });
 
-		if (searchResponse != null)
+		if (response != null)
 		{
-			return _mapper.Map<BUserToEdit>(searchResponse.ItemToEdit);
+			return _mapper.Map<BUserToEdit>(response.ItemToEdit);
 		}
 
 		return null;
@@ -299,11 +299,11 @@ public partial class ServiceManager
 	}
 	public async Task<BUserGroupToEdit?> UserGroupGetForEditAsync(int? userGroupId)
 	{
-		var searchResponse = await _dataService.UserGroupGetForEditAsync(new UserGroupGetForEditRequest { Id = userGroupId });
+		var response = await _dataService.UserGroupGetForEditAsync(new UserGroupGetForEditRequest { Id = userGroupId });
 
-		if (searchResponse != null)
+		if (response != null)
 		{
-			return _mapper.Map<BUserGroupToEdit>(searchResponse.ItemToEdit);
+			return _mapper.Map<BUserGroupToEdit>(response.ItemToEdit);
 		}
 
 		return null;
@@ -331,11 +331,11 @@ public partial class ServiceManager
 	}
 	public async Task<BPaymentModeToEdit?> PaymentModeGetForEditAsync(int? paymentModeId)
 	{
-		var searchResponse = await _dataService.PaymentModeGetForEditAsync(new PaymentModeGetForEditRequest { Id = paymentModeId });
+		var response = await _dataService.PaymentModeGetForEditAsync(new PaymentModeGetForEditRequest { Id = paymentModeId });
 
-		if (searchResponse != null)
+		if (response != null)
 		{
-			return _mapper.Map<BPaymentModeToEdit>(searchResponse.ItemToEdit);
+			return _mapper.Map<BPaymentModeToEdit>(response.ItemToEdit);
 		}
 
 		return null;
@@ -370,11 +370,11 @@ public partial class ServiceManager
 	}
 	public async Task<BVATRateToEdit?> VATRateGetForEditAsync(int? vatRateId)
 	{
-		var searchResponse = await _dataService.VATRateGetForEditAsync(new VATRateGetForEditRequest { Id = vatRateId });
+		var response = await _dataService.VATRateGetForEditAsync(new VATRateGetForEditRequest { Id = vatRateId });
 
-		if (searchResponse != null)
+		if (response != null)
 		{
-			return _mapper.Map<BVATRateToEdit>(searchResponse.ItemToEdit);
+			return _mapper.Map<BVATRateToEdit>(response.ItemToEdit);
 		}
 
 		return null;
