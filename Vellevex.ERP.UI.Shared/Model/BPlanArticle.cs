@@ -202,7 +202,7 @@ namespace Vellevex.ERP.UI.Shared.Model
             int totalDays = endOfPeriod.Date > startOfPeriod.Date ? (int)(endOfPeriod - startOfPeriod).TotalDays + 1 : 1;
 
             // Compute week boundaries
-            int absoluteWeekOfYear = -1;
+            int weekIndex = -1;
             int weekNumber = -1;
             var firstDayOfPeriod = startOfPeriod;
 
@@ -211,14 +211,14 @@ namespace Vellevex.ERP.UI.Shared.Model
                 // every 7 days increment week index
                 if (i % 7 == 0)
                 {
-                    absoluteWeekOfYear++;
+                    weekIndex++;
                     weekNumber = firstDayOfPeriod.AddDays(i).GetAbsoluteIso8601WeekOfYear();
                 }
 
                 var d = firstDayOfPeriod.AddDays(i);
                 bool isWeekEnd = d.DayOfWeek == DayOfWeek.Saturday || d.DayOfWeek == DayOfWeek.Sunday;
 
-                result.Add(new BPlanArticle_Day(d, startOfPeriod, absoluteWeekOfYear, weekNumber, isWeekEnd));
+                result.Add(new BPlanArticle_Day(d, startOfPeriod, weekIndex, weekNumber, isWeekEnd));
             }
 
             return result;

@@ -48,20 +48,20 @@ namespace Vellevex.ERP.UI.Shared.Model
             int periodInDays = 1;
             if(endOfPeriod.Date > startOfPeriod.Date)
                 periodInDays = (int)(endOfPeriod - startOfPeriod).TotalDays + 1;
-            int weeksCount = -1;
+            int weekIndex = -1;
             int weekNumber = -1;
-            DateTime firstDayOfWeek = startOfPeriod;
+            DateTime firstDayOfPeriod = startOfPeriod;
             for (int i = 0; i < periodInDays; i++)
             {                
                 //computing dates/indexes
                 if (i % 7 == 0)
                 {
-                    weeksCount++;
-                    weekNumber = firstDayOfWeek.AddDays(i).GetAbsoluteIso8601WeekOfYear();
+                    weekIndex++;
+                    weekNumber = firstDayOfPeriod.AddDays(i).GetAbsoluteIso8601WeekOfYear();
                 }
-                DateTime newDate = firstDayOfWeek.AddDays(i);
+                DateTime newDate = firstDayOfPeriod.AddDays(i);
 
-                days.Add(new BPlanGeneral_Day(newDate, startOfPeriod, weeksCount, weekNumber, (!monthNumber.HasValue || (newDate.Month == monthNumber.Value && newDate.Day == 1)), (!monthNumber.HasValue || newDate.Month == monthNumber.Value)));
+                days.Add(new BPlanGeneral_Day(newDate, startOfPeriod, weekIndex, weekNumber, (!monthNumber.HasValue || (newDate.Month == monthNumber.Value && newDate.Day == 1)), (!monthNumber.HasValue || newDate.Month == monthNumber.Value)));
             }
             return days;
         }
