@@ -564,9 +564,7 @@ namespace Vellevex.ERP.UI.Shared.Model
             {
                 decimal? baseCost = BasePriceForSimulation + (DepreciationPerSurfacePerDayForSimulation.GetValueOrDefault() * Surface.GetValueOrDefault() * SimulationDuration.GetValueOrDefault());
 
-                decimal? articleCost = baseCost + (MaintenanceCostPerSurfaceForSimulation.GetValueOrDefault() * Surface.GetValueOrDefault());
-
-                return articleCost;
+                return baseCost + (MaintenanceCostPerSurfaceForSimulation.GetValueOrDefault() * Surface.GetValueOrDefault());
             }
         }
 
@@ -593,8 +591,7 @@ namespace Vellevex.ERP.UI.Shared.Model
         {
             get
             {
-                var result = SimulationDistance.GetValueOrDefault() * PonderationKmVellevexForSimulation.GetValueOrDefault();
-                return result;
+                return SimulationDistance.GetValueOrDefault() * PonderationKmVellevexForSimulation.GetValueOrDefault();
             }
         }
 
@@ -605,12 +602,8 @@ namespace Vellevex.ERP.UI.Shared.Model
         {
             get
             {
-                var totalCape = DepreciationPerSurfacePerDayForSimulation.GetValueOrDefault() * Surface.GetValueOrDefault() * SimulationDuration.GetValueOrDefault() 
+                return DepreciationPerSurfacePerDayForSimulation.GetValueOrDefault() * Surface.GetValueOrDefault() * SimulationDuration.GetValueOrDefault() 
                     + MaintenanceCostPerSurfaceForSimulation.GetValueOrDefault() * Surface.GetValueOrDefault();
-
-                decimal? total = totalCape;
-
-                return total;
             }
         }
 
@@ -657,10 +650,10 @@ namespace Vellevex.ERP.UI.Shared.Model
                 if (vellevexCost.HasValue && vellevexCost > 0)
                 {
                     var marginCalc = MarginCalcVellevex;
-                    var globalCost = GlobalVellevexCost;
-                    if (marginCalc.HasValue && globalCost.HasValue)
+                    var globalVellevexCost = GlobalVellevexCost;
+                    if (marginCalc.HasValue && globalVellevexCost.HasValue)
                     {
-                        return marginCalc.Value / globalCost.Value;
+                        return marginCalc.Value / globalVellevexCost.Value;
                     }
                 }
 
@@ -700,10 +693,9 @@ namespace Vellevex.ERP.UI.Shared.Model
             {
                 int one = 1;
                 var globalCost = GlobalCost;
-                var globalCostWithMarginRate = one + MarginRateForSimulation;
+                var marginMultiplier = one + MarginRateForSimulation;
 
-                decimal? result = globalCost * globalCostWithMarginRate.GetValueOrDefault();
-                return result;
+                return globalCost * marginMultiplier.GetValueOrDefault();
             }
         }
 
