@@ -141,8 +141,8 @@ public static class MailHelper
 
 	public static string CreateOutlookMailMessage(string mailDirectory, string subject, string body, List<EmailInfo> allRecipients, List<string> fileAttachments)
 	{
-		var newMailDirectoryName = Guid.NewGuid();
-		var newMailFile = Path.Combine(mailDirectory, newMailDirectoryName.ToString()) + ".msg";
+		var newMailFileName = Guid.NewGuid();
+		var newMailFile = Path.Combine(mailDirectory, newMailFileName.ToString()) + ".msg";
 		// Create the message
 		try
 		{

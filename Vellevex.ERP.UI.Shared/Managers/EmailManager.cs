@@ -43,9 +43,9 @@ public class EmailManager
             email.BodyText = Body;
             AttachedFiles?.ForEach(a => email.Attachments.Add(a));
 
-            var outputDir = System.IO.Path.GetTempPath() + ".msg";
-            email.Save(outputDir);
-            System.Diagnostics.ProcessStartInfo processStartInfo = new System.Diagnostics.ProcessStartInfo(outputDir) { UseShellExecute = true };
+            var outputFilePath = System.IO.Path.GetTempPath() + ".msg";
+            email.Save(outputFilePath);
+            System.Diagnostics.ProcessStartInfo processStartInfo = new System.Diagnostics.ProcessStartInfo(outputFilePath) { UseShellExecute = true };
             try
             {
                 System.Diagnostics.Process.Start(processStartInfo);
