@@ -16,8 +16,8 @@ public partial class BPlanArticle_EventToAffect : ObservableObject
 
 	public DateTime? StateDate { get; set; }
 
-	public DateTime? EvenementDebut => ManifestationDebut == null && MontageDebut == null ? null : new List<DateTime?>() { ManifestationDebut, MontageDebut }.Cast<DateTime?>().Min();
-	public DateTime? EvenementFin => ManifestationFin == null && DemontageFin == null ? null : new List<DateTime?>() { ManifestationFin, DemontageFin }.Cast<DateTime?>().Max();
+	public DateTime? EvenementDebut => ManifestationDebut == null && MontageDebut == null ? null : new List<DateTime?>() { ManifestationDebut, MontageDebut }.Min();
+	public DateTime? EvenementFin => ManifestationFin == null && DemontageFin == null ? null : new List<DateTime?>() { ManifestationFin, DemontageFin }.Max();
 
 	#region Général
 
