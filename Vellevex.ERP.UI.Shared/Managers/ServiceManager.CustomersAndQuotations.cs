@@ -158,9 +158,7 @@ namespace Vellevex.ERP.UI.Shared.Managers
                 SortDirection = pagination?.SortDirection
             };
 
-            var response = await _dataService.CustomerAppFileSearchAsync(request);
-
-            return response;
+            return await _dataService.CustomerAppFileSearchAsync(request);
         }
 
         public async Task<BCustomerAppFileToEdit> GetCustomerAppFileForEditAsync(int customerId, int appFileId)
@@ -173,9 +171,7 @@ namespace Vellevex.ERP.UI.Shared.Managers
 
             var response = await _dataService.CustomerAppFileGetForEditAsync(request);
 
-            var cappfileToEdit = _mapper.Map<BCustomerAppFileToEdit>(response?.ItemToEdit);
-
-            return cappfileToEdit;
+            return _mapper.Map<BCustomerAppFileToEdit>(response?.ItemToEdit);
         }
 
         public async Task<CustomerAppFileSaveResponse> SaveCustomerAppFileAsync(BCustomerAppFileToEdit itemToEdit)
@@ -391,9 +387,7 @@ namespace Vellevex.ERP.UI.Shared.Managers
                 SortDirection = pagination?.SortDirection
             };
 
-            var response = await _dataService.QuotationSpecificAppFileSearchAsync(request);
-
-            return response;
+            return await _dataService.QuotationSpecificAppFileSearchAsync(request);
         }
         #endregion Quotations
     }
