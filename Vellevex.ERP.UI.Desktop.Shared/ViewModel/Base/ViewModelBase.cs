@@ -9,8 +9,8 @@ using HandyControl.Data;
 using HandyControl.Tools.Extension;
 using Vellevex.ERP.Model.Service.Base;
 using Vellevex.ERP.UI.Shared.Configuration;
-using GongDialog = HandyControl.Controls.Dialog;
-using GongWindow = HandyControl.Controls.Window;
+using HcDialog = HandyControl.Controls.Dialog;
+using HcWindow = HandyControl.Controls.Window;
 using Vellevex.ERP.UI.Desktop.Shared.View;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
@@ -370,7 +370,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
 
         #region Dialog
 
-        public static Action<GongDialog> CloseDialogAction { get => new((dialogInstance) => { dialogInstance.Close(); }); }
+        public static Action<HcDialog> CloseDialogAction { get => new((dialogInstance) => { dialogInstance.Close(); }); }
 
         public virtual Action CloseWindowDialogAction => new Action(() => { HandyControl.Controls.Window wnd = this.GetWindow(); if (wnd is not null) wnd.DialogResult = true; });
 
@@ -391,7 +391,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
         }
 
 
-        public static GongDialog? ShowAsDialog<TView>(IDialogResultable<object> viewModel, TView? view = default, string? dialogToken = null, Action? toPerformOnClose = null)
+        public static HcDialog? ShowAsDialog<TView>(IDialogResultable<object> viewModel, TView? view = default, string? dialogToken = null, Action? toPerformOnClose = null)
             where TView : System.Windows.Controls.UserControl
         {
             if (view == null)
@@ -403,7 +403,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
             {
                 view.DataContext = viewModel;
 
-                var dialog = GongDialog.Show(view, dialogToken ?? string.Empty);
+                var dialog = HcDialog.Show(view, dialogToken ?? string.Empty);
 
                 viewModel!.CloseAction = () =>
                 {
@@ -417,7 +417,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
             return null;
         }
         internal async Task ShowAsWindowAsync<TView>(FormViewModelBase viewModel, TView? view = default, Action? actionToPerformIfClosedSuccessfully = null)
-            where TView : GongWindow
+            where TView : HcWindow
         {
             await Task.Yield();
 
@@ -474,7 +474,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
         }
 
         internal async Task<object?> ShowAsWindowDialogAsync<TView, TObject>(FormViewModelBase<TObject> viewModel)
-            where TView : GongWindow
+            where TView : HcWindow
             where TObject : BObjectWithId
         {
             var existingWindow = viewModel.GetWindow();
@@ -506,24 +506,24 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
             return await Task.FromResult((object?)null);
 
         }
-        private static void InitializeTriggers(GongWindow view, FormViewModelBase viewModel)
+        private static void InitializeTriggers(HcWindow view, FormViewModelBase viewModel)
         {
             var triggers = Interaction.GetTriggers(view);
 
-            var validateTrigger = triggers.FirstOrDefault(o => (o is Microsoft.Xaml.Behaviors.EventTrigger trigger && trigger.EventName == nameof(GongWindow.ContentRendered)));
+            var validateTrigger = triggers.FirstOrDefault(o => (o is Microsoft.Xaml.Behaviors.EventTrigger trigger && trigger.EventName == nameof(HcWindow.ContentRendered)));
             if (validateTrigger == null)
             {
-                validateTrigger = new Microsoft.Xaml.Behaviors.EventTrigger(nameof(GongWindow.ContentRendered)) { SourceObject = view };
+                validateTrigger = new Microsoft.Xaml.Behaviors.EventTrigger(nameof(HcWindow.ContentRendered)) { SourceObject = view };
 
                 validateTrigger.Actions.Add(new InvokeCommandAction() { Command = viewModel.LoadedCommand });
 
                 triggers.AddOnUI(validateTrigger);
             }
 
-            var windowClosingTrigger = triggers.FirstOrDefault(o => (o is Microsoft.Xaml.Behaviors.EventTrigger trigger && trigger.EventName == nameof(GongWindow.Closing)));
+            var windowClosingTrigger = triggers.FirstOrDefault(o => (o is Microsoft.Xaml.Behaviors.EventTrigger trigger && trigger.EventName == nameof(HcWindow.Closing)));
             if (windowClosingTrigger == null)
             {
-                windowClosingTrigger = new Microsoft.Xaml.Behaviors.EventTrigger(nameof(GongWindow.Closing)) { SourceObject = view };
+                windowClosingTrigger = new Microsoft.Xaml.Behaviors.EventTrigger(nameof(HcWindow.Closing)) { SourceObject = view };
                 windowClosingTrigger.Actions.Add(new InvokeCommandAction() { Command = viewModel.WindowClosingCommand, PassEventArgsToCommand = true });
 
                 triggers.AddOnUI(windowClosingTrigger);
