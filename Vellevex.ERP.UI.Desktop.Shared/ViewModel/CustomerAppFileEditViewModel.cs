@@ -24,7 +24,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         // represent the new file itentity to upload related to given customer. Customer identity is on the left, file physical path is on the right.
         public Tuple<int, string>? newCustomerAppFile;
 
-        // part of a BlobFileUpload representing an uploaded file to Azzure Blob Storage.
+        // part of a BlobFileUpload representing an uploaded file to Azure Blob Storage.
         private BlobFileUpload? NewFileUpload;
 
         // part of CancellationToken.
