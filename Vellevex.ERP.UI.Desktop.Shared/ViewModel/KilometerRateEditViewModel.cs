@@ -18,11 +18,11 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         #region ctor
 
-        public KilometerRateEditViewModel(int? vehicleId = null)
+        public KilometerRateEditViewModel(int? kilometerRateId = null)
         {
             ItemToEdit = new()
             {
-                Id = vehicleId,
+                Id = kilometerRateId,
             };
         }
 

@@ -16,9 +16,9 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         public override string ViewTitle => "Panier repas";
         public override string ViewSubtitle => ItemToEdit?.Id == null ? "Nouveau coût" : $"Modification du coût depuis le {ItemToEdit.StartDate:d}";
 
-        public LunchCostEditViewModel(int? vehicleId = null) : base()
+        public LunchCostEditViewModel(int? lunchCostId = null) : base()
         {
-            ItemToEdit = new BLunchCostToEdit() { Id = vehicleId };
+            ItemToEdit = new BLunchCostToEdit() { Id = lunchCostId };
         }
         public LunchCostEditViewModel(DateTime defaultStartDate) : this()
         {

@@ -20,11 +20,11 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         #region ctor
 
-        public MarginRateEditViewModel(int? vehicleId = null)
+        public MarginRateEditViewModel(int? marginRateId = null)
         {
             ItemToEdit = new()
             {
-                Id = vehicleId,
+                Id = marginRateId,
             };
         }
 

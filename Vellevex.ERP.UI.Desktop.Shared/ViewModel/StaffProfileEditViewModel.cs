@@ -14,9 +14,9 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         public override System.Windows.Media.Geometry ViewGeometry => ViewModelBase.FindGeometry("TargetAccount");
         public override string ViewTitle => (ItemToEdit?.Id == null) ? "Nouveau profil" : "Modification d'un profil";
         public override string ViewSubtitle => ItemToEdit?.Id == null ? "Création" : (ItemToEdit.Name ?? "");
-        public StaffProfileEditViewModel(int? staffId = null)
+        public StaffProfileEditViewModel(int? staffProfileId = null)
         {
-            ItemToEdit = new() { Id = staffId };
+            ItemToEdit = new() { Id = staffProfileId };
         }
         protected async override Task<object> RefreshCoreAsync()
         {
