@@ -19,7 +19,7 @@ internal partial class QuotationSelectViewModel : ListSelectDialogViewModelBase<
     [ObservableProperty]
     private ObservableCollection<BArticleCategoryToSelect>? categories;
 
-    public IEnumerable<int>? AlreadySelectedArticles { get; set; }
+    public IEnumerable<int>? AlreadySelectedQuotations { get; set; }
     public int? SelectedKitId { get; }
 
     [ObservableProperty]
@@ -72,10 +72,10 @@ internal partial class QuotationSelectViewModel : ListSelectDialogViewModelBase<
             textFilter: Filter,
             States: [QuotationState.Closed, QuotationState.Delivery, QuotationState.Sent],
             pagination: PaginationRequest.Empty);
-        if (response is not null && response.Items is not null && AlreadySelectedArticles is not null && AlreadySelectedArticles.Any())
+        if (response is not null && response.Items is not null && AlreadySelectedQuotations is not null && AlreadySelectedQuotations.Any())
         {
             response.Items = response.Items
-                .Where(o => !AlreadySelectedArticles.Any(id => id == o.Id));
+                .Where(o => !AlreadySelectedQuotations.Any(id => id == o.Id));
         }
         return response;
     }
