@@ -202,15 +202,15 @@ public partial class QuotationReportsViewModel
             Staffs?
                 .ForEach(c =>
                 {
-                    c.PropertyChanged -= User_PropertyChanged;
+                    c.PropertyChanged -= Staff_PropertyChanged;
                     c.IsSelectedPrimary = BaseFiltersModel.SelectedStaffs.Contains(c.Id ?? -1);
-                    c.PropertyChanged += User_PropertyChanged;
+                    c.PropertyChanged += Staff_PropertyChanged;
                 });
             OnPropertyChanged(nameof(Staffs));
         }
     }
 
-    private void User_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
+    private void Staff_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
         OnFilterChanged();
     }
