@@ -65,10 +65,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         {
             if (recipient != null)
             {
-                MovementsViewModel invoicesViewModel = recipient as MovementsViewModel;
-                if (invoicesViewModel != null)
+                MovementsViewModel movementsViewModel = recipient as MovementsViewModel;
+                if (movementsViewModel != null)
                 {
-                    invoicesViewModel.SearchCommand.Execute(null);
+                    movementsViewModel.SearchCommand.Execute(null);
                 }
             }
         }
