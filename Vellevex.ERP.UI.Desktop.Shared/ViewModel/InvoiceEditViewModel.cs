@@ -1330,18 +1330,18 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                     {
                         if (InvoiceElementAppFiles != null)
                         {
-                            foreach (var fie in InvoiceElementAppFiles.Where(o => o.Id == invoiceAppFile.AppFileId))
+                            foreach (var invoiceElementAppFile in InvoiceElementAppFiles.Where(o => o.Id == invoiceAppFile.AppFileId))
                             {
-                                fie.IsSelected = true;
-                                fie.IsMerged = invoiceAppFile.IsMerged;
+                                invoiceElementAppFile.IsSelected = true;
+                                invoiceElementAppFile.IsMerged = invoiceAppFile.IsMerged;
                             }
                         }
                         if (InvoiceGeneralAppFiles != null)
                         {
-                            foreach (var fij in InvoiceGeneralAppFiles.Where(o => o.Id == invoiceAppFile.AppFileId))
+                            foreach (var invoiceGeneralAppFile in InvoiceGeneralAppFiles.Where(o => o.Id == invoiceAppFile.AppFileId))
                             {
-                                fij.IsSelected = true;
-                                fij.IsMerged = invoiceAppFile.IsMerged;
+                                invoiceGeneralAppFile.IsSelected = true;
+                                invoiceGeneralAppFile.IsMerged = invoiceAppFile.IsMerged;
                             }
                         }
                     }
@@ -1349,11 +1349,11 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             }
             else if (InvoiceGeneralAppFiles != null)
             {
-                foreach (var aaf in InvoiceGeneralAppFiles)
+                foreach (var invoiceGeneralAppFile in InvoiceGeneralAppFiles)
                 {
-                    if (aaf.IsInvoiceDefault)
+                    if (invoiceGeneralAppFile.IsInvoiceDefault)
                     {
-                        aaf.IsSelected = true;
+                        invoiceGeneralAppFile.IsSelected = true;
                     }
                 }
             }
