@@ -1603,27 +1603,27 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                         if (ItemToEdit.Customer_Contractor == null && ItemToEdit.Address_Contractor == null)
                         {
                             ItemToEdit.Customer_Contractor = selectedCustomer;
-                            AddressToList? billingAddress = null;
+                            AddressToList? contractorAddress = null;
                             if (adressesResult != null && adressesResult.Items != null)
                             {
                                 if (adressesResult.Items.Count() == 1)
                                 {
-                                    billingAddress = adressesResult.Items.First();
+                                    contractorAddress = adressesResult.Items.First();
                                 }
                                 else if (adressesResult.Items.Count(o => o.IsCustomerDefault) == 1)
                                 {
-                                    billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
+                                    contractorAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
                                 }
                                 else
                                 {
                                     var addressResult = await ViewModelBase.ShowAsDialogAsync<AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
                                     if (addressResult != null && addressResult is List<object> dtoList && dtoList.Count == 1 && dtoList[0] is AddressToList)
                                     {
-                                        billingAddress = dtoList[0] as AddressToList;
+                                        contractorAddress = dtoList[0] as AddressToList;
                                     }
                                 }
                             }
-                            ItemToEdit.Address_Contractor = billingAddress;
+                            ItemToEdit.Address_Contractor = contractorAddress;
                             ItemToEdit.SetCustomerInfos(true, false);
                         }
                         break;

@@ -127,16 +127,16 @@ public partial class QuotationEditViewModel
 							&& ItemToEdit.Address_Delivery is null)
 					{
 						ItemToEdit.Customer_Delivery = selectedCustomer;
-						AddressToList billingAddress = null;
+						AddressToList deliveryAddress = null;
 						if (adressesResult is not null && adressesResult.Items is not null)
 						{
 							if (adressesResult.Items.Count() == 1)
 							{
-								billingAddress = adressesResult.Items.First();
+								deliveryAddress = adressesResult.Items.First();
 							}
 							else if (adressesResult.Items.Count(o => o.IsCustomerDelivery) == 1)
 							{
-								billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDelivery);
+								deliveryAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDelivery);
 							}
 							else
 							{
@@ -146,13 +146,13 @@ public partial class QuotationEditViewModel
 									var addresses = retAddresses as List<Object>;
 									if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
 									{
-										billingAddress = addresses[0] as AddressToList;
+										deliveryAddress = addresses[0] as AddressToList;
 									}
 								}
 							}
 						}
 
-						ItemToEdit.Address_Delivery = billingAddress;
+						ItemToEdit.Address_Delivery = deliveryAddress;
 	                    ItemToEdit.SetCustomerInfos(forDelivery: true);
 					}
 					break;
@@ -174,16 +174,16 @@ public partial class QuotationEditViewModel
 							&& ItemToEdit.Address_Contractor is null)
 					{
 						ItemToEdit.Customer_Contractor = selectedCustomer;
-						AddressToList billingAddress = null;
+						AddressToList contractorAddress = null;
 						if (adressesResult is not null && adressesResult.Items is not null)
 						{
 							if (adressesResult.Items.Count() == 1)
 							{
-								billingAddress = adressesResult.Items.First();
+								contractorAddress = adressesResult.Items.First();
 							}
 							else if (adressesResult.Items.Count(o => o.IsCustomerDefault) == 1)
 							{
-								billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
+								contractorAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
 							}
 							else
 							{
@@ -193,29 +193,29 @@ public partial class QuotationEditViewModel
 									var addresses = retAddresses as List<Object>;
 									if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
 									{
-										billingAddress = addresses[0] as AddressToList;
+										contractorAddress = addresses[0] as AddressToList;
 									}
 								}
 							}
 						}
 
-						ItemToEdit.Address_Contractor = billingAddress;
+						ItemToEdit.Address_Contractor = contractorAddress;
 	                    ItemToEdit.SetCustomerInfos(forContractor: true);
 	                }
 					if (ItemToEdit.Customer_Delivery is null
 							&& ItemToEdit.Address_Delivery is null)
 					{
 						ItemToEdit.Customer_Delivery = selectedCustomer;
-						AddressToList billingAddress = null;
+						AddressToList deliveryAddress = null;
 						if (adressesResult is not null && adressesResult.Items is not null)
 						{
 							if (adressesResult.Items.Count() == 1)
 							{
-								billingAddress = adressesResult.Items.First();
+								deliveryAddress = adressesResult.Items.First();
 							}
 							else if (adressesResult.Items.Count(o => o.IsCustomerDelivery) == 1)
 							{
-								billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDelivery);
+								deliveryAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDelivery);
 							}
 							else
 							{
@@ -225,13 +225,13 @@ public partial class QuotationEditViewModel
 									var addresses = retAddresses as List<Object>;
 									if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
 									{
-										billingAddress = addresses[0] as AddressToList;
+										deliveryAddress = addresses[0] as AddressToList;
 									}
 								}
 							}
 						}
 
-						ItemToEdit.Address_Delivery = billingAddress;
+						ItemToEdit.Address_Delivery = deliveryAddress;
 	                    ItemToEdit.SetCustomerInfos(forDelivery: true);
 					}
 					break;
@@ -252,16 +252,16 @@ public partial class QuotationEditViewModel
 							&& ItemToEdit.Address_Contractor is null)
 					{
 						ItemToEdit.Customer_Contractor = selectedCustomer;
-						AddressToList billingAddress = null;
+						AddressToList contractorAddress = null;
 						if (adressesResult is not null && adressesResult.Items is not null)
 						{
 							if (adressesResult.Items.Count() == 1)
 							{
-								billingAddress = adressesResult.Items.First();
+								contractorAddress = adressesResult.Items.First();
 							}
 							else if (adressesResult.Items.Count(o => o.IsCustomerDefault) == 1)
 							{
-								billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
+								contractorAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
 							}
 							else
 							{
@@ -271,13 +271,13 @@ public partial class QuotationEditViewModel
 									var addresses = retAddresses as List<Object>;
 									if (addresses is not null && addresses.Count == 1 && (addresses[0] is AddressToList))
 									{
-										billingAddress = addresses[0] as AddressToList;
+										contractorAddress = addresses[0] as AddressToList;
 									}
 								}
 							}
 						}
 
-						ItemToEdit.Address_Contractor = billingAddress;
+						ItemToEdit.Address_Contractor = contractorAddress;
 	                    ItemToEdit.SetCustomerInfos(forContractor: true);
 	                }
 					if (ItemToEdit.Customer_Billing is null
