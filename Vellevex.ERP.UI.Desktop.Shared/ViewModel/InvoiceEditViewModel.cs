@@ -31,12 +31,12 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
     {
         #region Propriétés
 
-        #region Citytomizes
+        #region Customer selection
 
         [ObservableProperty]
         private CustomerSelectViewModel customerSelectVM;
 
-        #endregion Citytomizes
+        #endregion Customer selection
 
         #region Privates
 
