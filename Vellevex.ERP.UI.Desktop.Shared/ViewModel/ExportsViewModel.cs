@@ -162,13 +162,13 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         {
             if (SelectedItem != null)
             {
-                var req = await _serviceManager.ExportGetDocumenstFilesAsync(SelectedItem.Id);
-                if (req?.Documents != null && req.Documents.Any())
+                var response = await _serviceManager.ExportGetDocumenstFilesAsync(SelectedItem.Id);
+                if (response?.Documents != null && response.Documents.Any())
                 {
                     string? selectedPath = Extensions.WindowsExplorerExtensions.SelectFolderPath();
                     if (selectedPath != null)
                     {
-                        foreach (var doc in req.Documents)
+                        foreach (var doc in response.Documents)
                         {
                             if (doc.OriginalAppFileId.HasValue)
                                 await _serviceManager.AppFileDownloadAsync(doc.OriginalAppFileId.Value, doc.InvoiceNumber, selectedPath, doc.Extension, true);
