@@ -42,13 +42,13 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             EmailSearchResponse response = new();
             if (allItems != null)
             {
-                List<EmailInfoToSelect> fmList = [];
+                List<EmailInfoToSelect> filteredItems = [];
                 if (!string.IsNullOrEmpty(Filter))
-                    fmList.AddRange(allItems.FilterWithText(o => string.Join(' ', o.EmailInfo.DisplayName, o.EmailInfo.Email), Filter));
+                    filteredItems.AddRange(allItems.FilterWithText(o => string.Join(' ', o.EmailInfo.DisplayName, o.EmailInfo.Email), Filter));
                 else
-                    fmList.AddRange(allItems);
-                response.Items = fmList;
-                response.TotalItemsCount = fmList.Count;
+                    filteredItems.AddRange(allItems);
+                response.Items = filteredItems;
+                response.TotalItemsCount = filteredItems.Count;
             }
             return await Task.FromResult<BaseSearchResponse<EmailInfoToSelect>>(response);
         }
