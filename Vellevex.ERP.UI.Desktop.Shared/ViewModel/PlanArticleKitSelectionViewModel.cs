@@ -76,15 +76,15 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             {
                 List<BPlanArticle_EventToAffect> planArticleEvents = new List<BPlanArticle_EventToAffect>();
 
-                foreach (EvenementArticleToList wp in NomenclatureDay.UnplanifiedEvents)
+                foreach (EvenementArticleToList unplanifiedEvent in NomenclatureDay.UnplanifiedEvents)
                 {
-                    if (wp.Details != null)
+                    if (unplanifiedEvent.Details != null)
                     {
-                        if (wp.Details.Any(o => o.NomenclatureId.HasValue && !o.KitId.HasValue))
+                        if (unplanifiedEvent.Details.Any(o => o.NomenclatureId.HasValue && !o.KitId.HasValue))
                         {
-                            BPlanArticle_EventToAffect calcEventDay = new BPlanArticle_EventToAffect(wp);
+                            BPlanArticle_EventToAffect calcEventDay = new BPlanArticle_EventToAffect(unplanifiedEvent);
 
-                            foreach (EvenementDetailToList eventDetail in wp.Details.Where(o => o.NomenclatureId.HasValue && !o.KitId.HasValue))
+                            foreach (EvenementDetailToList eventDetail in unplanifiedEvent.Details.Where(o => o.NomenclatureId.HasValue && !o.KitId.HasValue))
                             {
                                 BPlanArticle_EventDetailToAffect planArticleEventAffect = new BPlanArticle_EventDetailToAffect(eventDetail)
                                 {

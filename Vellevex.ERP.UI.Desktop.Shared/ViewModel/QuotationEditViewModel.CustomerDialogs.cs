@@ -45,10 +45,10 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             {
                 if (selectedCustomer == null)
                 {
-                    var result2 = await ShowAsDialogAsync<CustomerSelectView>(new CustomerSelectViewModel());
-                    if (result2 != null)
+                    var dialogResult = await ShowAsDialogAsync<CustomerSelectView>(new CustomerSelectViewModel());
+                    if (dialogResult != null)
                     {
-                        var list = result2 as List<object>;
+                        var list = dialogResult as List<object>;
                         if (list != null && list.Count == 1 && list[0] is CustomerToList)
                         {
                             selectedCustomer = list[0] as CustomerToList;
