@@ -1428,7 +1428,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                         _duplicateToAvoir = false;
                     }
                 }
-                return await Task.FromResult(response) as BaseSaveResponse;
+                return response;
             }
             return null;
         }

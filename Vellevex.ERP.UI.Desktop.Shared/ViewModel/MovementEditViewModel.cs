@@ -46,7 +46,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         public override Geometry ViewGeometry => FindGeometry("MoveResizeVariant");
 
-        public override string ViewTitle => (ItemToEdit as BObjectWithId)?.Id == null ?
+        public override string ViewTitle => ItemToEdit?.Id == null ?
                                              "Nouveau mouvement" : $"Modification du mouvement du {ItemToEdit.MovementDate?.ToShortDateString()}";
 
         public ObservableCollection<BMovementArticleToEdit> SelectedMovementArticles
@@ -91,9 +91,9 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task<object> RefreshCoreAsync()
         {
-            if ((ItemToEdit as BObjectWithId)?.Id != null)
+            if (ItemToEdit?.Id != null)
             {
-                var res = await _serviceManager.MovementGetForEditAsync((ItemToEdit as BObjectWithId).Id.Value);
+                var res = await _serviceManager.MovementGetForEditAsync(ItemToEdit.Id.Value);
                 ItemToEdit = res;
                 return ItemToEdit;
             }

@@ -56,7 +56,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         }
 
         public override Geometry ViewGeometry => ViewModelBase.FindGeometry("MoveResizeVariant");
-        public override string ViewTitle => ((BObjectWithId)this.ItemToEdit)?.Id == null ? ("Nouveau mouvement") : ("Modification du mouvement du " + this.ItemToEdit.MovementDate?.ToShortDateString());
+        public override string ViewTitle => ItemToEdit?.Id == null ? ("Nouveau mouvement") : ("Modification du mouvement du " + this.ItemToEdit.MovementDate?.ToShortDateString());
 
         public override void OnItemToEditPropertyChanged(PropertyChangedEventArgs e)
         {
@@ -66,9 +66,9 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         protected override async Task<object> RefreshCoreAsync()
         {
-            if (((BObjectWithId)base.ItemToEdit)?.Id != null)
+            if (ItemToEdit?.Id != null)
             {
-                this.ItemToEdit = await this._serviceManager.MovementGetForEditAsync(((BObjectWithId)ItemToEdit).Id.Value);
+                this.ItemToEdit = await this._serviceManager.MovementGetForEditAsync(ItemToEdit.Id.Value);
                 return this.ItemToEdit;
             }
             return null;

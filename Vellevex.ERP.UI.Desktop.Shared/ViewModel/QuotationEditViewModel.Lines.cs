@@ -54,8 +54,8 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
 				if (prevIndex > 0)
 				{
-					int? prevLineLevel = (int?)ItemToEdit.QuotationLines[prevIndex - 1]?.LineLevel;
-					int? lineLevel = (int?)line.LineLevel;
+					int? prevLineLevel = ItemToEdit.QuotationLines[prevIndex - 1]?.LineLevel;
+					int? lineLevel = line.LineLevel;
 
 					if (prevLineLevel >= lineLevel)
 					{

@@ -149,7 +149,7 @@ public partial class QuotationReportEditViewModel : FormViewModelBase<BQuotation
     /// Gets the view subtitle.
     /// </summary>
     /// <value>The view subtitle.</value>
-    public override string ViewSubtitle => this.ItemToEdit is BObjectWithId objectWithId && objectWithId.Id.HasValue ? "Modification" : "Nouveau";
+    public override string ViewSubtitle => ItemToEdit?.Id.HasValue == true ? "Modification" : "Nouveau";
 
     /// <summary>
     /// Gets the view geometry.

@@ -132,13 +132,13 @@ public class RegulationsViewModel : ListViewModelBase<RegulationToList, Regulati
     {
         if (this.SelectedItem is not null)
         {
-            await ConfirmDeletionAndActAsync((string)$"le règlement de la facture {(!string.IsNullOrWhiteSpace(this.SelectedItem.InvoiceNumber) ? this.SelectedItem.InvoiceNumber : string.Empty)}",
+            await ConfirmDeletionAndActAsync($"le règlement de la facture {(!string.IsNullOrWhiteSpace(this.SelectedItem.InvoiceNumber) ? this.SelectedItem.InvoiceNumber : string.Empty)}",
                 async () => { await _serviceManager.RegulationDeleteAsync(this.SelectedItem.Id); });
         }
         else if (SelectedItems?.Any() == true)
         {
             var regulationIds = SelectedItems.OfType<RegulationToList>().Select(o => o.Id).Distinct().ToArray();
-            await ConfirmDeletionAndActAsync((string)$"les {this.SelectedItems.Count} règlements sélectionnés",
+            await ConfirmDeletionAndActAsync($"les {this.SelectedItems.Count} règlements sélectionnés",
                 async () => { await _serviceManager.RegulationsDeleteAsync(regulationIds); });
         }
     }

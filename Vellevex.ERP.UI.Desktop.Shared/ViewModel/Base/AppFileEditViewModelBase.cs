@@ -75,7 +75,7 @@ public abstract partial class AppFileEditViewModelBase<TAppFileToEdit> : FormVie
     /// <summary>
     /// Sous-titre associé à la vue
     /// </summary>
-    public override string ViewSubtitle => ItemToEdit?.Id != null ? $"{((BAppFileToEdit?)ItemToEdit)?.Name}.{((BAppFileToEdit?)ItemToEdit)?.Extension}" : "Création";
+    public override string ViewSubtitle => ItemToEdit?.Id != null ? $"{ItemToEdit?.Name}.{ItemToEdit?.Extension}" : "Création";
     #endregion
 
     #region Constructors
@@ -128,11 +128,11 @@ public abstract partial class AppFileEditViewModelBase<TAppFileToEdit> : FormVie
             var newFilesPath = param as string;
             if (newFilesPath != null && File.Exists(newFilesPath))
             {
-                Application.Current?.Dispatcher?.Invoke((Action)(() =>
+                Application.Current?.Dispatcher?.Invoke(() =>
                 {
                     ProgressBarVisible = true;
                     ProgressBarIsIndeterminate = true;
-                }));
+                });
 
                 //compression de fichiers (nécessaire pour ne pas éparpiller les fichiers sur le serveur)
                 var newFileName = Path.GetFileName(newFilesPath);
@@ -163,11 +163,11 @@ public abstract partial class AppFileEditViewModelBase<TAppFileToEdit> : FormVie
                         _logger.Error(exc);
                     }
 
-                    Application.Current?.Dispatcher?.Invoke((Action)(() =>
+                    Application.Current?.Dispatcher?.Invoke(() =>
                     {
                         SaveCommand?.NotifyCanExecuteChanged();
                         ProgressBarVisible = false;
-                    }));
+                    });
                 }
             }
         }
@@ -175,12 +175,12 @@ public abstract partial class AppFileEditViewModelBase<TAppFileToEdit> : FormVie
 
     private void NewFileUpload_Progress_ProgressChanged(object? sender, ProgressMessageBase e)
     {
-        Application.Current?.Dispatcher?.Invoke((Action)(() =>
+        Application.Current?.Dispatcher?.Invoke(() =>
         {
             ProgressBarIsIndeterminate = e.IsIndeterminate;
             ProgressBarMaximum = e.Maximum;
             ProgressBarValue = e.Value;
-        }));
+        });
     }
 
     /// <summary>

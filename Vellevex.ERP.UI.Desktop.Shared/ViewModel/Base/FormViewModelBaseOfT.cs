@@ -135,7 +135,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel.Base
             {
                 var response = await SaveCoreAsync();
 
-                if (response is Vellevex.ERP.Model.Service.Base.BaseSaveResponse result)
+                if (response is { } result)
                 {
                     if (result.HasErrors)
                     {

@@ -68,7 +68,7 @@ internal partial class CustomerAppFilesViewModel(int customerId) : ListViewModel
         if (obj is not null)
         {
             if (obj.CustomerId.HasValue)
-                await ConfirmDeletionAndActAsync((string)$"le fichier '{obj.NameWithExtension}'",
+                await ConfirmDeletionAndActAsync($"le fichier '{obj.NameWithExtension}'",
                     async () => { await _serviceManager.DeleteCustomerAppFileAsync(obj.CustomerId!.Value, obj.Id); });
         }
     }
