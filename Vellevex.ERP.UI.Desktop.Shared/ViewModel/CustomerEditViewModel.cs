@@ -403,8 +403,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         {
             if (ItemToEdit != null)
             {
-                var result = await _serviceManager.CustomerSaveAsync(ItemToEdit);
-                return result;
+                return await _serviceManager.CustomerSaveAsync(ItemToEdit);
             }
             return null;
         }

@@ -155,8 +155,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                 List<int> customerIds = [];
                 customerIds.Add(Invoice.CustomerId_Billing ?? 0);
                 customerIds = customerIds.Where(o => o > 0).ToList();
-                var emails = await SelectEmailAddressesAsync(customerIds.ToArray());
-                return emails;
+                return await SelectEmailAddressesAsync(customerIds.ToArray());
             }
 
             return emailList;

@@ -57,8 +57,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
 
         public override async Task<BaseSearchResponse<KitToList>> SearchCoreAsync()
         {
-            var response = await _serviceManager.KitSearchAsync(Filter, FilterIsActive, null, null, false, null, null, GetPaginationRequest());
-            return response;
+            return await _serviceManager.KitSearchAsync(Filter, FilterIsActive, null, null, false, null, null, GetPaginationRequest());
         }
 
         protected override void OnSelectionChanged()

@@ -93,8 +93,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         {
             if (ItemToEdit?.Id != null)
             {
-                var res = await _serviceManager.MovementGetForEditAsync(ItemToEdit.Id.Value);
-                ItemToEdit = res;
+                ItemToEdit = await _serviceManager.MovementGetForEditAsync(ItemToEdit.Id.Value);
                 return ItemToEdit;
             }
             return null;

@@ -210,12 +210,11 @@ internal partial class NomenclatureEditViewModel : FormViewModelBase<BNomenclatu
         }
         ItemToEdit?.ArticlesInNomenclature.AddRange(newArticles.Select(a =>
         {
-            var articleOrder = 1;
             return new BArticleInNomenclatureToEdit()
             {
                 Article = new ArticleInNomenclatureToList(a),
                 NomenclatureId = ItemToEdit.Id,
-                Quantity = articleOrder
+                Quantity = 1
             };
         }));
     }

@@ -68,9 +68,8 @@ public partial class NomenclaturesViewModel : ListViewModelBase<NomenclatureToLi
                 var nomenclatureToView = await _serviceManager.NomenclatureGetForEditAsync(nomenclature.Id);
                 if (nomenclatureToView is not null && nomenclatureToView.Id is not null)
                 {
-                    var nomenclatureToEdit = nomenclatureToView!;
                     await ShowAsWindowAsync<Desktop.Shared.View.NomenclatureSimulationView>(
-                        new NomenclatureSimulationViewModel(nomenclatureToEdit, false));
+                        new NomenclatureSimulationViewModel(nomenclatureToView!, false));
                 }
             }
         }
@@ -125,11 +124,10 @@ public partial class NomenclaturesViewModel : ListViewModelBase<NomenclatureToLi
 
     public override async Task<BaseSearchResponse<NomenclatureToList>?> SearchCoreAsync()
     {
-        var result = await _serviceManager.NomenclatureSearchAsync(
+        return await _serviceManager.NomenclatureSearchAsync(
             textFilter: Filter,
             isActive: FilterIsActive,
             pagination: GetPaginationRequest());
-        return result;
     }
 
 

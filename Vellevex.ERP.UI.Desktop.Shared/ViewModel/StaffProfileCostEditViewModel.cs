@@ -73,9 +73,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         {
             if (ItemToEdit is not null)
             {
-                var result = await _serviceManager.StaffProfileCostSaveAsync(ItemToEdit);
-
-                return result;
+                return await _serviceManager.StaffProfileCostSaveAsync(ItemToEdit);
             }
             return null;
         }

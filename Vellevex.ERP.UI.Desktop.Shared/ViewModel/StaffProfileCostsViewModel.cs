@@ -47,8 +47,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         }
         public override async Task<BaseSearchResponse<StaffProfileCostToList>> SearchCoreAsync()
         {
-            var response = await _serviceManager.StaffProfileCostSearchAsync(FilterDateBegin, FilterDateEnd, SelectedStaffProfile?.Id);
-            return response;
+            return await _serviceManager.StaffProfileCostSearchAsync(FilterDateBegin, FilterDateEnd, SelectedStaffProfile?.Id);
         }
         protected override async Task AddAsync()
         {

@@ -39,9 +39,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         {
             if (ItemToEdit is not null)
             {
-                var result = await _serviceManager.StaffProfileSaveAsync(ItemToEdit);
-
-                return result;
+                return await _serviceManager.StaffProfileSaveAsync(ItemToEdit);
             }
             return null;
         }

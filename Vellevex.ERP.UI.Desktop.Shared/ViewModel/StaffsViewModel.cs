@@ -32,8 +32,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         }
         public override async Task<BaseSearchResponse<StaffToList>> SearchCoreAsync()
         {
-            var response = await _serviceManager.StaffSearchAsync(Filter, FilterShowOnlyActives, null, GetPaginationRequest());
-            return response;
+            return await _serviceManager.StaffSearchAsync(Filter, FilterShowOnlyActives, null, GetPaginationRequest());
         }
         protected override async Task AddAsync()
         {

@@ -38,9 +38,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         {
             if (ItemToEdit is not null)
             {
-                var result = await _serviceManager.VehicleSaveAsync(ItemToEdit);
-
-                return result;
+                return await _serviceManager.VehicleSaveAsync(ItemToEdit);
             }
             return null;
         }

@@ -43,8 +43,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
         }
         public override async Task<BaseSearchResponse<VehicleToList>> SearchCoreAsync()
         {
-            var response = await _serviceManager.VehicleSearchAsync(Filter, FilterOnlyActives ? true : null, null, GetPaginationRequest());
-            return response;
+            return await _serviceManager.VehicleSearchAsync(Filter, FilterOnlyActives ? true : null, null, GetPaginationRequest());
         }
         protected override async Task AddAsync()
         {
