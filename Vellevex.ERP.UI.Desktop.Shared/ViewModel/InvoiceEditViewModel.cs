@@ -31,12 +31,12 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
     {
         #region Propriétés
 
-        #region Citytomizes
+        #region Customer selection
 
         [ObservableProperty]
         private CustomerSelectViewModel customerSelectVM;
 
-        #endregion Citytomizes
+        #endregion Customer selection
 
         #region Privates
 
@@ -1330,18 +1330,18 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                     {
                         if (InvoiceElementAppFiles != null)
                         {
-                            foreach (var fie in InvoiceElementAppFiles.Where(o => o.Id == invoiceAppFile.AppFileId))
+                            foreach (var invoiceElementAppFile in InvoiceElementAppFiles.Where(o => o.Id == invoiceAppFile.AppFileId))
                             {
-                                fie.IsSelected = true;
-                                fie.IsMerged = invoiceAppFile.IsMerged;
+                                invoiceElementAppFile.IsSelected = true;
+                                invoiceElementAppFile.IsMerged = invoiceAppFile.IsMerged;
                             }
                         }
                         if (InvoiceGeneralAppFiles != null)
                         {
-                            foreach (var fij in InvoiceGeneralAppFiles.Where(o => o.Id == invoiceAppFile.AppFileId))
+                            foreach (var invoiceGeneralAppFile in InvoiceGeneralAppFiles.Where(o => o.Id == invoiceAppFile.AppFileId))
                             {
-                                fij.IsSelected = true;
-                                fij.IsMerged = invoiceAppFile.IsMerged;
+                                invoiceGeneralAppFile.IsSelected = true;
+                                invoiceGeneralAppFile.IsMerged = invoiceAppFile.IsMerged;
                             }
                         }
                     }
@@ -1349,11 +1349,11 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
             }
             else if (InvoiceGeneralAppFiles != null)
             {
-                foreach (var aaf in InvoiceGeneralAppFiles)
+                foreach (var invoiceGeneralAppFile in InvoiceGeneralAppFiles)
                 {
-                    if (aaf.IsInvoiceDefault)
+                    if (invoiceGeneralAppFile.IsInvoiceDefault)
                     {
-                        aaf.IsSelected = true;
+                        invoiceGeneralAppFile.IsSelected = true;
                     }
                 }
             }
@@ -1428,7 +1428,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                         _duplicateToAvoir = false;
                     }
                 }
-                return await Task.FromResult(response) as BaseSaveResponse;
+                return response;
             }
             return null;
         }
@@ -1603,27 +1603,27 @@ namespace Vellevex.ERP.UI.Desktop.Shared.ViewModel
                         if (ItemToEdit.Customer_Contractor == null && ItemToEdit.Address_Contractor == null)
                         {
                             ItemToEdit.Customer_Contractor = selectedCustomer;
-                            AddressToList? billingAddress = null;
+                            AddressToList? contractorAddress = null;
                             if (adressesResult != null && adressesResult.Items != null)
                             {
                                 if (adressesResult.Items.Count() == 1)
                                 {
-                                    billingAddress = adressesResult.Items.First();
+                                    contractorAddress = adressesResult.Items.First();
                                 }
                                 else if (adressesResult.Items.Count(o => o.IsCustomerDefault) == 1)
                                 {
-                                    billingAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
+                                    contractorAddress = adressesResult.Items.FirstOrDefault(o => o.IsCustomerDefault);
                                 }
                                 else
                                 {
                                     var addressResult = await ViewModelBase.ShowAsDialogAsync<AddressSelectView>(new AddressSelectViewModel(selectedCustomer.Id, adressesResult.Items));
                                     if (addressResult != null && addressResult is List<object> dtoList && dtoList.Count == 1 && dtoList[0] is AddressToList)
                                     {
-                                        billingAddress = dtoList[0] as AddressToList;
+                                        contractorAddress = dtoList[0] as AddressToList;
                                     }
                                 }
                             }
-                            ItemToEdit.Address_Contractor = billingAddress;
+                            ItemToEdit.Address_Contractor = contractorAddress;
                             ItemToEdit.SetCustomerInfos(true, false);
                         }
                         break;
