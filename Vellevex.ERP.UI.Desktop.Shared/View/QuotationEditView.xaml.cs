@@ -51,9 +51,9 @@ namespace Vellevex.ERP.UI.Desktop.Shared.View
                         {
                             if (dataGrid.CurrentItem != null)
                             {
-                                if (dataGrid.CurrentItem is BQuotationLineToEdit bqlte)
+                                if (dataGrid.CurrentItem is BQuotationLineToEdit quotationLine)
                                 {
-                                    if (bqlte.IsEmpty == true)
+                                    if (quotationLine.IsEmpty == true)
                                     {
                                         RemoveLine(viewModel, dataGrid);
                                         e.Handled = true;
