@@ -7,12 +7,12 @@ namespace Vellevex.ERP.UI.Desktop.Shared.View.Controls
 {
     public class GroupboxHeader : ContentControl
     {
-        public static readonly DependencyProperty IconKindProperty = DependencyProperty.Register(
-            nameof(IconKind), typeof(Geometry), typeof(GroupboxHeader), new PropertyMetadata(Geometry.Empty));
-        public Geometry IconKind
+        public static readonly DependencyProperty IconGeometryProperty = DependencyProperty.Register(
+            nameof(IconGeometry), typeof(Geometry), typeof(GroupboxHeader), new PropertyMetadata(Geometry.Empty));
+        public Geometry IconGeometry
         {
-            get { return (Geometry)GetValue(IconKindProperty); }
-            set { SetValue(IconKindProperty, value); }
+            get { return (Geometry)GetValue(IconGeometryProperty); }
+            set { SetValue(IconGeometryProperty, value); }
         }
         public static readonly DependencyProperty TitleProperty = DependencyProperty.Register(
             nameof(Title), typeof(string), typeof(GroupboxHeader), new PropertyMetadata(string.Empty));
