@@ -33,7 +33,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.View.Controls
 
         public object ClickCommandParameter
         {
-            get { return (object)GetValue(ClickCommandParameterProperty); }
+            get { return GetValue(ClickCommandParameterProperty); }
             set { SetValue(ClickCommandParameterProperty, value); }
         }
 

@@ -27,7 +27,7 @@ namespace Vellevex.ERP.UI.Desktop.Shared.View.Controls
 
         public object ActionsContent
         {
-            get { return (object)GetValue(ActionsContentProperty); }
+            get { return GetValue(ActionsContentProperty); }
             set { SetValue(ActionsContentProperty, value); }
         }
 
