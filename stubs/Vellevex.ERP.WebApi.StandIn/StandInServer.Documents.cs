@@ -34,13 +34,13 @@ public static partial class StandInServer
                 case ("documentlineitem", "search"):
                     JsonArray Rows(string source, Func<JsonObject, DocumentLineItemToList> row)
                         => new(Search(source, Items(source).Values, request)["Items"].AsArray().OfType<JsonObject>()
-                                   .Select(i => { var item = row(i); item.Id = (int)i["Id"]; return (JsonNode)System.Text.Json.JsonSerializer.SerializeToNode(item); }).ToArray());
+                                   .Select(i => { var item = row(i); item.Id = (int)i["Id"]; return System.Text.Json.JsonSerializer.SerializeToNode(item); }).ToArray());
                     var rows = Rows("article", a => new DocumentLineItemToList(articleId: (int)a["Id"], lineCode: (string)a["Code"], name: (string)a["Name"], designation: (string)a["Designation"], unity: (string)a["Unity"], unitPrice: (decimal?)a["UnitPrice"]))
                         .Concat(Rows("kit", k => new DocumentLineItemToList(kitId: (int)k["Id"], lineCode: (string)k["Nomenclature"]?["Name"], name: (string)k["Name"], designation: (string)k["Designation"])))
                         .Concat(Rows("nomenclature", n => new DocumentLineItemToList(nomenclatureId: (int)n["Id"], lineCode: (string)n["Name"], name: (string)n["Name"], designation: (string)n["Designation"])));
                     return new JsonObject { ["Items"] = new JsonArray(rows.Select(r => r.DeepClone()).ToArray()) };
                 case (_, "generalappfilessearch"):
-                    return new JsonObject { ["Items"] = new JsonArray(Items("generalappfile").Values.Select(f => (JsonNode)f.DeepClone()).ToArray()) };
+                    return new JsonObject { ["Items"] = new JsonArray(Items("generalappfile").Values.Select(f => f.DeepClone()).ToArray()) };
                 case (_, "articleappfilessearch"):
                     var articlesIds = request["ArticlesIds"]?.AsArray().Select(i => (int)i).ToList() ?? new List<int>();
                     return new JsonObject

@@ -400,7 +400,7 @@ public static partial class StandInServer
         }
 
         private JsonArray OfCustomer(string entity, JsonNode customerId)
-            => new(Items(entity).Values.Where(i => JsonNode.DeepEquals(i["CustomerId"], customerId)).Select(i => (JsonNode)i.DeepClone()).ToArray());
+            => new(Items(entity).Values.Where(i => JsonNode.DeepEquals(i["CustomerId"], customerId)).Select(i => i.DeepClone()).ToArray());
 
         private static int? KeyOf(JsonObject request, string name) => request[name] is JsonValue value && value.TryGetValue<int>(out var id) ? id : null;
 
