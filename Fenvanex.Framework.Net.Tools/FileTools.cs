@@ -390,7 +390,7 @@ namespace Fenvanex.Framework.Net.Tools
 
                 return Directory.Exists(baseDirectorypath) == false;
             }
-            return false;
+            return dir.GetFileSystemInfos().Length == 0;
         }
 
         public static string MoveFileTo(string source, string destination, string title, string extension, int nbRetry = 100)

@@ -30,7 +30,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void DeletePath_with_an_age_limit_keeps_the_recent_files_of_subfolders()
+    public void DeletePath_with_an_age_limit_keeps_the_recent_files_of_subfolders_and_without_one_empties_the_folder()
     {
         Directory.CreateDirectory(Path.Combine(_dir, "temp", "sous"));
         var old = Path.Combine(_dir, "temp", "sous", "ancien.txt");
@@ -42,6 +42,9 @@ public class ToolsTests
         FileTools.DeletePath(Path.Combine(_dir, "temp"), false, TimeSpan.FromDays(1));
         Assert.False(File.Exists(old));
         Assert.True(File.Exists(recent));
+        // without an age limit the folder is emptied and kept
+        Assert.True(FileTools.DeletePath(Path.Combine(_dir, "temp"), false));
+        Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(_dir, "temp")));
     }
 
     [Fact]
