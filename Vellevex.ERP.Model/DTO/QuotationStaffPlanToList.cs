@@ -3,7 +3,14 @@ namespace Vellevex.ERP.Model.DTO;
 public class QuotationStaffPlanToList : ObjectWithId {
 	public new int Id => QuotationId ?? -1;
 	public int? QuotationId => Quotation?.Id;
-	public QuotationToList Quotation { get; set; }
+	private QuotationToList _quotation;
+	public QuotationToList Quotation {
+		get => _quotation;
+		set {
+			_quotation = value;
+			base.Id = Id;
+		}
+	}
 	public StaffToList Staff { get; set; }
 	public bool IsPreparation { get; set; }
 	public bool IsMontage { get; set; }

@@ -58,6 +58,8 @@ public class PlanTests
         Assert.Equal(new int?[] { 1, 0 }, day.Select(d => d.MontagesCount));
         Assert.Equal(1, plan.DaysSummary[1].MontagesCount);
         Assert.Equal(Enumerable.Range(0, 7), plan.DaysSummary.Select(d => d.DayIndex));
+        // a list keeps the selected affectation only if it is of the same quotation
+        Assert.False(preparation.EqualsForSelection(new QuotationStaffPlanToList { Quotation = new QuotationToList { Id = 2 } }));
     }
 
     [Theory]
